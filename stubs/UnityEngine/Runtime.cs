@@ -1,0 +1,190 @@
+// Stand-in of Unity's runtime services: Time (simulated), Debug, Application (scene loads handed to
+// the host), Input (set by the host), Screen, PlayerPrefs (kept for the run), Resources (registered
+// by the host) and WWW (a real HTTP fetch through HttpClient).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    public static class Time
+    {
+        public static float time { get; internal set; }
+        public static float deltaTime { get; internal set; }
+        public static float smoothDeltaTime => deltaTime;
+        public static float unscaledDeltaTime => deltaTime;
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float timeScale { get; set; } = 1f;
+        public static int frameCount { get; internal set; }
+        public static float timeSinceLevelLoad { get; internal set; }
+        public static float realtimeSinceStartup => time;
+        internal static float fixedAccumulator;
+    }
+
+    public static class Debug
+    {
+        public static void Log(object message) => Host.Log("" + message);
+        public static void LogWarning(object message) => Host.Log("warning: " + message);
+        public static void LogError(object message) => Host.Log("error: " + message);
+        public static void DrawLine(Vector3 start, Vector3 end) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+        public static void DrawRay(Vector3 start, Vector3 dir) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+    }
+
+    public enum RuntimePlatform { WindowsPlayer, Android, IPhonePlayer, OSXPlayer, LinuxPlayer }
+
+    public static class Application
+    {
+        public static string loadedLevelName { get; internal set; } = "";
+        public static bool isLoadingLevel => Engine.pendingScene != null;
+        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        public static bool isMobilePlatform => false;
+        public static int targetFrameRate { get; set; }
+        internal static bool quitRequested;
+        public static void LoadLevel(string name) => Engine.pendingScene = name;
+        public static AsyncOperation LoadLevelAsync(string name)
+        {
+            Engine.pendingScene = name;
+            return Engine.pendingOperation = new AsyncOperation();
+        }
+        public static void Quit() => Engine.Quit();
+        public static void OpenURL(string url) => Host.Log("open " + url);
+    }
+
+    public enum KeyCode
+    {
+        None, Backspace, Tab, Return, Escape, Space, KeypadEnter, LeftShift, RightShift, LeftControl, RightControl,
+        LeftArrow, RightArrow, UpArrow, DownArrow, A, D, S, W, Mouse0, Mouse1
+    }
+
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public TouchPhase phase { get; set; }
+        public int tapCount { get; set; }
+    }
+
+    public static class Input
+    {
+        internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
+        internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+        internal static readonly HashSet<int> mouseHeld = new HashSet<int>();
+        internal static readonly HashSet<int> mouseDown = new HashSet<int>();
+        internal static readonly HashSet<int> mouseUp = new HashSet<int>();
+        internal static List<Touch> touchList = new List<Touch>();
+
+        public static Vector3 mousePosition { get; internal set; }
+        public static bool anyKey => held.Count > 0 || mouseHeld.Count > 0;
+        public static bool anyKeyDown => down.Count > 0 || mouseDown.Count > 0;
+        public static bool GetKey(KeyCode key) => held.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => down.Contains(key);
+        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
+        public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;
+        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
+        public static bool GetMouseButton(int button) => mouseHeld.Contains(button);
+        public static bool GetMouseButtonDown(int button) => mouseDown.Contains(button);
+        public static bool GetMouseButtonUp(int button) => mouseUp.Contains(button);
+        public static int touchCount => touchList.Count;
+        public static Touch[] touches => touchList.ToArray();
+        public static Touch GetTouch(int index) => touchList[index];
+
+        internal static void EndFrame() { down.Clear(); up.Clear(); mouseDown.Clear(); mouseUp.Clear(); }
+        internal static void Clear() { EndFrame(); held.Clear(); axes.Clear(); mouseHeld.Clear(); touchList = new List<Touch>(); mousePosition = Vector3.zero; }
+    }
+
+    public struct Resolution { public int width; public int height; public int refreshRate; }
+
+    public static class Screen
+    {
+        public static int width { get; internal set; } = 1280;
+        public static int height { get; internal set; } = 720;
+        public static bool fullScreen { get; set; }
+        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
+        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+    }
+
+    public static class PlayerPrefs
+    {
+        internal static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        public static void SetInt(string key, int value) => values[key] = value;
+        public static void SetFloat(string key, float value) => values[key] = value;
+        public static void SetString(string key, string value) => values[key] = value;
+        public static int GetInt(string key) => GetInt(key, 0);
+        public static int GetInt(string key, int defaultValue) => values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
+        public static float GetFloat(string key, float defaultValue = 0f) => values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
+        public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
+        public static bool HasKey(string key) => values.ContainsKey(key);
+        public static void DeleteKey(string key) => values.Remove(key);
+        public static void DeleteAll() => values.Clear();
+        public static void Save() { }
+    }
+
+    public static class Resources
+    {
+        internal static readonly List<(string path, Object asset)> assets = new List<(string, Object)>();
+        public static Object Load(string path) => Load<Object>(path);
+        public static T Load<T>(string path) where T : Object =>
+            assets.Where(a => a.path == path).Select(a => a.asset).OfType<T>().FirstOrDefault()
+            ?? (typeof(T) == typeof(GameObject) || typeof(T) == typeof(Object) ? null : Placeholder.Make<T>(path));
+        public static T[] LoadAll<T>(string path) where T : Object =>
+            assets.Where(a => a.path == path || a.path.StartsWith(path.TrimEnd('/') + "/")).Select(a => a.asset).OfType<T>().ToArray();
+        public static Object[] LoadAll(string path) => LoadAll<Object>(path);
+    }
+
+    /// <summary>Missing art (clips, sprites, materials, textures): a blank placeholder of the asked type.</summary>
+    internal static class Placeholder
+    {
+        internal static T Make<T>(string name) where T : Object
+        {
+            if (typeof(T).IsAbstract || typeof(Component).IsAssignableFrom(typeof(T)) || typeof(T).GetConstructor(Type.EmptyTypes) == null) return null;
+            T o = (T)Activator.CreateInstance(typeof(T));
+            o.name = name;
+            return o;
+        }
+    }
+
+    public class AssetBundle : Object { }
+
+    public class WWW : IDisposable
+    {
+        readonly Task<string> request;
+        string body;
+
+        public WWW(string url)
+        {
+            this.url = url;
+            request = Task.Run(async () =>
+            {
+                try { using var client = new HttpClient(); return await client.GetStringAsync(url); }
+                catch (Exception e) { error = e.Message; return ""; }
+            });
+        }
+
+        public string url { get; }
+        public string error { get; private set; }
+        public bool isDone => request.IsCompleted;
+        public string text { get { WaitDone(); return body; } }
+        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
+        public AssetBundle assetBundle => new AssetBundle { name = url };
+        public float progress => isDone ? 1f : 0f;
+        public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url);
+        public void Dispose() { }
+
+        /// <summary>The frame waits for the answer (up to 30 s of real time), so a run is repeatable.</summary>
+        internal void WaitDone()
+        {
+            if (body != null) return;
+            request.Wait(TimeSpan.FromSeconds(30));
+            body = request.IsCompleted ? request.Result : "";
+        }
+    }
+}
