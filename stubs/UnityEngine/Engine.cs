@@ -372,12 +372,12 @@ namespace UnityEngine
             var map = new Dictionary<Object, Object>();
             GameObject clone = CloneTree(source, map);
             clone.name = source.name + "(Clone)";
+            foreach (var pair in map)
+                if (pair.Key is Component src) CopyFields(src, pair.Value, map);
             Transform t = clone.transform;
             if (parent != null) t.SetParent(parent, false);
             if (pos.HasValue) t.position = pos.Value;
             if (rot.HasValue) t.rotation = rot.Value;
-            foreach (var pair in map)
-                if (pair.Key is Component src) CopyFields(src, pair.Value, map);
             if (!clone.isAsset && clone.activeInHierarchy)
                 Walk(t, x =>
                 {
