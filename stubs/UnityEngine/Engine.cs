@@ -175,6 +175,7 @@ namespace UnityEngine
         // ---- the frame ----
         internal static void Frame(float dt)
         {
+            if (Application.quitRequested) return;   // the player has exited
             Time.deltaTime = dt;
             Time.frameCount++;
             RunStarts();
