@@ -53,8 +53,8 @@ namespace UnityEngine
         internal static IEnumerable<GameObject> Live() => objects.Where(g => !g.destroyed).ToList();
         internal static IEnumerable<Object> FindAll(Type type) =>
             typeof(GameObject).IsAssignableFrom(type) ? Live().Where(g => g.activeInHierarchy) :
-            Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components)
-                  .Where(c => !c.destroyed && type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled || !(c is MonoBehaviour))).Cast<Object>();
+            Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components)   // disabled components too, as in Unity
+                  .Where(c => !c.destroyed && type.IsInstanceOfType(c)).Cast<Object>();
 
         internal static void Walk(Transform t, Action<Transform> action)
         {
