@@ -129,7 +129,6 @@ public class ComprarAccesorio : MonoBehaviour
 		}
         
         yield return new WaitForSeconds (1f);
-        FindObjectOfType<LoginGetDataUser>().boolAcc[indexAccesorioView] = true;
         oro.text = FindObjectOfType<LoginGetDataUser>().getOro();
 		diamantes.text = FindObjectOfType<LoginGetDataUser> ().getDiamante ();
 		yield return new WaitForSeconds (5f);

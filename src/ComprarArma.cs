@@ -139,7 +139,6 @@ public class ComprarArma : MonoBehaviour
 		}
         
         yield return new WaitForSeconds (3f);
-        FindObjectOfType<LoginGetDataUser>().armasProobBool[indexArmaView + 1] = true;
         oro.text = FindObjectOfType<LoginGetDataUser>().getOro();
 		diamantes.text = FindObjectOfType<LoginGetDataUser> ().getDiamante ();
 		yield return new WaitForSeconds (5f);

@@ -112,6 +112,7 @@ public class LoginGetDataUser : MonoBehaviour {
         boolAcc.Clear();
         WWW w = new WWW("http://game-server.example:8080/comprobarAccesorios/" + playerid + "?format=json");
         yield return w;
+        while (accesorios.Count == 0) yield return null;
         char[] sep = { '-' };
         char[] sep2 = { '|' };
         string[] accdata = w.text.Split(sep);
@@ -138,6 +139,7 @@ public class LoginGetDataUser : MonoBehaviour {
         armasProobBool.Clear();
         WWW w = new WWW("http://game-server.example:8080/comprobarArmas/" + playerid + "?format=json");
         yield return w;
+        while (armas.Count == 0) yield return null;
         char[] sep = { '-' };
         string[] armadata = w.text.Split(sep);
         foreach (string item in armadata)
@@ -148,7 +150,7 @@ public class LoginGetDataUser : MonoBehaviour {
             }
         }
 
-        for(int i = 0; i < armas.Count;i++)
+        for(int i = 0; i <= armas.Count;i++)
         {
             armasProobBool.Add(false);
         }
@@ -179,7 +181,7 @@ public class LoginGetDataUser : MonoBehaviour {
         WWW w = new WWW("http://game-server.example:8080/comprobarArma/"+playerid+"/"+ armaname + "?format=json");
         yield return w;
         yield return new WaitForSeconds(0.01f);
-        armasProob[id] = w.text;
+        armasProobBool[id + 1] = System.Convert.ToBoolean(w.text);
         ArmasCargadas = true;
     }
     public IEnumerator comproAcc(int id, string accname)
@@ -188,7 +190,7 @@ public class LoginGetDataUser : MonoBehaviour {
         yield return w;
         yield return new WaitForSeconds(0.01f);
         boolAcc[id] = System.Convert.ToBoolean(w.text);
-        ArmasCargadas = true;
+        AccesoriosCargados = true;
     }
 
 
