@@ -98,9 +98,9 @@ public class ButtonInventory : MonoBehaviour
     private void LateUpdate() {
         if(!RetosController.modoRetos)
         {
-            // Throws if no "EsperaJugador(Clone)" object with a Canvas exists; while that canvas
-            // is enabled, nothing here is touched.
-            if(!GameObject.Find("EsperaJugador(Clone)").GetComponent<Canvas>().enabled)
+            // Only the server has the "EsperaJugador(Clone)" canvas; while it is enabled, nothing
+            // here is touched.
+            if(!GameObject.Find("EsperaJugador(Clone)") || !GameObject.Find("EsperaJugador(Clone)").GetComponent<Canvas>().enabled)
             {
                 if (isInventoryActive)
                 {
