@@ -78,6 +78,7 @@ public class RetosController : MonoBehaviour {
 		
 		numReto = numreto;
 		modoRetos = true;
+		PlayerPrefs.SetInt ("levelReto", numreto);	//el reto que lea la escena que se abre
 		
 	}
 

@@ -107,7 +107,7 @@ namespace Spine
             Event?.Invoke(this, trackIndex, new Spine.Event(eventName));
         }
 
-        /// <summary>Advances every track: Complete at each end of a cycle, then queued entries start when due.</summary>
+        /// <summary>Advances every track: Complete at each end of a cycle, then queued entries start when due; a one-shot with none queued ends.</summary>
         public void Update(float delta)
         {
             foreach (int i in new List<int>(tracks.Keys))
@@ -117,8 +117,9 @@ namespace Spine
                 e.Time += delta;
                 float t = e.Time + 1e-4f, d = e.Animation.Duration;   // the slack absorbs float drift of summed frame times
                 int due = !e.Loop ? (t >= d ? 1 : 0) : d > 0 ? (int)(t / d) : e.completions + 1;
-                while (e.completions < due && GetCurrent(i) == e) Complete?.Invoke(this, i, ++e.completions);
+                while (e.completions < due && GetCurrent(i) == e) { e.completions++; Complete?.Invoke(this, i, e.completions); }   // counted even with no handler
                 if (GetCurrent(i) == e && e.next != null && t >= e.next.delay) SetCurrent(i, e.next);
+                else if (GetCurrent(i) == e && e.next == null && !e.Loop && t >= d) ClearTrack(i);   // a finished one-shot ends (End), as Spine 2 does
             }
         }
 

@@ -9,6 +9,8 @@ public class SkeletonAnimation : MonoBehaviour
     public event UpdateBones UpdateB;
 
     public bool loop;
+    /// <summary>The inspector's animation (kept by the AnimationName setter): it starts on track 0 when the object wakes.</summary>
+    [SerializeField] string _animationName;
 
     public Spine.Skeleton skeleton { get; private set; } = new Spine.Skeleton();
     public Spine.AnimationState state { get; private set; } = new Spine.AnimationState();
@@ -20,6 +22,7 @@ public class SkeletonAnimation : MonoBehaviour
         set
         {
             if (value == AnimationName) return;
+            _animationName = value;
             if (string.IsNullOrEmpty(value)) state.ClearTrack(0);
             else state.SetAnimation(0, value, loop);
         }
@@ -30,6 +33,11 @@ public class SkeletonAnimation : MonoBehaviour
     {
         skeleton = new Spine.Skeleton();
         state = new Spine.AnimationState();
+    }
+
+    void Awake()
+    {
+        if (!string.IsNullOrEmpty(_animationName)) state.SetAnimation(0, _animationName, loop);
     }
 
     void Update()

@@ -164,8 +164,8 @@ namespace Game.Tests
 
         static readonly PlayerAvatar[] Avatars = { PlayerAvatar.Foca, PlayerAvatar.Perro, PlayerAvatar.Tako };
 
-        /// <summary>"PlayerFoca" etc. (PlayerController, disabled until spawned) or "RemoteFoca" etc. (RemotePlayerController).</summary>
-        static GameObject Player(PlayerAvatar type, bool remote) => Host.Prefab((remote ? "Remote" : "Player") + type, p =>
+        /// <summary>"PlayerFoca" etc. (PlayerController, disabled until spawned) or "RemoteFoca" etc. (RemotePlayerController); name: another prefab of that build.</summary>
+        public static GameObject Player(PlayerAvatar type, bool remote, string name = null) => Host.Prefab(name ?? (remote ? "Remote" : "Player") + type, p =>
         {
             p.tag = remote ? "RemotePlayer" : "Player";
             p.layer = 8;
@@ -175,7 +175,8 @@ namespace Game.Tests
             p.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 1f);
             p.AddComponent<AudioSource>();
             GameObject ui = Make("UI", p.transform, new Vector3(0, 0.9f), true, typeof(SpriteRenderer));
-            TextMesh life = Make("Vida", ui.transform, Vector3.zero, true, typeof(TextMesh)).GetComponent<TextMesh>();
+            TextMesh life = Make("LifeText", ui.transform, Vector3.zero, true, typeof(TextMesh)).GetComponent<TextMesh>();   // UIHealthUpdater's names
+            Make("LifePen", ui.transform, Vector3.zero, true, typeof(SpriteRenderer));
             GameObject reticle = Make("reticle", p.transform, new Vector3(3.5f, 0), false, typeof(SpriteRenderer));
             Make("Combo", p.transform, Vector3.zero, true, typeof(SkeletonAnimation), typeof(MeshRenderer), typeof(ComboController)).GetComponent<MeshRenderer>().enabled = false;
             if (remote)
