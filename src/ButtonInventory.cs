@@ -150,6 +150,7 @@ public class ButtonInventory : MonoBehaviour
     }
 
     public void enableFireArea() {
+        isInventoryActive = false;
         TouchFireArea.gameObject.SetActive(true);
         if(!RetosController.modoRetos)
         {
@@ -260,10 +261,8 @@ public class ButtonInventory : MonoBehaviour
         movementToJump = true;
     }
 
-    /// <summary>
-    /// Unlike the other stop methods, this leaves isUsingHUD set.
-    /// </summary>
     public void stopJump(){
+        isUsingHUD = false;
         movementToJump = false;
 
     }

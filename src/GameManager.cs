@@ -980,7 +980,7 @@ public class GameManager : MonoBehaviour
 	{
 		string weapon;
 		
-		if(name.Contains("XTR") || name.Contains("Splash"))
+		if(name.Contains("XTR"))
 			weapon = "XTR-5";
 		else
             weapon = name.Remove(name.Length - "(Clone)".Length);

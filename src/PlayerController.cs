@@ -2159,7 +2159,6 @@ public class PlayerController : MonoBehaviour {
 	IEnumerator Dancing(){
 		yield return new WaitForSeconds (3.0f);
 		state = PlayerState.Reposo;
-		GameManager.nextTurn ();
 	}
 	/// <summary>
 	/// Underwater gravity divides Physics2D gravity by 1.5; any other value uses the normal -9.81.

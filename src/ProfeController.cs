@@ -43,7 +43,7 @@ public class ProfeController : MonoBehaviour
         if (!isRemote)
         {
             GameManager.removePlayer(target);
-            GameObject.Find("InventarioAndroid(Clone)").GetComponent<InventorySystem>().setPlayer(null);
+            GameObject.Find("InventarioAndroid(Clone)").GetComponent<InventorySystemAndroid>().setPlayer(null);
             target.GetComponent<PlayerController>().setNoCol();
             // The added Rigidbody2D plus an impulse of (15,15) flings the defeated player away.
             target.AddComponent<Rigidbody2D>().AddForce(new Vector2(1f, 1f) * 15f, ForceMode2D.Impulse);

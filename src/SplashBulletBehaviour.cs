@@ -23,8 +23,8 @@ public class SplashBulletBehaviour : BulletBehaviour {
             if (TerrainDestruction.CheckPixel(hit.textureCoord))
             {
                 Blast(hit.point.Get2DVec(), hit.textureCoord, hit.point);
-                // The coroutine is started on an object that Blast has just destroyed.
-                StartCoroutine(WaitTo());
+                // The coroutine runs on the GameManager, since Blast has just destroyed this object.
+                Camera.main.GetComponent<GameManager>().StartCoroutine(WaitTo());
             }
 
         }
