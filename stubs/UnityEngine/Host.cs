@@ -16,7 +16,6 @@ namespace UnityEngine
         public static readonly List<string> Logs = new List<string>();
         public static bool EchoLogs;
         public static readonly List<string> ScenesLoaded = new List<string>();
-        public static event Action Resetting;
 
         public const float FrameTime = 1f / 60f;
 
@@ -37,7 +36,6 @@ namespace UnityEngine
 
         public static void Reset(int seed = 0)
         {
-            Resetting?.Invoke();
             Engine.Clear();
             Time.time = 0; Time.deltaTime = 0; Time.frameCount = 0; Time.fixedAccumulator = 0; Time.timeSinceLevelLoad = 0;
             PlayerPrefs.values.Clear();
