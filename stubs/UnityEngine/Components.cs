@@ -20,8 +20,6 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public bool orthographic = true;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
-        public float fieldOfView = 60f;
         public Color backgroundColor;
 
         public static Camera main => Engine.Live().Where(g => g.activeInHierarchy && g.tag == "MainCamera")
@@ -39,34 +37,24 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 p) { Vector3 v = WorldToViewportPoint(p); return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
     }
 
-    public class Shader : Object
-    {
-        public static Shader Find(string name) => new Shader { name = name };
-    }
-
     public class Material : Object
     {
         [SerializeField] Color colorValue = Color.white;
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-        public Shader shader;
-        public Texture mainTexture;
 
         public Material() { }
         public Material(Material source)
         {
-            name = source.name; colorValue = source.colorValue; shader = source.shader; mainTexture = source.mainTexture;
+            name = source.name; colorValue = source.colorValue;
             foreach (var f in source.floats) floats[f.Key] = f.Value;
             foreach (var o in source.offsets) offsets[o.Key] = o.Value;
         }
-        public Material(Shader shader) { this.shader = shader; }
 
         public Color color { get => colorValue; set => colorValue = value; }
         public void SetFloat(string propertyName, float value) => floats[propertyName] = value;
         public float GetFloat(string propertyName) => floats.TryGetValue(propertyName, out float v) ? v : 0f;
-        public void SetColor(string propertyName, Color value) { if (propertyName == "_Color") colorValue = value; }
         public void SetTextureOffset(string propertyName, Vector2 offset) => offsets[propertyName] = offset;
-        public Vector2 GetTextureOffset(string propertyName) => offsets.TryGetValue(propertyName, out Vector2 v) ? v : Vector2.zero;
     }
 
     public class Renderer : Component
@@ -75,12 +63,10 @@ namespace UnityEngine
         public Material sharedMaterial;
         Material instance;
         public int sortingOrder;
-        public string sortingLayerName = "Default";
         public bool useLightProbes = true;
         public ReflectionProbeUsage reflectionProbeUsage = ReflectionProbeUsage.BlendProbes;
         public ShadowCastingMode shadowCastingMode = ShadowCastingMode.On;
         public bool receiveShadows = true;
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
 
         /// <summary>As in Unity, the renderer's own copy of its shared material, made on first use.</summary>
         public Material material
@@ -92,13 +78,12 @@ namespace UnityEngine
     }
 
     public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
+        public bool flipX;
     }
 
     public class LineRenderer : Renderer
@@ -110,11 +95,6 @@ namespace UnityEngine
             if (index >= positions.Length) Array.Resize(ref positions, index + 1);
             positions[index] = position;
         }
-        public Vector3 GetPosition(int index) => positions[index];
-        public void SetVertexCount(int count) => Array.Resize(ref positions, count);
-        public int positionCount { get => positions.Length; set => Array.Resize(ref positions, value); }
-        public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-        public void SetColors(Color start, Color end) { }
     }
 
     public class TrailRenderer : Renderer
@@ -123,21 +103,17 @@ namespace UnityEngine
         public float startWidth = 1f, endWidth = 1f;
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
     public class TextMesh : Component
     {
         public string text = "";
         public Color color = Color.white;
         public int fontSize;
-        public float characterSize = 1f;
-        public TextAnchor anchor;
     }
 
     public class Mesh : Object
     {
         public Vector3[] vertices = new Vector3[0];
-        public int[] triangles = new int[0];
         public Vector2[] uv = new Vector2[0];
     }
 
@@ -152,19 +128,15 @@ namespace UnityEngine
         public virtual int width { get; protected set; }
         public virtual int height { get; protected set; }
         public TextureWrapMode wrapMode = TextureWrapMode.Repeat;
-        public FilterMode filterMode = FilterMode.Bilinear;
     }
 
     public enum TextureWrapMode { Repeat, Clamp }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureFormat { Alpha8, RGB24, RGBA32, ARGB32 }
 
     /// <summary>A texture with real pixels; coordinates outside it repeat or clamp by its wrap mode, as in Unity.</summary>
     public class Texture2D : Texture
     {
         Color[] pixels;
         public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = Enumerable.Repeat(new Color(1, 1, 1, 1), width * height).ToArray(); }
-        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
 
         int Index(int x, int y)
         {
@@ -205,11 +177,7 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public float volume = 1f;
-        public float pitch = 1f;
-        public bool mute;
-        public bool playOnAwake = true;
         public float minDistance = 1f;
-        public float maxDistance = 500f;
         public float time;
         internal float playingUntil = -1f;
         /// <summary>Every clip played on this source, in order (the stand-in's own record).</summary>
@@ -223,17 +191,14 @@ namespace UnityEngine
         }
         public void Play(ulong delay) => Play();
         public void Stop() => playingUntil = -1f;
-        public void Pause() => playingUntil = -1f;
         public void PlayOneShot(AudioClip oneShot) { played.Add(oneShot); }
         public void PlayOneShot(AudioClip oneShot, float volumeScale) { played.Add(oneShot); }
     }
 
-    public class RuntimeAnimatorController : Object { }
 
     /// <summary>Keeps the parameters set on it; it plays nothing.</summary>
     public class Animator : Behaviour
     {
-        public RuntimeAnimatorController runtimeAnimatorController;
         public float speed = 1f;
         public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         public readonly List<string> triggers = new List<string>();
@@ -241,27 +206,13 @@ namespace UnityEngine
         public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
         public void SetFloat(string name, float value) => parameters[name] = value;
         public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0f;
-        public void SetInteger(string name, int value) => parameters[name] = value;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out object v) && v is int i ? i : 0;
         public void SetTrigger(string name) { triggers.Add(name); parameters[name] = true; }
-        public void ResetTrigger(string name) => parameters.Remove(name);
-        public void Play(string stateName) => parameters["state"] = stateName;
     }
 
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 
     public class Canvas : Behaviour
     {
-        public RenderMode renderMode;
         public int sortingOrder;
-        public Camera worldCamera;
-    }
-
-    public class CanvasGroup : Component
-    {
-        public float alpha = 1f;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 }
 

@@ -11,19 +11,10 @@ namespace UnityEngine
     public class YieldInstruction { }
     public class WaitForSeconds : YieldInstruction { internal readonly float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public class WaitForEndOfFrame : YieldInstruction { }
-    public class WaitForFixedUpdate : YieldInstruction { }
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
-    }
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
         public float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -253,8 +244,7 @@ namespace UnityEngine
                 catch (Exception e) { Host.Report(e); more = false; c.stack.Clear(); break; }
                 if (!more) { c.stack.Pop(); continue; }
                 object y = c.stack.Peek().Current;
-                if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { c.stack.Push(nested); continue; }
-                if (y is CustomYieldInstruction custom) { c.stack.Push(custom); c.waitingOn = null; return; }
+                if (y is IEnumerator nested) { c.stack.Push(nested); continue; }
                 c.waitingOn = y;
                 if (y is WaitForSeconds w) c.resumeAt = Time.time + w.seconds;
                 return;

@@ -14,12 +14,9 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
         public static float smoothDeltaTime => deltaTime;
-        public static float unscaledDeltaTime => deltaTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
         public static float timeSinceLevelLoad { get; internal set; }
-        public static float realtimeSinceStartup => time;
         internal static float fixedAccumulator;
     }
 
@@ -34,15 +31,10 @@ namespace UnityEngine
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
-    public enum RuntimePlatform { WindowsPlayer, Android, IPhonePlayer, OSXPlayer, LinuxPlayer }
 
     public static class Application
     {
         public static string loadedLevelName { get; internal set; } = "";
-        public static bool isLoadingLevel => Engine.pendingScene != null;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static bool isMobilePlatform => false;
-        public static int targetFrameRate { get; set; }
         internal static bool quitRequested;
         public static void LoadLevel(string name) => Engine.pendingScene = name;
         public static AsyncOperation LoadLevelAsync(string name)
@@ -51,7 +43,6 @@ namespace UnityEngine
             return Engine.pendingOperation = new AsyncOperation();
         }
         public static void Quit() => Engine.Quit();
-        public static void OpenURL(string url) => Host.Log("open " + url);
     }
 
     public enum KeyCode
@@ -64,11 +55,9 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public static class Input
@@ -83,16 +72,11 @@ namespace UnityEngine
         internal static List<Touch> touchList = new List<Touch>();
 
         public static Vector3 mousePosition { get; internal set; }
-        public static bool anyKey => held.Count > 0 || mouseHeld.Count > 0;
         public static bool anyKeyDown => down.Count > 0 || mouseDown.Count > 0;
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
-        public static bool GetMouseButton(int button) => mouseHeld.Contains(button);
         public static bool GetMouseButtonDown(int button) => mouseDown.Contains(button);
-        public static bool GetMouseButtonUp(int button) => mouseUp.Contains(button);
         public static int touchCount => touchList.Count;
         public static Touch[] touches => touchList.ToArray();
         public static Touch GetTouch(int index) => touchList[index];
@@ -117,14 +101,11 @@ namespace UnityEngine
         internal static readonly Dictionary<string, object> values = new Dictionary<string, object>();
         public static void SetInt(string key, int value) => values[key] = value;
         public static void SetFloat(string key, float value) => values[key] = value;
-        public static void SetString(string key, string value) => values[key] = value;
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) => values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteKey(string key) => values.Remove(key);
-        public static void DeleteAll() => values.Clear();
         public static void Save() { }
     }
 
@@ -173,7 +154,6 @@ namespace UnityEngine
         public string error { get; private set; }
         public bool isDone => request.IsCompleted;
         public string text { get { WaitDone(); return body; } }
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
         public AssetBundle assetBundle => new AssetBundle { name = url };
         public float progress => isDone ? 1f : 0f;
         public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url);

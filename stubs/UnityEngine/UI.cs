@@ -49,7 +49,6 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
     }
 
     public class MaskableGraphic : Graphic { }
@@ -57,8 +56,6 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
-        public bool preserveAspect;
     }
 
     public class RawImage : MaskableGraphic
@@ -76,7 +73,6 @@ namespace UnityEngine.UI
     {
         public Sprite highlightedSprite { get; set; }
         public Sprite pressedSprite { get; set; }
-        public Sprite disabledSprite { get; set; }
     }
 
     public class Selectable : UIBehaviour
@@ -84,10 +80,8 @@ namespace UnityEngine.UI
         public enum Transition { None, ColorTint, SpriteSwap, Animation }
         public Transition transition = Transition.ColorTint;
         public SpriteState spriteState;
-        public Graphic targetGraphic;
-        public bool interactable = true;
 
-        public Image image { get => targetGraphic as Image ?? GetComponent<Image>(); set => targetGraphic = value; }
+        public Image image => GetComponent<Image>();
 
         /// <summary>The nearest active selectable below this one, as automatic navigation finds it.</summary>
         public Selectable FindSelectableOnDown() =>
@@ -105,10 +99,7 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        public class SubmitEvent : UnityEvent<string> { }
         public string text = "";
-        public Text textComponent;
-        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
         public bool isFocused => EventSystem.current != null && EventSystem.current.currentSelectedGameObject == gameObject;
     }
 
@@ -117,7 +108,6 @@ namespace UnityEngine.UI
         public class SliderEvent : UnityEvent<float> { }
         public float minValue = 0f;
         public float maxValue = 1f;
-        public bool wholeNumbers;
         [SerializeField] float sliderValue;
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
         public float value
@@ -126,7 +116,6 @@ namespace UnityEngine.UI
             set
             {
                 float v = Mathf.Clamp(value, minValue, maxValue);
-                if (wholeNumbers) v = Mathf.RoundToInt(v);
                 if (v == sliderValue) return;
                 sliderValue = v;
                 onValueChanged.Invoke(v);
