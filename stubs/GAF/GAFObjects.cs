@@ -34,7 +34,6 @@ namespace GAFInternal.Objects
         protected List<T> m_BakedObjects = new List<T>();
 
         /// <summary>Host access to the baked objects (the same list).</summary>
-        public List<T> bakedObjects => m_BakedObjects;
 
         public override void deepClear() { m_BakedObjects.Clear(); }
     }

@@ -100,7 +100,6 @@ namespace UnityEngine
             else { Input.mouseHeld.Remove(button); Input.mouseUp.Add(button); }
         }
         public static void SetTouches(params Touch[] touches) => Input.touchList = touches.ToList();
-        public static void SetScreen(int width, int height) => Screen.SetResolution(width, height, Screen.fullScreen);
 
         // ---- GUI ----
         public static IReadOnlyList<string> GuiLabels => GUI.lastLabels;

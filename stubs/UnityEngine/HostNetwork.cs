@@ -81,6 +81,5 @@ namespace UnityEngine
         public static HostData RegisteredHost => MasterServer.registered;
         /// <summary>The other machine's game this program connected to (Network.Connect), or null.</summary>
         public static HostData ConnectedHost => Network.connectedHost;
-        public static bool SendingEnabled => !Network.sendingDisabled.Contains(0);
     }
 }
