@@ -100,7 +100,8 @@ public class ButtonInventory : MonoBehaviour
         {
             // Only the server has the "EsperaJugador(Clone)" canvas; while it is enabled, nothing
             // here is touched.
-            if(!GameObject.Find("EsperaJugador(Clone)") || !GameObject.Find("EsperaJugador(Clone)").GetComponent<Canvas>().enabled)
+            GameObject espera = GameObject.Find("EsperaJugador(Clone)");
+            if(!espera || !espera.GetComponent<Canvas>().enabled)
             {
                 if (isInventoryActive)
                 {

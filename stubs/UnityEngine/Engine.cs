@@ -75,12 +75,10 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a message by name; an IEnumerator answer runs as a coroutine. False when there is no such method.</summary>
-        internal static bool Call(MonoBehaviour b, string name, object arg = null, bool any = false)
+        internal static bool Call(MonoBehaviour b, string name, object arg = null)
         {
-            MethodInfo m = Find(b.GetType(), name);
-            if (m == null) return false;
-            object r = Invoke(b, name, arg);
-            if (r is IEnumerator e) StartCoroutine(b, e);
+            if (Find(b.GetType(), name) == null) return false;
+            if (Invoke(b, name, arg) is IEnumerator e) StartCoroutine(b, e);
             return true;
         }
 

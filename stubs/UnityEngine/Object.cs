@@ -133,7 +133,7 @@ namespace UnityEngine
         {
             bool received = false;
             foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToList())
-                if (!b.destroyed && Engine.Call(b, methodName, value, true)) received = true;
+                if (!b.destroyed && Engine.Call(b, methodName, value)) received = true;
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
