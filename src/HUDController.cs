@@ -42,6 +42,7 @@ public class HUDController : MonoBehaviour {
 	}
 	
 	public void StartCountDown(){
+        running = false;
         StartCoroutine(msj());
 	}
 

@@ -59,9 +59,9 @@ public class MainMenu : MonoBehaviour
                         GUILayout.Space(5);
 
                         // The host's comment holds its character name, set by RegisterHost in
-                        // Create; oponentChar keeps the last listed value and is read later in
-                        // Connect.
-                        oponentChar = hd.comment;
+                        // Create; the join button keeps the joined game's in the field oponentChar,
+                        // read later in Connect.
+                        string oponentChar = hd.comment;
                         switch (oponentChar)
                         {
                             case "Tako":
@@ -86,6 +86,7 @@ public class MainMenu : MonoBehaviour
                             // loaded; otherwise the click only prints a message.
                             if(FindObjectOfType<LoginGetDataUser>().ArmasCargadas && FindObjectOfType<LoginGetDataUser>().AccesoriosCargados){
                                 ServerLogic.vsNombre = FindObjectOfType<LoginGetDataUser>().getUsername();
+                                this.oponentChar = oponentChar;
                                 Network.Connect(hd.guid);
                                 GameObject.Find("Socket").GetComponent<ChosenCharacter>().character.gameObject.SetActive(false);
                                 GameObject.Find("Multiplayer").transform.FindChild("loading").gameObject.SetActive(true);

@@ -167,6 +167,7 @@ namespace UnityEngine
             if (Application.quitRequested) return;   // the player has exited
             Time.deltaTime = dt;
             Time.frameCount++;
+            Network.FinishConnect();
             RunStarts();
             Time.fixedAccumulator += dt;
             while (Time.fixedAccumulator >= Time.fixedDeltaTime - 1e-6f)

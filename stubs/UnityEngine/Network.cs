@@ -66,6 +66,7 @@ namespace UnityEngine
         internal static int maxConnections;
         internal static bool peerConnected;
         internal static HostData connectedHost;
+        static string connectingTo;
         internal static readonly HashSet<int> sendingDisabled = new HashSet<int>();
         internal static readonly List<Host.SentRPC> outbox = new List<Host.SentRPC>();
         internal static readonly Queue<(NetworkView view, NetworkViewID id, string method, object[] args)> incoming = new Queue<(NetworkView, NetworkViewID, string, object[])>();
@@ -98,24 +99,36 @@ namespace UnityEngine
             return NetworkConnectionError.NoError;
         }
 
-        /// <summary>Connects at once to a host the master server lists; an unknown guid fails (OnFailedToConnect).</summary>
+        /// <summary>Only starts connecting: the next frame connects (FinishConnect), as in Unity the answer comes frames later.</summary>
         public static NetworkConnectionError Connect(string guid)
         {
-            HostData target = MasterServer.others.FirstOrDefault(h => h.guid == guid);
+            connectingTo = guid;
+            return NetworkConnectionError.NoError;
+        }
+
+        /// <summary>
+        /// Run at the start of a frame: connects to the host Connect was given, if the master server lists it
+        /// (OnConnectedToServer); an unknown guid fails (OnFailedToConnect).
+        /// </summary>
+        internal static void FinishConnect()
+        {
+            if (connectingTo == null) return;
+            HostData target = MasterServer.others.FirstOrDefault(h => h.guid == connectingTo);
+            connectingTo = null;
             if (target == null)
             {
                 Engine.BroadcastAll("OnFailedToConnect", NetworkConnectionError.ConnectionFailed);
-                return NetworkConnectionError.NoError;
+                return;
             }
             peerType = NetworkPeerType.Client;
             connectedHost = target;
             target.connectedPlayers++;
             Engine.BroadcastAll("OnConnectedToServer");
-            return NetworkConnectionError.NoError;
         }
 
         public static void Disconnect()
         {
+            connectingTo = null;
             if (peerType == NetworkPeerType.Disconnected) return;
             Dropped();
             Engine.BroadcastAll("OnDisconnectedFromServer", NetworkDisconnection.Disconnected);
@@ -208,7 +221,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             peerType = NetworkPeerType.Disconnected;
-            nextView = 0; maxConnections = 0; peerConnected = false; connectedHost = null; queueRunning = true;
+            nextView = 0; maxConnections = 0; peerConnected = false; connectedHost = null; connectingTo = null; queueRunning = true;
             natFacilitatorIP = ""; natFacilitatorPort = 0;
             sendingDisabled.Clear(); outbox.Clear(); incoming.Clear();
             MasterServer.Reset();

@@ -50,13 +50,14 @@ namespace Game.Tests
             Host.AddMasterServerHost(new HostData { gameType = MatchScene.GameType, gameName = "ana", comment = "Foca", connectedPlayers = 2, playerLimit = 2 });
             HostData free = Host.AddMasterServerHost(new HostData { gameType = MatchScene.GameType, gameName = "perro", comment = "Perro", connectedPlayers = 1, playerLimit = 2 });
             Host.AddMasterServerHost(new HostData { gameType = "OtroJuego", gameName = "luis", comment = "Tako", connectedPlayers = 1, playerLimit = 2 });
+            Host.AddMasterServerHost(new HostData { gameType = MatchScene.GameType, gameName = "mar", comment = "Foca", connectedPlayers = 1, playerLimit = 2 });
             lobby.canShow = true;
             Host.Frame();
-            Assert.Equal(new[] { "ana", "jugando ahora!", "perro", "Perro" }, Host.GuiLabels);
-            Assert.Single(Host.GuiButtons);
+            Assert.Equal(new[] { "ana", "jugando ahora!", "perro", "Perro", "mar", "Foca" }, Host.GuiLabels);
+            Assert.Equal(2, Host.GuiButtons.Count);
 
-            Host.PressGuiButton(0);
-            Host.Frame();
+            Host.PressGuiButton(0);   // the first free game; the connection comes a frame later
+            Host.Frames(2);
             Assert.Same(free, Host.ConnectedHost);
             Assert.Equal(2, free.connectedPlayers);
             Assert.Equal(("perro", "tako", "tako"), (PlayerConfig.getIns().usuarioNombre, PlayerConfig.getIns().usuarioVsNombre, ServerLogic.vsNombre));
@@ -186,6 +187,16 @@ namespace Game.Tests
             Assert.False(black.gameObject.activeSelf);
             Host.Frame();
             Assert.Equal("30", hud.Timer.text);
+            // A pass by Tab in the countdown's last second leaves the next player its whole turn.
+            float start = hud.StartTime;
+            match.EndTurn();   // (2, 0) passes; the server's (1, 1) has the turn
+            Assert.True(Host.RunUntil(() => hud.StartTime > start, 3));
+            Host.Run(29.2f);
+            Assert.Equal("1", hud.Timer.text);
+            match.EndTurn();
+            var next = MatchScene.Turn;
+            Host.Run(29);
+            Assert.Equal(next, MatchScene.Turn);
             NoErrors();
         }
 
