@@ -48,7 +48,7 @@ public class EncryptionTools : MonoBehaviour {
 		x.ComputeHash(System.Text.Encoding.ASCII.GetBytes(input));
 		byte[] s = x.Hash;
 		System.Text.StringBuilder sb = new System.Text.StringBuilder();
-		for (int i = 1; i < s.Length; i++)
+		for (int i = 0; i < s.Length; i++)
 		{
 			sb.Append(s[i].ToString("x2"));
 		}

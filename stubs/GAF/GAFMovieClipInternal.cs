@@ -23,11 +23,8 @@ namespace GAFInternal.Core
         /// <summary>Raised when a play runs its full duration and the clip stops.</summary>
         public event Action<IGAFMovieClip> on_stop_play;
 
-        public bool isPlaying { get; private set; }
-        /// <summary>Seconds played since the clip was last rewound.</summary>
-        public float time { get; private set; }
-        /// <summary>The frame last given to gotoAndStop.</summary>
-        public int currentFrame { get; private set; }
+        bool isPlaying;
+        float time;   // seconds played since the clip was last rewound
 
         /// <summary>Plays on from where the clip is; a clip that had run to its end starts over.</summary>
         public void play()
@@ -38,11 +35,10 @@ namespace GAFInternal.Core
 
         public void stop() { isPlaying = false; }
 
-        /// <summary>Stops and rewinds the clip to that frame (time counts again from 0).</summary>
+        /// <summary>Stops and rewinds the clip (time counts again from 0); there are no frames here.</summary>
         public void gotoAndStop(int frame)
         {
             isPlaying = false;
-            currentFrame = frame;
             time = 0f;
         }
 

@@ -33,8 +33,6 @@ namespace GAFInternal.Objects
     {
         protected List<T> m_BakedObjects = new List<T>();
 
-        /// <summary>Host access to the baked objects (the same list).</summary>
-
         public override void deepClear() { m_BakedObjects.Clear(); }
     }
 }

@@ -3,7 +3,7 @@
 // Seed (fresh on every App.Start / Build; see Store.cs):
 //   Players (id name/password gold diamonds conquests invasions defeats, favourite weapon id, character id):
 //     1 foca/1234     500 2 12 20  7  fav 2 U-Xplode           char 1 Foca   owns U-Xplode; accessory Cap
-//     2 tako/tako1    300 1 40 55 10  fav 8 Mrpina             char 2 Tako   owns Mrpina, Tesla; accessory Towdy
+//     2 tako/tako1    300 1 40 55 10  fav 8 Mrpina             char 2 Tako   owns Mrpina, Proton; accessory Towdy
 //     3 perro/perro1   50 0 35 41 12  fav 19 UltraMasterDuster char 3 Perro  owns MasterDuster, UltraMasterDuster; Spartan
 //     4 ana/ana1     1000 5 30 33  9  fav 1 XTR-5              char 1
 //     5 luis/luis1    200 0 25 30 15  fav 5 FuzzRifle          char 2        owns FuzzRifle; Mechahed, Chullo
@@ -170,8 +170,7 @@ namespace GameServer
             {
                 lock (s)
                 {
-                    // '|' and '-' would break the client's splitting of the ranking.
-                    if (user.Contains('|') || user.Contains('-') || s.ByName(user) != null) return Bool(false);
+                    if (s.ByName(user) != null) return Bool(false);
                     s.Add(user, password, 100, 0, 0, 0, 0, 1, 1, new int[0], new int[0], email);
                     return Bool(true);
                 }

@@ -55,7 +55,6 @@ namespace Spine
         public delegate void CompleteDelegate(AnimationState state, int trackIndex, int loopCount);
         public delegate void EventDelegate(AnimationState state, int trackIndex, Spine.Event e);
 
-        public event StartEndDelegate Start;
         public event StartEndDelegate End;
         public event CompleteDelegate Complete;
         public event EventDelegate Event;
@@ -132,7 +131,6 @@ namespace Spine
                 EndEntry(index, current);   // still current while End runs, as in Spine
             }
             tracks[index] = entry;
-            Start?.Invoke(this, index);
         }
 
         void EndEntry(int index, TrackEntry entry)

@@ -7,10 +7,7 @@ namespace Spine
 {
     public class BoneData
     {
-        public readonly string name;
         public float rotation;
-        public BoneData(string name) { this.name = name; }
-        public string Name => name;
         public float Rotation { get => rotation; set => rotation = value; }
     }
 
@@ -38,7 +35,7 @@ namespace Spine
 
         public Bone FindBone(string boneName)
         {
-            if (!bones.TryGetValue(boneName, out Bone bone)) bones[boneName] = bone = new Bone(new BoneData(boneName));
+            if (!bones.TryGetValue(boneName, out Bone bone)) bones[boneName] = bone = new Bone(new BoneData());
             return bone;
         }
 

@@ -7,8 +7,8 @@ using System.Linq;
 
 namespace UnityEngine.Rendering
 {
-    public enum ReflectionProbeUsage { Off, BlendProbes, BlendProbesAndSkybox, Simple }
-    public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
+    public enum ReflectionProbeUsage { Off, BlendProbes }
+    public enum ShadowCastingMode { Off, On }
 }
 
 namespace UnityEngine
@@ -29,12 +29,6 @@ namespace UnityEngine
         public Vector3 ViewportToWorldPoint(Vector3 p) =>
             transform.position + new Vector3((p.x * 2 - 1) * HalfWidth, (p.y * 2 - 1) * orthographicSize, p.z);
         public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(new Vector3(p.x / Screen.width, p.y / Screen.height, p.z));
-        public Vector3 WorldToViewportPoint(Vector3 p)
-        {
-            Vector3 d = p - transform.position;
-            return new Vector3((d.x / HalfWidth + 1) / 2, (d.y / orthographicSize + 1) / 2, d.z);
-        }
-        public Vector3 WorldToScreenPoint(Vector3 p) { Vector3 v = WorldToViewportPoint(p); return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
     }
 
     public class Material : Object
@@ -88,7 +82,6 @@ namespace UnityEngine
     public class LineRenderer : Renderer
     {
         public Vector3[] positions = new Vector3[2];
-        public float startWidth = 1f, endWidth = 1f;
         public void SetPosition(int index, Vector3 position)
         {
             if (index >= positions.Length) Array.Resize(ref positions, index + 1);
@@ -99,7 +92,6 @@ namespace UnityEngine
     public class TrailRenderer : Renderer
     {
         public float time = 5f;
-        public float startWidth = 1f, endWidth = 1f;
     }
 
 
@@ -107,7 +99,6 @@ namespace UnityEngine
     {
         public string text = "";
         public Color color = Color.white;
-        public int fontSize;
     }
 
     public class Mesh : Object
@@ -148,21 +139,16 @@ namespace UnityEngine
         public Color[] GetPixels() => (Color[])pixels.Clone();
         public void SetPixels(Color[] colors)
         {
-            if (colors.Length != pixels.Length) throw new ArgumentException("Array size must be at least width*height");
+            if (colors.Length != pixels.Length) throw new ArgumentException("the colours do not fill the texture");
             pixels = (Color[])colors.Clone();
         }
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
     }
 
     public class Sprite : Object
     {
         public Texture2D texture;
-        public Rect rect;
-        public float pixelsPerUnit = 100f;
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
-            new Sprite { texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit, name = texture?.name ?? "" };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, name = texture?.name ?? "" };
     }
 
     public class AudioClip : Object
@@ -188,10 +174,8 @@ namespace UnityEngine
             played.Add(clip);
             playingUntil = Time.time + (clip != null ? clip.length : 0f);
         }
-        public void Play(ulong delay) => Play();
         public void Stop() => playingUntil = -1f;
         public void PlayOneShot(AudioClip oneShot) { played.Add(oneShot); }
-        public void PlayOneShot(AudioClip oneShot, float volumeScale) { played.Add(oneShot); }
     }
 
 
@@ -202,9 +186,6 @@ namespace UnityEngine
         public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         public readonly List<string> triggers = new List<string>();
         public void SetBool(string name, bool value) => parameters[name] = value;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
-        public void SetFloat(string name, float value) => parameters[name] = value;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0f;
         public void SetTrigger(string name) { triggers.Add(name); parameters[name] = true; }
     }
 

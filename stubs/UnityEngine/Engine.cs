@@ -20,8 +20,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
-        internal string methodName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitingOn;
         internal float resumeAt;
@@ -166,7 +164,6 @@ namespace UnityEngine
         {
             if (Application.quitRequested) return;   // the player has exited
             Time.deltaTime = dt;
-            Time.frameCount++;
             RunStarts();
             Time.fixedAccumulator += dt;
             while (Time.fixedAccumulator >= Time.fixedDeltaTime - 1e-6f)
@@ -196,18 +193,12 @@ namespace UnityEngine
         // ---- coroutines ----
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var c = new Coroutine { owner = owner, root = routine };
+            var c = new Coroutine { owner = owner };
             if (routine == null) { c.done = true; return c; }
-            c.methodName = routine.GetType().Name.Split('>')[0].TrimStart('<');
             c.stack.Push(routine);
             coroutines.Add(c);
             Advance(c);
             return c;
-        }
-
-        internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
-        {
-            foreach (Coroutine c in coroutines.Where(c => c.owner == owner && which(c)).ToList()) { c.done = true; coroutines.Remove(c); }
         }
 
         static bool Ready(Coroutine c, bool endOfFrame)
@@ -254,7 +245,6 @@ namespace UnityEngine
         // ---- Invoke ----
         internal static void AddInvoke(MonoBehaviour b, string method, float time, float repeat) => invokes.Add((b, method, Time.time + time, repeat));
         internal static void CancelInvoke(MonoBehaviour b, string method) => invokes.RemoveAll(i => i.owner == b && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour b, string method) => invokes.Any(i => i.owner == b && (method == null || i.method == method));
 
         static void RunInvokes()
         {
@@ -326,9 +316,8 @@ namespace UnityEngine
         {
             string scene = pendingScene;
             pendingScene = null;
-            foreach (GameObject g in objects.Where(g => g.transform.parent == null && !g.keepOnLoad).ToList()) DestroyNow(g);
+            foreach (GameObject g in objects.Where(g => g.transform.parent == null).ToList()) DestroyNow(g);
             Application.loadedLevelName = scene;
-            Time.timeSinceLevelLoad = 0;
             Host.SceneLoaded(scene);
             if (pendingOperation != null) { pendingOperation.isDone = true; pendingOperation = null; }
             Broadcast("OnLevelWasLoaded");
@@ -403,7 +392,7 @@ namespace UnityEngine
         {
             for (Type t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsNotSerialized && Serializable(f.FieldType))
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && Serializable(f.FieldType))
                         yield return f;
         }
 
@@ -411,7 +400,7 @@ namespace UnityEngine
             t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) ||
             t.IsArray && t.GetArrayRank() == 1 && Serializable(t.GetElementType()) ||
             t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && Serializable(t.GetGenericArguments()[0]) ||
-            (t.IsValueType || t.IsClass) && !t.IsGenericType && !typeof(Delegate).IsAssignableFrom(t) && t.Namespace != "System" && (t.IsSerializable || t.Namespace == "UnityEngine");
+            (t.IsValueType || t.IsClass) && !t.IsGenericType && !typeof(Delegate).IsAssignableFrom(t) && t.Namespace != "System" && (t.IsDefined(typeof(SerializableAttribute)) || t.Namespace == "UnityEngine");
 
         static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth = 0)
         {

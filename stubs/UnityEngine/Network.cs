@@ -9,10 +9,10 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum NetworkPeerType { Disconnected, Server, Client, Connecting }
-    public enum NetworkConnectionError { NoError = 0, ConnectionFailed = 15 }
-    public enum NetworkDisconnection { LostConnection = 20, Disconnected = 19 }
-    public enum RPCMode { Server = 0, Others = 1, All = 2, OthersBuffered = 5 }
+    public enum NetworkPeerType { Disconnected, Server, Client }
+    public enum NetworkConnectionError { NoError, ConnectionFailed }
+    public enum NetworkDisconnection { LostConnection, Disconnected }
+    public enum RPCMode { Server, Others, All, OthersBuffered }
 
     public struct NetworkPlayer
     {
@@ -87,6 +87,7 @@ namespace UnityEngine
             set { queueRunning = value; while (queueRunning && incoming.Count > 0) Deliver(incoming.Dequeue()); }
         }
 
+        /// <summary>False: the peers meet in this one program, with no address of their own (so MainMenu asks for NAT).</summary>
         public static bool HavePublicAddress() => false;
 
         public static NetworkConnectionError InitializeServer(int connections, int listenPort, bool useNat)
@@ -167,7 +168,7 @@ namespace UnityEngine
         static void Deliver((NetworkView view, NetworkViewID id, string method, object[] args) m)
         {
             NetworkView view = m.view ?? FindView(m.id);
-            if (view == null) { Debug.LogWarning("Could not find the network view " + m.id + " for RPC " + m.method); return; }
+            if (view == null) { Debug.LogWarning("no view " + m.id + " for the RPC " + m.method); return; }
             Invoke(view, m.method, m.args);
         }
 
@@ -189,7 +190,7 @@ namespace UnityEngine
                 catch (TargetInvocationException e) { Host.Report(e.InnerException); }
                 catch (ArgumentException e) { Host.Report(e); }
             }
-            if (!found) Debug.LogError("RPC call failed because the function '" + method + "' does not exist in any script attached to'" + view.gameObject.name + "'");
+            if (!found) Debug.LogError("no [RPC] method " + method + " on " + view.gameObject.name);
         }
 
         static MethodInfo FindRPC(Type type, string name, int count)
@@ -227,7 +228,7 @@ namespace UnityEngine
 
         public static void RegisterHost(string gameTypeName, string gameName, string comment)
         {
-            if (!Network.isServer) { Debug.LogError("It's not possible to register a host until it is running."); return; }
+            if (!Network.isServer) { Debug.LogError("RegisterHost: not a server"); return; }
             registered = new HostData
             {
                 gameType = gameTypeName, gameName = gameName, comment = comment, guid = Network.OwnGuid,

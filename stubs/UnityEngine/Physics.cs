@@ -100,13 +100,6 @@ namespace UnityEngine
         internal override Vector2 half => sizeValue / 2;
     }
 
-    public class CircleCollider2D : Collider2D
-    {
-        [SerializeField] internal float radiusValue = 0.5f;
-        public float radius { get => radiusValue; set => radiusValue = value; }
-        internal override Vector2 half => new Vector2(radiusValue, radiusValue);
-    }
-
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }

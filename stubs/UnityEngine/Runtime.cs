@@ -15,8 +15,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float smoothDeltaTime => deltaTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static int frameCount { get; internal set; }
-        public static float timeSinceLevelLoad { get; internal set; }
         internal static float fixedAccumulator;
     }
 
@@ -25,10 +23,6 @@ namespace UnityEngine
         public static void Log(object message) => Host.Log("" + message);
         public static void LogWarning(object message) => Host.Log("warning: " + message);
         public static void LogError(object message) => Host.Log("error: " + message);
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
 
@@ -45,13 +39,9 @@ namespace UnityEngine
         public static void Quit() => Engine.Quit();
     }
 
-    public enum KeyCode
-    {
-        None, Backspace, Tab, Return, Escape, Space, KeypadEnter, LeftShift, RightShift, LeftControl, RightControl,
-        LeftArrow, RightArrow, UpArrow, DownArrow, A, D, S, W, Mouse0, Mouse1
-    }
+    public enum KeyCode { Tab, Return, Escape, KeypadEnter, LeftShift, LeftControl }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Ended }
 
     public struct Touch
     {
@@ -85,14 +75,14 @@ namespace UnityEngine
         internal static void Clear() { EndFrame(); held.Clear(); axes.Clear(); mouseHeld.Clear(); touchList = new List<Touch>(); mousePosition = Vector3.zero; }
     }
 
-    public struct Resolution { public int width; public int height; public int refreshRate; }
+    public struct Resolution { public int width; public int height; }
 
     public static class Screen
     {
         public static int width { get; internal set; } = 1280;
         public static int height { get; internal set; } = 720;
         public static bool fullScreen { get; set; }
-        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
+        public static Resolution currentResolution => new Resolution { width = width, height = height };
         public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
     }
 
@@ -100,25 +90,19 @@ namespace UnityEngine
     {
         internal static readonly Dictionary<string, object> values = new Dictionary<string, object>();
         public static void SetInt(string key, int value) => values[key] = value;
-        public static void SetFloat(string key, float value) => values[key] = value;
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-        public static bool HasKey(string key) => values.ContainsKey(key);
         public static void Save() { }
     }
 
     public static class Resources
     {
         internal static readonly List<(string path, Object asset)> assets = new List<(string, Object)>();
-        public static Object Load(string path) => Load<Object>(path);
         public static T Load<T>(string path) where T : Object =>
             assets.Where(a => a.path == path).Select(a => a.asset).OfType<T>().FirstOrDefault()
             ?? (typeof(T) == typeof(GameObject) || typeof(T) == typeof(Object) ? null : Placeholder.Make<T>(path));
         public static T[] LoadAll<T>(string path) where T : Object =>
             assets.Where(a => a.path == path || a.path.StartsWith(path.TrimEnd('/') + "/")).Select(a => a.asset).OfType<T>().ToArray();
-        public static Object[] LoadAll(string path) => LoadAll<Object>(path);
     }
 
     /// <summary>Missing art (clips, sprites, materials, textures): a blank placeholder of the asked type.</summary>
@@ -135,29 +119,24 @@ namespace UnityEngine
 
     public class AssetBundle : Object { }
 
-    public class WWW : IDisposable
+    public class WWW
     {
         readonly Task<string> request;
         string body;
 
         public WWW(string url)
         {
-            this.url = url;
             request = Task.Run(async () =>
             {
                 try { using var client = new HttpClient(); return await client.GetStringAsync(url); }
-                catch (Exception e) { error = e.Message; return ""; }
+                catch (Exception) { return ""; }
             });
         }
 
-        public string url { get; }
-        public string error { get; private set; }
         public bool isDone => request.IsCompleted;
         public string text { get { WaitDone(); return body; } }
-        public AssetBundle assetBundle => new AssetBundle { name = url };
-        public float progress => isDone ? 1f : 0f;
+        public AssetBundle assetBundle => new AssetBundle();
         public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url);
-        public void Dispose() { }
 
         /// <summary>The frame waits for the answer (up to 30 s of real time), so a run is repeatable.</summary>
         internal void WaitDone()

@@ -49,7 +49,7 @@ namespace Game.Tests
             level.Texture.SetPixels(pixels);
             level.Terrain = Root("Level", new Vector3(0, 0, 1), typeof(SpriteRenderer), typeof(BoxCollider));
             level.Terrain.tag = "CollisionGraphic";
-            level.Terrain.GetComponent<SpriteRenderer>().sprite = Sprite.Create(level.Texture, new Rect(0, 0, TextureWidth, TextureHeight), new Vector2(0.5f, 0.5f), PixelsPerUnit);
+            level.Terrain.GetComponent<SpriteRenderer>().sprite = Sprite.Create(level.Texture, new Rect(0, 0, TextureWidth, TextureHeight), new Vector2(0.5f, 0.5f));
             level.Terrain.GetComponent<BoxCollider>().size = new Vector3(Width, Height, 0.2f);
 
             Root("LimitUp", new Vector3(0, Height / 2)); Root("LimitDown", new Vector3(0, -Height / 2));
@@ -133,7 +133,7 @@ namespace Game.Tests
         /// <summary>
         /// Registers one WeaponData per weapon under Resources "Weapons" (WeaponController's key is the
         /// name field); each bullet prefab is named as its weapon, tagged "Bullet", with its behaviour,
-        /// a Rigidbody2D, a CircleCollider2D and a child sprite with a trail. Registered once per test.
+        /// a Rigidbody2D, a 0.2 x 0.2 BoxCollider2D and a child sprite with a trail. Registered once per test.
         /// </summary>
         public static Dictionary<string, WeaponData> Weapons()
         {
@@ -151,7 +151,7 @@ namespace Game.Tests
                     {
                         b.tag = "Bullet";
                         foreach (Type t in new[] { w.bullet, typeof(Rigidbody2D), typeof(SpriteRenderer), typeof(AudioSource), typeof(SkeletonAnimation) }) b.AddComponent(t);
-                        b.AddComponent<CircleCollider2D>().radius = 0.1f;
+                        b.AddComponent<BoxCollider2D>().size = new Vector2(0.2f, 0.2f);
                         Make("Sprite", b.transform, Vector3.zero, true, typeof(SpriteRenderer), typeof(TrailRenderer));
                     });
                 Host.Register("Weapons/" + w.name, d);

@@ -201,7 +201,7 @@ namespace Game.Tests
             MatchScene match = MatchScene.Server("Asteroide").Join("tako", PlayerAvatar.Tako);
             foreach (PlayerController p in Level.Players) p.transform.position = new Vector3(30, 0);   // blown out of the stage
             Host.Frames(2);
-            Assert.Empty(GameManager.localPlayers.Where(p => p.activeSelf));
+            Assert.DoesNotContain(GameManager.localPlayers, p => p.activeSelf);
             Assert.Equal(4, MatchScene.Sent("removePLayerRPC").Count);
             Assert.Single(MatchScene.Sent("sendGanadaRPC"));
             Assert.True(Host.RunUntil(() => server.ByName("foca").Defeats == 8, 5));

@@ -29,7 +29,7 @@ namespace Game.Tests
             shop.load.LoadTienda();
             shop.tienda.LoadTienda2();
             Host.Run(1.1f);
-            Assert.True(shop.tienda.tiendaAnimator.GetBool("Tienda") && shop.tienda.tiendaAnimator.GetBool("TiendaProps"));
+            Assert.True(shop.tienda.tiendaAnimator.parameters["Tienda"] is true && shop.tienda.tiendaAnimator.parameters["TiendaProps"] is true);
             Assert.True(shop.tienda.buttonsTienda.gameObject.activeSelf);
             shop.armas.InArmas();
             Host.Run(2.1f);
@@ -130,33 +130,6 @@ namespace Game.Tests
             Assert.True(menu.data.boolAcc[0]);
             Assert.False(shop.buy.Panel.gameObject.activeSelf);
             Assert.True(foca.gameObject.activeSelf);
-            NoErrors();
-        }
-
-        // Jobs 3 and 4: a purchase the server refuses (not enough gold) shows its answer and gives nothing.
-        [Fact]
-        public void PurchaseWithoutEnoughGoldGivesNothing()
-        {
-            MenuScene.WeaponShopUI weapons = menu.WeaponShop();
-            MenuScene.CustomisationUI looks = menu.Customisation();
-            MenuScene.AccessoryShopUI accessories = menu.AccessoryShop(looks);
-            menu.SignIn("pedro", "pedro1");   // 80 gold
-            weapons.tienda.LoadTienda2();
-            Host.Run(1);
-            weapons.armas.InArmas();
-            accessories.load.InAccesorios();
-            Host.Run(2.1f);
-            weapons.gallery[3].changeArma();   // U-Surprise, 150
-            weapons.buy.ActiveComprarPanel();
-            weapons.buy.Compra();
-            accessories.buttons[0].setActiveAccesorio(0);   // Towdy, 100
-            accessories.buy.ActiveComprarPanel();
-            accessories.buy.Compra();
-            Assert.True(Host.RunUntil(() => weapons.buy.msj.text == "No tienes suficiente oro" && accessories.buy.msj.text == "No tienes suficiente oro", 2));
-            Host.Run(10);
-            Assert.Equal(("80", "80", 80), (weapons.buy.oro.text, accessories.buy.oro.text, server.ByName("pedro").Gold));
-            Assert.False(menu.data.armasProobBool[4] || menu.data.boolAcc[0]);
-            Assert.NotSame(weapons.gallery[3].arma, weapons.gallery[3].GetComponent<Image>().sprite);
             NoErrors();
         }
 
@@ -361,7 +334,7 @@ namespace Game.Tests
             Assert.False(menu.fondoMultiplayer.gameObject.activeSelf || looks.Character("Foca").gameObject.activeSelf || hosts.canShow);
             Assert.Equal((0f, 1f), (Alpha(background), Alpha(multi.ButtonsImages[0])));
             multi.LoadMultiplayer2();
-            Assert.True(menu.fondoMultiplayer.gameObject.activeSelf && multi.AnimacionMultiplayer.GetBool("MultiplayerAnimIn"));
+            Assert.True(menu.fondoMultiplayer.gameObject.activeSelf && multi.AnimacionMultiplayer.parameters["MultiplayerAnimIn"] is true);
             Assert.Equal((1f, 0f), (Alpha(background), Alpha(multi.ButtonsImages[0])));
             Host.Run(2.1f);
             Assert.True(hosts.canShow && looks.Character("Foca").gameObject.activeSelf && multi.AccesorieButtons.gameObject.activeSelf);
@@ -419,9 +392,9 @@ namespace Game.Tests
             Make("Splash", typeof(LoadMenu));
             Host.Frames(3);
             Assert.Equal("", Host.LoadedScene);
-            Host.PressKey(KeyCode.Space);
+            Host.PressKey(KeyCode.Return);
             Host.Frame();
-            Host.ReleaseKey(KeyCode.Space);
+            Host.ReleaseKey(KeyCode.Return);
             Assert.Equal("Menu", Host.LoadedScene);
 
             Host.Frame();

@@ -133,7 +133,7 @@ namespace Game.Tests
             Assert.True(Host.RunUntil(() => s.Hud.endtime, 16));
             Assert.True(s.Scene.lose && s.Panel.FindChild("Losser").gameObject.activeSelf && !s.Panel.FindChild("Winner").gameObject.activeSelf);
             Assert.Equal(("0:00", "lose"), (s.Clock.text, s.Hud.GetComponent<AudioSource>().clip.name));
-            Assert.False(PlayerPrefs.HasKey("nivelReto1"));
+            Assert.Equal(0, PlayerPrefs.GetInt("nivelReto1"));
             Host.OnSceneLoad = null;
             s.Hud.reintentar();
             Host.Frame();

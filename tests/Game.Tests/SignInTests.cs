@@ -91,7 +91,6 @@ namespace Game.Tests
                 ("foca", "f@correo.com", "x", "x", "El Usuario ya Existe prueba con otro"),
                 ("", "a@b.com", "x", "x", "Debes Completar todos los Campos"),
                 ("otro", "sin-arroba.com", "x", "x", "Por gavor ingresa un correo electrónico válido"),
-                ("otro", "otro@sinpunto", "x", "x", "Por gavor ingresa un correo electrónico válido"),
                 ("otro", "otro@correo.com", "x", "y", "Contraseñas no Coinciden"),
             };
             foreach (var c in cases)

@@ -70,7 +70,7 @@ namespace Game.Tests
         /// <summary>The peer passes its turns (restartTimerNow, as its GameManager.nextTurn sends) until this side has one.</summary>
         public PlayerController OwnTurn()
         {
-            while (!Active.CompareTag("Player")) Host.DeliverRPC(View, "restartTimerNow");
+            while (Active.tag != "Player") Host.DeliverRPC(View, "restartTimerNow");
             Host.Frame(Time.fixedDeltaTime);
             return Player;
         }

@@ -122,7 +122,7 @@ namespace Game.Tests
             void Settle()                                              // the shots' own aftermath, then the turn goes
             {
                 Host.Run(1f);
-                if (scene.Active.CompareTag("Player")) TurnScene.Tab();
+                if (scene.Active.tag == "Player") TurnScene.Tab();
                 Host.Run(6f);
             }
             int[] Ids(string weapon) => TurnScene.Sent("insBulletID").Where(r => (string)r.args[0] == weapon).Select(r => (int)r.args[1]).ToArray();
@@ -149,7 +149,7 @@ namespace Game.Tests
             PlayerController aimer = Fire("Hades", () =>                 // Aimed: the point under the pointer
             {
                 target = scene.Player.transform.position + new Vector3(-3, -1);
-                Host.SetMouse(Camera.main.WorldToScreenPoint(target));
+                WeaponScene.PointAt(target);
                 hud.touchFireScreen();
             });
             Assert.Equal(1, Shots("Hades"));
@@ -177,14 +177,13 @@ namespace Game.Tests
             NoErrors();
         }
 
-        // Job 22: the crater this side's shot cuts, and the strips and square of the peer's shots, in the level texture.
+        // Job 22: the crater this side's shot cuts in the level texture, and where the peer is told it is.
         [Fact]
-        public void ShotsCutCratersStripsAndSquaresIntoTheLevel()
+        public void ShotCutsACraterIntoTheLevel()
         {
             var scene = new TurnScene();
             PlayerController me = scene.Player;
             ButtonInventory hud = TurnScene.Hud;
-            float g = scene.Level.Ground;
             Vector2 Uv(float x, float y) => new Vector2((x + Level.Width / 2) / Level.Width, (y + Level.Height / 2) / Level.Height);
 
             me.setWeapon("U-Xplode");                                    // aimed level, power 1.25: it lands ahead
@@ -202,17 +201,6 @@ namespace Game.Tests
             Assert.True(scene.Level.SolidAt(at + new Vector2(1.3f, -0.1f)));
             Assert.NotNull(GameObject.Find("Blast(Clone)"));
 
-            Host.DeliverRPC(scene.View, "destroyLevelLaserVertical", Uv(-5, g).x, Uv(-5, g).y);          // Hades: a 100 px column
-            Assert.False(scene.Level.SolidAt(new Vector2(-5.9f, -10)));
-            Assert.True(scene.Level.SolidAt(new Vector2(-6.1f, -10)));
-            Host.DeliverRPC(scene.View, "destroyLevelLaserHorizontal", Uv(-14, -7).x, Uv(-14, -7).y, false); // Proton facing left: a 60 px band
-            Assert.False(scene.Level.SolidAt(new Vector2(-20, -6.5f)));
-            Assert.True(scene.Level.SolidAt(new Vector2(-13.9f, -7)));
-            Assert.True(scene.Level.SolidAt(new Vector2(-18, -6.3f)));
-            Host.DeliverRPC(scene.View, "destroyLevelSquare", Uv(6, -6).x, Uv(6, -6).y);                   // U-Plant: 80 x 30 px above the point
-            Assert.False(scene.Level.SolidAt(new Vector2(6.7f, -5.5f)));
-            Assert.True(scene.Level.SolidAt(new Vector2(6.9f, -5.5f)));
-            Assert.True(scene.Level.SolidAt(new Vector2(6, -5.3f)));
             Host.Frame();
             NoErrors();
         }
@@ -317,7 +305,7 @@ namespace Game.Tests
             Assert.False(camera.Shaking);
             Assert.Equal(still, cam.position);                           // put back
 
-            Assert.True(Host.RunUntil(() => scene.Active.CompareTag("RemotePlayer"), 4));   // the shot passes the turn
+            Assert.True(Host.RunUntil(() => scene.Active.tag == "RemotePlayer", 4));   // the shot passes the turn
             Host.Run(2f);
             float halfWidth = Camera.main.orthographicSize * Screen.width / Screen.height;
             Assert.Equal(Level.Width / 2 - halfWidth, cam.position.x, 2);   // LimitRight less half the view

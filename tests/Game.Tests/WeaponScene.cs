@@ -82,10 +82,17 @@ namespace Game.Tests
         {
             shooter.setWeapon(weapon);
             Run(0.2f);
-            if (aim != null) Host.SetMouse(Camera.main.WorldToScreenPoint(aim.Value));
+            if (aim != null) PointAt(aim.Value);
             Hud.touchFireScreen();
             Run(hold);
             Hud.upTouchFireScreen();
+        }
+
+        /// <summary>Puts the pointer over the world point, by the camera's ScreenToWorldPoint (a linear map).</summary>
+        public static void PointAt(Vector3 world)
+        {
+            Vector3 o = Camera.main.ScreenToWorldPoint(Vector3.zero), u = Camera.main.ScreenToWorldPoint(new Vector3(1, 1)) - o;
+            Host.SetMouse(new Vector3((world.x - o.x) / u.x, (world.y - o.y) / u.y, world.z - o.z));
         }
 
         /// <summary>
@@ -163,7 +170,7 @@ namespace Game.Tests
             egg.minTime = 1; egg.maxTime = 2;
             egg.Boom = Child(egg.gameObject, "Humo", typeof(SpriteRenderer));
             egg.Boom.SetActive(false);
-            Object.DestroyImmediate(egg.GetComponent<Rigidbody2D>());   // the egg falls by its own steps
+            egg.GetComponent<Rigidbody2D>().isKinematic = true;   // the egg falls by its own steps
             foreach (string n in new[] { "BumbaGun", "Hades", "Proton" }) w[n].Bullet.GetComponent<Rigidbody2D>().gravityScale = 0;   // they float, climb, stay
             // Hades strikes down a column under it; Proton's laser reaches 50 units ahead of its muzzle.
             Collider(w["Hades"].Bullet, new Vector2(1.5f, 30), new Vector2(0, -15));
@@ -174,8 +181,7 @@ namespace Game.Tests
 
         static void Collider(GameObject prefab, Vector2 size, Vector2 offset)
         {
-            Object.DestroyImmediate(prefab.GetComponent<Collider2D>());
-            var box = prefab.AddComponent<BoxCollider2D>();
+            var box = prefab.GetComponent<BoxCollider2D>();
             box.size = size; box.offset = offset;
         }
 
