@@ -133,7 +133,7 @@ public class HudControllerRetos : MonoBehaviour {
 
 	public void Ganar(){
 
-		if (HUDwin && !winYa) {
+		if (HUDwin && !winYa && !HUDlose) {
 			print("Ganaste");
 			panelMensaje.gameObject.SetActive (true);
 			PlayerConfig.retosEnable = true;
@@ -175,6 +175,7 @@ public class HudControllerRetos : MonoBehaviour {
 				
 			}
 			endtime = true;
+			startTime = false;
 			panelMensaje.gameObject.SetActive (true);
 			if(HUDwin){
 				print ("HUDwin: " + HUDwin);

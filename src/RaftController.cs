@@ -156,6 +156,7 @@ public class RaftController : MonoBehaviour
             {
                 Leaving = false;
                 this.gameObject.transform.GetComponent<Rigidbody2D>().isKinematic = true;
+                this.gameObject.transform.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
 
             }
 

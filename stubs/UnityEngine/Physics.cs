@@ -144,13 +144,12 @@ namespace UnityEngine
                 return dx * dx + dy * dy <= radius * radius;
             }).ToArray();
 
-        /// <summary>One fixed step: each live body that is not kinematic takes gravity and the pending forces, then moves by its velocity.</summary>
+        /// <summary>One fixed step: each live body that is not kinematic takes gravity and the pending forces; every one moves by its velocity.</summary>
         internal static void Step(float dt)
         {
             foreach (Rigidbody2D b in Engine.FindAll(typeof(Rigidbody2D)).Cast<Rigidbody2D>().ToList())
             {
-                if (b.isKinematic) { b.force = Vector2.zero; continue; }
-                b.velocity += (gravity * b.gravityScale + b.force) * dt;
+                if (!b.isKinematic) b.velocity += (gravity * b.gravityScale + b.force) * dt;
                 b.force = Vector2.zero;
                 b.transform.position += (Vector3)(b.velocity * dt);
             }

@@ -58,10 +58,11 @@ namespace Game.Tests
             NoErrors();
         }
 
-        // Job 26: the teddies challenge is won (progress saved, back to the menu) and the plants challenge is
-        // lost when its time runs out; retrying reloads it.
+        // Job 26: the teddies challenge is won (progress saved, back to the menu), then lost on time at its next
+        // level, and the plants challenge is lost when its time runs out; hits after the loss win nothing;
+        // retrying reloads it.
         [Fact]
-        public void TeddiesAreWonAndPlantsLostOnTime()
+        public void TeddiesAreWonThenLostAndPlantsLostOnTime()
         {
             RetosScene s = null;
             Host.OnSceneLoad = RetosScene.Loads(n => s = RetosScene.Build(n));
@@ -93,6 +94,18 @@ namespace Game.Tests
             Host.Run(2.9f);
             Assert.DoesNotContain(teddies, t => t);             // they fell off the bottom
             Assert.True(Host.RunUntil(() => Host.LoadedScene == "Retos", 0.2f));
+
+            Host.LoadScene("Reto1");                             // level 2: its time runs out with a shot still flying
+            Assert.True(Host.RunUntil(() => s.Clock.text == "0:01", 160));
+            shot = Shoot(0.5f);
+            Assert.True(Host.RunUntil(() => s.Hud.endtime, 2));
+            Host.Run(4);
+            Assert.False(s.Player.enabled);
+            foreach (TeddyController teddy in Object.FindObjectsOfType<TeddyController>()) Host.Collide(teddy.gameObject, shot);
+            Host.Frames(2);
+            Assert.Equal("Teddies: 4/4", s.Value.text);
+            Assert.True(s.Panel.FindChild("Losser").gameObject.activeSelf && !s.Panel.FindChild("Winner").gameObject.activeSelf);
+            Assert.Equal(1, PlayerPrefs.GetInt("nivelReto0"));   // still lost
 
             Host.LoadScene("Reto2");
             Host.Frame();
@@ -133,7 +146,10 @@ namespace Game.Tests
             Assert.True(Host.RunUntil(() => s.Hud.endtime, 16));
             Assert.True(s.Scene.lose && s.Panel.FindChild("Losser").gameObject.activeSelf && !s.Panel.FindChild("Winner").gameObject.activeSelf);
             Assert.Equal(("0:00", "lose"), (s.Clock.text, s.Hud.GetComponent<AudioSource>().clip.name));
-            Assert.False(PlayerPrefs.HasKey("nivelReto1"));
+            shot = Shoot(0.5f);                                  // a late hit on Charles Winston
+            Host.Trigger(s.Boss.gameObject, shot.GetComponent<Collider2D>());
+            Host.Run(3);
+            Assert.False(s.Panel.FindChild("Winner").gameObject.activeSelf || PlayerPrefs.HasKey("nivelReto1"));
             Host.OnSceneLoad = null;
             s.Hud.reintentar();
             Host.Frame();
@@ -143,7 +159,8 @@ namespace Game.Tests
 
         // Job 26, the other two challenges' own pieces: at the plants' last level the plants fall around the dog
         // and the last seconds' weapon hits Charles Winston (won, nothing more to save); on the raft the takos
-        // are saved, a shark breaks it, the tide lifts it off to count them; quitting goes back to the menu.
+        // are saved, a shark breaks it, the tide lifts it off to count them and it comes back for a second trip;
+        // quitting goes back to the menu.
         [Fact]
         public void BossIsHitAndTakosAreRescuedOnTheRaft()
         {
@@ -207,18 +224,27 @@ namespace Game.Tests
             Assert.Equal((-30f, 0f), (raft.position.x, raft.GetComponent<SpriteRenderer>().color.a));
             Assert.True(Host.RunUntil(() => raft.GetComponent<Collider2D>().enabled && raft.position.x == -7f, 5));
 
-            Board();
             Transform water = s.Atlantis.frontier.transform;
-            s.Scene.OnkeyShift();
-            Assert.True(Host.RunUntil(() => (raft.position = new Vector3(raft.position.x, water.position.y + 0.3f)).y >= 8.56f, 10));   // afloat on the rising water (once the ebb has run out)
-            s.Scene.OnkeyUpShift();
-            Assert.InRange(s.Atlantis.playableGround.GetComponent<Renderer>().material.GetFloat("_YCutOff"), 0.9f, 0.92f);
-            Assert.True(Host.RunUntil(() => s.Raft.takitosSalvados == 3, 1));
-            Assert.Equal("Takos: 3/10", s.Value.text);
-            Host.Frame();
-            Assert.DoesNotContain(takos, t => t);
-            Host.Run(2);
-            Assert.True(water.position.y < 8 && !s.Scene.lose);   // the tide goes back down
+            void Trip(int saved)
+            {
+                Board();
+                s.Scene.OnkeyShift();
+                Assert.True(Host.RunUntil(() => (raft.position = new Vector3(raft.position.x, water.position.y + 0.3f)).y >= 8.56f, 10));   // afloat on the rising water (once the ebb has run out)
+                s.Scene.OnkeyUpShift();
+                Assert.InRange(s.Atlantis.playableGround.GetComponent<Renderer>().material.GetFloat("_YCutOff"), 0.9f, 0.92f);
+                Assert.True(Host.RunUntil(() => s.Raft.takitosSalvados == saved, 1));
+                Assert.Equal("Takos: " + saved + "/10", s.Value.text);
+                Host.Frame();
+                Assert.DoesNotContain(takos, t => t);
+                Host.Run(2);
+                Assert.True(water.position.y < 8 && !s.Scene.lose);   // the tide goes back down
+            }
+            Trip(3);
+            Assert.True(Host.RunUntil(() => !raft.GetComponent<Rigidbody2D>().isKinematic, 8));
+            Host.Run(1);
+            Assert.Equal(-7f, raft.position.x);                  // back at its start for the next trip
+            takos = Object.FindObjectsOfType<PlayerController>().Where(p => p.name == "Takito(Clone)").ToArray();
+            Trip(6);                                             // the three that fell meanwhile, counted with the first three
 
             s.Hud.meDoy();
             Assert.Equal(("Menu", true), (PlayerConfig.getIns().action, PlayerConfig.retosEnable));
