@@ -16,7 +16,7 @@ public class BumbaGunBulletBehaviour : BulletBehaviour {
 				Destroy(gameObject);
 			}
 		}
-		transform.Translate(new Vector3(0.01f, Mathf.Sin (Time.time)* 0.005f, 0), Space.World);
+		transform.Translate(new Vector3(0.01f, Mathf.Sin (Time.time)* 0.005f, 0), Space.Self);
 		GameManager.sendBulletPos (transform.position.Get2DVec (), transform.rotation);
 	}
 	

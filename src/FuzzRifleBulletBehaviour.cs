@@ -5,6 +5,11 @@ using UnityEngine;
 /// </summary>
 public class FuzzRifleBulletBehaviour : BulletBehaviour {
 
+    public override void Start()
+    {
+        autoFire = true;
+    }
+
     public override void FixedUpdate()
     {
         base.FixedUpdate();

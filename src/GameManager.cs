@@ -1068,7 +1068,7 @@ public class GameManager : MonoBehaviour
 				netView.RPC("insPlant", RPCMode.Others, localPlayers[localIndex].transform.position.x, localPlayers[localIndex].transform.position.y);
 			}
 		}
-		else if(localIndex == -1 && remoteIndex != -1)
+		else if(remoteIndex != -1)
 		{
 			RaycastHit info;
 			Physics.Raycast(remotePlayers[remoteIndex].transform.position, Vector3.forward, out info);

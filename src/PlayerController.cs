@@ -105,6 +105,7 @@ public class PlayerController : MonoBehaviour {
     private RaycastHit hitRight;
     private bool profeSpawned = false;
     private bool pinaCoRun = false;
+    private bool timeOutRun = false;
 
     //Combo
     private GameObject Combo;
@@ -1349,6 +1350,7 @@ public class PlayerController : MonoBehaviour {
 				if (hit.collider != null) {
 					if (hit.collider.tag == "Player" || hit.collider.tag == "RemotePlayer") {
 						GameManager.insChicle (hit.collider.gameObject);
+						GameManager.setTurnLost (hit.collider.gameObject);
 						GameManager.bulletHit (hit.collider.gameObject, "BumbaRifle(Clone)", transform.position.x);
 					}
 				}
@@ -1527,8 +1529,9 @@ public class PlayerController : MonoBehaviour {
 		Bone punta = spine.skeleton.FindBone ("Punta_UltraMasterDuster");
 		Vector3 fireSocket = this.transform.TransformPoint (new Vector3 (punta.WorldX,punta.WorldY));
 		GameManager.updateMeleePhysics (absorvedPlayer, (reticle.transform.position - fireSocket).normalized * (float)WeaponController.weapons[equippedWeapon].meleeForce, fireSocket);
-		GameManager.setAbsorver(absorvedPlayer, transform.position.x);
+		GameManager.setSpit(absorvedPlayer);
 		absorvedPlayer = null;
+		hasAbsorved = false;
 	}
     #endregion
     
@@ -1709,6 +1712,7 @@ public class PlayerController : MonoBehaviour {
 			if (turnsToRespawn == 0) {
 				hadesFalling = false;
 				HadesFallSpawn ();
+				restoreGravity ();
 			}
 		}
 		if(isStinking)
@@ -1890,8 +1894,9 @@ public class PlayerController : MonoBehaviour {
             StartCoroutine(PINATIME());
             pinaCoRun = true;
         }
-        if(trackIndex ==100)
+        if(trackIndex ==100 && !hadesFalling && !timeOutRun)
         {
+            timeOutRun = true;
             StartCoroutine(TimeOut());
             //If die.
             if (vida <= 0 && !profeSpawned && isGrounded)
@@ -1911,17 +1916,20 @@ public class PlayerController : MonoBehaviour {
 
     }
     /// <summary>
-    /// Ends the turn 3 s after an XTR volley or a track-100 animation.
+    /// Ends the turn 3 s after an XTR volley or a track-100 animation, unless a later hit still
+    /// plays on track 100 (its own TimeOut ends the turn then).
     /// </summary>
     private IEnumerator TimeOut(){
         yield return new WaitForSeconds(3.0f);
+        timeOutRun = false;
         state = PlayerState.Reposo;
         //If die.
         if (vida <= 0 && !profeSpawned && isGrounded)
         {
             SpawnProfe();
         }
-        GameManager.nextTurn();
+        if (spine.state.GetCurrent(100) == null)
+            GameManager.nextTurn();
     }
     private IEnumerator PINATIME()
     {

@@ -5,11 +5,12 @@ using Spine;
 
 /// <summary>
 /// Boss that flies down to a target player, plays a dispatch animation and carries it off upward,
-/// then ends the turn on the host.
+/// then ends the turn on the host, unless the shot's own pass ends it.
 /// </summary>
 public class ProfeController : MonoBehaviour
 {
     GameObject target;
+    GameObject turnPlayer;
     SkeletonAnimation spine;
     bool profeAnim;
     bool animEnded;
@@ -24,6 +25,7 @@ public class ProfeController : MonoBehaviour
         // Fallback: after 5 seconds the boss is pushed to y=12 and marked finished, so it leaves
         // even if the animation never ends.
         Invoke("AutoDestroy", 5f);
+        turnPlayer = Camera.main.GetComponent<GameManager>().getActivePlayer();
     }
 
     void state_End(Spine.AnimationState state, int trackIndex)
@@ -75,7 +77,9 @@ public class ProfeController : MonoBehaviour
             // the asymptote.
             if (transform.position.y >= 11.5f && animEnded)
             {
-                if (!isRemote)
+                // The turn is not passed again if it has passed since the boss came, nor while a
+                // burst shell (a bullet left without its body) is still waiting to pass it.
+                if (!isRemote && turnPlayer == Camera.main.GetComponent<GameManager>().getActivePlayer() && !GameObject.FindGameObjectsWithTag("Bullet").Any(b => !b.GetComponent<Rigidbody2D>()))
                 {
                     GameManager.nextTurn();
                 }

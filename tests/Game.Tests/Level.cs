@@ -127,7 +127,7 @@ namespace Game.Tests
             ("Hades", WeaponType.Aimed, typeof(HadesBulletBehaviour), 40, 0, 0, 0, 0, 0, 0, 0),
             ("Wash", WeaponType.Screen, null, 0, 0, 0, 0, 0, 0, 0, 0),
             ("Bambi", WeaponType.Burst, typeof(BambiBulletBehaviour), 10, 0, 0, 6, 0, 3, 0, 0),
-            ("Splash", WeaponType.Projectile, typeof(SplashBulletBehaviour), 5, 0, 0, 0, 0, 0, 0, 0),
+            ("Splash", WeaponType.Projectile, typeof(SplashBulletBehaviour), 8, 0, 0, 0, 0, 0, 0, 0),
         };
 
         /// <summary>

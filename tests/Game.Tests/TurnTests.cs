@@ -242,7 +242,8 @@ namespace Game.Tests
             profe.state.FireEvent(0, "despachar");
             Assert.False(mate.gameObject.activeSelf);
             Assert.Equal(new object[] { 3 }, TurnScene.Sent("removePLayerRPC").Single().args);
-            Assert.True(Host.RunUntil(() => !profe, 6));                // up and away; it passes the turn
+            Host.DeliverRPC(scene.View, "restartTimerNow");             // the shot's own pass comes first (the peer's shell, 5 s after its blast)
+            Assert.True(Host.RunUntil(() => !profe, 6));                // up and away, without passing the turn again
             Assert.Equal(new object[] { 2, 0 }, TurnScene.Sent("controlledPlayer").Last().args);
 
             WeaponController.weapons["Phyton"].blastForce = 16;          // the peer's blast flings player 0 off the right edge

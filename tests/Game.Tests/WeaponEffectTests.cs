@@ -67,7 +67,8 @@ namespace Game.Tests
             float x = -16;
             foreach (string weapon in new[] { "U-Surprise", "U-Plant", "BumbaGun", "EggTimer" })
             {
-                var (shooter, mate) = s.Stage(x += 6, 1, 1.3f);
+                var (shooter, mate) = s.Stage(x += 6, weapon == "BumbaGun" ? -1 : 1, 1.3f);
+                if (weapon == "BumbaGun") { s.Hud.ToLeft(); Host.Frame(Time.fixedDeltaTime); s.Hud.stopLeft(); }   // fired facing left, at the mate behind
                 s.Run(0.3f);   // standing, aiming: the one blinded last round has no reticle
                 Assert.Equal(weapon != "EggTimer", shooter.transform.FindChild("reticle").gameObject.activeSelf);
                 s.Fire(shooter, weapon, weapon.StartsWith("U-") ? 1f : 0.1f);
@@ -108,10 +109,20 @@ namespace Game.Tests
                 Assert.True(weapon == "EggTimer" || Sent("controlledPlayer").Count == 1, weapon);
             }
 
-            // The BumbaRifle's gum (its bullet's contact) costs the player its next turn; the stink hurts on each of two turns.
-            PlayerController stuck = s.Team[1], stinky = s.Team[0];
+            PlayerController stinky = s.Team[0];   // the egg's: it stinks on each of the next two turns
             int vida = stinky.targetVida;
-            Host.Collide(Object.Instantiate(WeaponController.weapons["BumbaRifle"].Bullet, stuck.transform.position, Quaternion.identity), stuck.gameObject);
+            // U-Plant with the peer's player nearer than the mate, both in reach: the nearest is eaten.
+            var (planter, spared) = s.Stage(-16, 1.4f, 0.8f);
+            s.Fire(planter, "U-Plant", 1f);
+            Assert.True(s.Run(5, () => !planter.isControlled));
+            Assert.Equal(new object[] { 0 }, Sent("updatePlantRPC").Single().args);
+            Assert.True(spared.GetComponent<Renderer>().enabled);
+
+            // The BumbaRifle's gum costs the player it hits its next turn.
+            var (gunner, stuck) = s.Stage(-10, 2);
+            gunner.GetComponent<SkeletonAnimation>().skeleton.FindBone("Punta_BumbaRifle").WorldX = 0.5f;
+            s.Fire(gunner, "BumbaRifle", 0.1f);
+            Assert.Single(Sent("insChicleRPC"));
             Assert.False(s.TurnOf(stuck));
             Assert.True(s.TurnOf(stuck));
             Assert.Equal(vida - 2 * Damage("EggTimer"), stinky.targetVida);
@@ -160,6 +171,16 @@ namespace Game.Tests
                 Assert.True(shooter.hasFired);
                 Assert.Empty(Sent("stopTimerNow"));   // the timer (or the pass button) ends the turn
             }
+
+            // Still held when the turn ends: spat out once, and the turns go on.
+            var (duster, held) = s.Stage(-16);
+            s.Fire(duster, "UltraMasterDuster", 0.1f);
+            s.Run(1.2f);
+            int vida = held.targetVida;
+            s.Hud.NextTurn();
+            Assert.Equal((vida - Damage("SpartanKick"), true), (held.targetVida, held.GetComponent<Renderer>().enabled));
+            s.Stage(-10);
+            s.Hud.NextTurn();
             NoErrors();
         }
 
@@ -201,8 +222,12 @@ namespace Game.Tests
             Assert.Equal((vida - Damage("Hades"), "Hit_Hades"), (mate.targetVida, Track(mate, 100)));
             Assert.False(s.Level.SolidAt(new Vector2(7, s.Level.Ground - 3)));
             Assert.True(s.Run(6, () => !shooter.isControlled));
+            s.Run(1);
+            Assert.Single(Sent("controlledPlayer"));   // passed once, on a hit too
             PlayerController struck = mate;
             Assert.True(struck.transform.position.y < s.Level.Ground - 2);
+            Host.DeliverRPC(s.View, "restartTimerNow");   // the peer ends its turn: two turns on, the struck one is back on the map, on the ground
+            Assert.True(s.Run(4, () => struck.speed == Vector2.zero && s.Level.SolidAt(struck.transform.FindChild("lowLim").position)));
 
             // Proton: a laser along the ground, through the terrain's top and the players ahead.
             (shooter, mate) = s.Stage(-16, 2, 3);
@@ -213,7 +238,6 @@ namespace Game.Tests
             Assert.Equal(4, Sent("protonElectRPC").Count);   // the peer's players along the line
             Assert.Equal((false, true), (s.Level.SolidAt(new Vector2(-12, s.Level.Ground - 0.1f)), s.Level.SolidAt(new Vector2(-12, s.Level.Ground - 1))));
             Assert.True(s.Run(6, () => !shooter.isControlled));
-            Assert.InRange(struck.transform.position.y, s.Level.Ground - 1, 10.3f);   // the Hades-struck one is back on the map
             NoErrors();
         }
 
@@ -231,12 +255,12 @@ namespace Game.Tests
                 s.Fire(shooter, weapon, weapon == "Splash" ? 0.5f : 0.1f);
                 Assert.True(s.Run(2, () => mate.targetVida < vida), weapon);
                 Assert.Equal(weapon == "XTR-5" || weapon == "Splash" ? "Hit_XTR-5" : "Hit_" + weapon, Track(mate, weapon == "XTR-5" ? 110 : 100));
-                if (presses == 2) { s.Run(1); s.Fire(shooter, weapon, 0.1f); }
+                if (presses == 2) { s.Run(3.5f); s.Fire(shooter, weapon, 0.1f); }   // as late as the player can: before the first burst's hits pass the turn
                 s.Run(1.5f);
                 Assert.Equal(vida - hits * Damage(weapon), mate.targetVida);
                 if (weapon == "BumbaRifle") Assert.Single(Sent("insChicleRPC"));   // stuck with gum
                 Assert.True(s.Run(8, () => !shooter.isControlled), weapon);
-                s.Run(1);
+                s.Run(4);
                 Assert.Single(Sent("controlledPlayer"));
             }
 
@@ -245,6 +269,13 @@ namespace Game.Tests
             s.Fire(splasher, "Splash", 0.5f);
             Assert.True(s.Run(4, () => !splasher.isControlled));
             Assert.Equal(2, WeaponScene.Count("SplashPantalla(Clone)"));
+
+            // FuzzRifle shots that leave the field (fired facing left, by the edge) cost no pass.
+            var (rifler, _) = s.Stage(-19);
+            s.Hud.ToLeft(); Host.Frame(Time.fixedDeltaTime); s.Hud.stopLeft();
+            s.Fire(rifler, "FuzzRifle", 0.1f);
+            s.Run(1);
+            Assert.Equal((true, 0), (rifler.isControlled, Sent("controlledPlayer").Count));
             NoErrors();
         }
     }
