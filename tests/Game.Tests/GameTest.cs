@@ -55,6 +55,9 @@ namespace Game.Tests
             return go.AddComponent<T>();
         }
 
+        /// <summary>The RPCs this side sent to the other, by method name.</summary>
+        public static List<Host.SentRPC> Sent(string method) => Host.Outbox.Where(r => r.method == method).ToList();
+
         protected static void NoErrors() => Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
 
         static List<(FieldInfo, object)> SnapshotStatics()

@@ -51,10 +51,32 @@ namespace Game.Tests
         {
             Host.PeerConnected();
             Host.DeliverRPC(View, "setInvasor", user);
-            for (int i = 0; i < 4; i++)
-                Host.DeliverRPC(View, "SpawnNetworkPlayer", Host.AllocatePeerViewID(), Host.PeerPlayer, i, (int)kinds[System.Math.Min(i, kinds.Length - 1)]);
+            Spawn(View, kinds);
             Host.Frame();
             return this;
+        }
+
+        /// <summary>The peer's four players (of the given kinds) arrive, as the peer answers the spawn requests.</summary>
+        static void Spawn(NetworkView view, params PlayerAvatar[] kinds)
+        {
+            for (int i = 0; i < 4; i++)
+                Host.DeliverRPC(view, "SpawnNetworkPlayer", Host.AllocatePeerViewID(), Host.PeerPlayer, i, (int)kinds[System.Math.Min(i, kinds.Length - 1)]);
+        }
+
+        /// <summary>
+        /// The server's side of a match the peer joined in the menu, before the stage loaded: this side's Foca
+        /// (the menu's ChosenInfo, set by menu if given), the stage's start, and the peer's four players.
+        /// </summary>
+        public static Level Hosted(PlayerAvatar foes, System.Action<ChosenInfo> menu = null)
+        {
+            Player(null, null, PlayerAvatar.Foca);
+            menu?.Invoke(PlayerConfig.getIns().info);
+            Network.InitializeServer(1, 25000, false);
+            Host.PeerConnected();
+            Level level = Level.Build();
+            Host.Frame();
+            Spawn(level.Camera.GetComponent<NetworkView>(), foes);
+            return level;
         }
 
         /// <summary>
@@ -69,8 +91,7 @@ namespace Game.Tests
             Network.Connect(Host.AddMasterServerHost(new HostData { gameType = GameType, gameName = host, comment = hostKind.ToString(), connectedPlayers = 1, playerLimit = 2 }).guid);
             var match = new MatchScene { Level = Level.Build(), Stage = Map(stage) };
             Host.Frame();
-            for (int i = 0; i < 4; i++)
-                Host.DeliverRPC(match.View, "SpawnNetworkPlayer", Host.AllocatePeerViewID(), Host.PeerPlayer, i, (int)hostKind);
+            Spawn(match.View, hostKind);
             for (int i = 0; i < 4; i++)
                 Host.DeliverRPC(match.View, "SpawnOponentPlayerRPC", match.Level.SpawnPoints[2 * i + 1].transform.position.x, match.Level.Ground + 2);
             Host.DeliverRPC(match.View, "controlledPlayer", 1, 0);
@@ -79,21 +100,13 @@ namespace Game.Tests
             return match;
         }
 
-        /// <summary>The RPCs this side sent to the other, by method name.</summary>
-        public static List<Host.SentRPC> Sent(string method) => Host.Outbox.Where(r => r.method == method).ToList();
-
         /// <summary>Whose turn the server last gave: (team, index); team 1 is the server's.</summary>
-        public static (int team, int index) Turn => Sent("controlledPlayer").Select(r => ((int)r.args[0], (int)r.args[1])).Last();
+        public static (int team, int index) Turn => GameTest.Sent("controlledPlayer").Select(r => ((int)r.args[0], (int)r.args[1])).Last();
 
         /// <summary>The player whose turn it is ends it: the server's own with Tab, the other side's by telling the server (restartTimerNow).</summary>
         public void EndTurn()
         {
-            if (Turn.team == 1)
-            {
-                Host.PressKey(KeyCode.Tab);
-                Host.Frame(Time.fixedDeltaTime);   // one FixedUpdate reads the key
-                Host.ReleaseKey(KeyCode.Tab);
-            }
+            if (Turn.team == 1) TurnScene.Tab();
             else Host.DeliverRPC(View, "restartTimerNow");
             Host.Frame();
         }

@@ -83,44 +83,44 @@ namespace Game.Tests
 
             // Four players here and four asked of the client, each on a spawn point of its own; no turn before the client's arrive.
             float[] spawns = match.Level.SpawnPoints.Select(s => s.transform.position.x).ToArray();
-            float[] xs = Level.Players.Select(p => p.transform.position.x).Concat(MatchScene.Sent("SpawnOponentPlayerRPC").Select(r => (float)r.args[0])).ToArray();
+            float[] xs = Level.Players.Select(p => p.transform.position.x).Concat(Sent("SpawnOponentPlayerRPC").Select(r => (float)r.args[0])).ToArray();
             Assert.Equal(8, xs.Length);
             Assert.Equal(8, xs.Distinct().Count());
             Assert.All(xs, x => Assert.Contains(x, spawns));
-            Assert.Equal(4, MatchScene.Sent("SpawnNetworkPlayer").Count);
+            Assert.Equal(4, Sent("SpawnNetworkPlayer").Count);
             Assert.True(MatchScene.Waiting.enabled);
-            Assert.Empty(MatchScene.Sent("controlledPlayer"));
+            Assert.Empty(Sent("controlledPlayer"));
 
             match.Join("tako", PlayerAvatar.Tako);
             Assert.False(MatchScene.Waiting.enabled);
             Assert.Equal(4, MatchScene.Theirs.Count);
-            Assert.Single(MatchScene.Sent("StartTimer"));
+            Assert.Single(Sent("StartTimer"));
             // The queue alternates the sides and walks through each side's players.
             var turns = new List<(int, int)> { MatchScene.Turn };
             for (int i = 0; i < 7; i++) { match.EndTurn(); turns.Add(MatchScene.Turn); }
             int first = turns[0].Item1;
             Assert.Equal(Enumerable.Range(0, 8).Select(i => (i % 2 == 0 ? first : 3 - first, i / 2)), turns);
-            Assert.Equal(8, MatchScene.Sent("StartTimer").Count);
+            Assert.Equal(8, Sent("StartTimer").Count);
             Assert.Equal(Level.Players.Select((p, i) => MatchScene.Turn == (1, i)), Level.Players.Select(p => p.isControlled));
 
             // A lost turn: the server's player is passed over at once, and only the next one gets the timer.
             match.EndTurnsUntil(() => MatchScene.Turn.team == 2);
             int lost = MatchScene.Turn.index + (first == 2 ? 0 : 1);
             GameManager.setTurnLost(GameManager.localPlayers[lost % 4]);
-            int timers = MatchScene.Sent("StartTimer").Count;
+            int timers = Sent("StartTimer").Count;
             match.EndTurn();
-            Assert.Equal(new object[] { 1, lost % 4 }, MatchScene.Sent("controlledPlayer")[^2].args);
+            Assert.Equal(new object[] { 1, lost % 4 }, Sent("controlledPlayer")[^2].args);
             Assert.Equal(2, MatchScene.Turn.team);
-            Assert.Equal(timers + 1, MatchScene.Sent("StartTimer").Count);
+            Assert.Equal(timers + 1, Sent("StartTimer").Count);
             Assert.DoesNotContain(Level.Players, p => p.isControlled);
 
             // Atlantis sinks after 10 to 19 turns, then rises after as many again; a power-up falls as often.
             var sea = match.Stage.GetComponent<AtlantisController>();
-            int Turns() => MatchScene.Sent("controlledPlayer").Count - 1;
+            int Turns() => Sent("controlledPlayer").Count - 1;
             Assert.True(Turns() < 10);
             match.EndTurnsUntil(() => sea.isUnderWater);
             Assert.InRange(Turns(), 10, 19);
-            Assert.Single(MatchScene.Sent("sendSinkUnsinkRPC"));
+            Assert.Single(Sent("sendSinkUnsinkRPC"));
             Host.Run(3.5f);
             Assert.True(sea.caustics.GetComponent<SpriteRenderer>().enabled);
             Assert.InRange(sea.frontier.transform.position.y, 9.9f, 10.2f);
@@ -129,7 +129,7 @@ namespace Game.Tests
             Assert.InRange(Turns() - sunk, 10, 19);
             Host.Run(3.5f);
             Assert.Equal(-10.2f, sea.frontier.transform.position.y, 3);
-            Assert.NotEmpty(MatchScene.Sent("insPowerUpRPC"));
+            Assert.NotEmpty(Sent("insPowerUpRPC"));
             Assert.NotNull(GameObject.Find("PowerUp(Clone)"));
 
             // The client's players all go (its GameManager.removePlayer tells the server): the server has won.
@@ -140,12 +140,12 @@ namespace Game.Tests
             }
             Host.Frame();
             Assert.True(MatchScene.Stamps.FindChild("Invasor").gameObject.activeSelf && MatchScene.Stamps.FindChild("Panel").gameObject.activeSelf);
-            Assert.Single(MatchScene.Sent("sendDerrotaRPC"));
+            Assert.Single(Sent("sendDerrotaRPC"));
             Assert.True(Host.RunUntil(() => server.ByName("foca").Invasions == 21, 5));
             Assert.Equal((12, 7), (server.ByName("foca").Conquests, server.ByName("foca").Defeats));
             // After the result screen both go on to the asteroid.
             Host.Run(6.5f);
-            Assert.Single(MatchScene.Sent("sendGoToAsteroidRPC"));
+            Assert.Single(Sent("sendGoToAsteroidRPC"));
             Assert.Equal(new[] { "Loading", "Asteroide" }, Host.ScenesLoaded);
             NoErrors();
         }
@@ -180,7 +180,7 @@ namespace Game.Tests
             var turn = MatchScene.Turn;
             Assert.True(Host.RunUntil(() => MatchScene.Turn != turn, 21));
             Assert.Equal("0", hud.Timer.text);
-            Assert.Equal(2, MatchScene.Sent("StartTimer").Count);
+            Assert.Equal(2, Sent("StartTimer").Count);
             Assert.Equal(3 - turn.team, MatchScene.Turn.team);
             // Later turns only flash "Msj" before the 30 seconds start again.
             Assert.True(Host.RunUntil(() => hud.running, 3));
@@ -213,13 +213,13 @@ namespace Game.Tests
             foreach (PlayerController p in Level.Players) p.transform.position = new Vector3(30, 0);   // blown out of the stage
             Host.Frames(2);
             Assert.DoesNotContain(GameManager.localPlayers, p => p.activeSelf);
-            Assert.Equal(4, MatchScene.Sent("removePLayerRPC").Count);
-            Assert.Single(MatchScene.Sent("sendGanadaRPC"));
+            Assert.Equal(4, Sent("removePLayerRPC").Count);
+            Assert.Single(Sent("sendGanadaRPC"));
             Assert.True(Host.RunUntil(() => server.ByName("foca").Defeats == 8, 5));
             Assert.True(MatchScene.Stamps.FindChild("Conquistado").gameObject.activeSelf && MatchScene.Stamps.FindChild("Panel").gameObject.activeSelf);
             Assert.False(MatchScene.Stamps.FindChild("Invadido").gameObject.activeSelf);
             Host.Run(6.5f);
-            Assert.Single(MatchScene.Sent("sendGoToMenuRPC"));
+            Assert.Single(Sent("sendGoToMenuRPC"));
             Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
             Assert.Null(Host.RegisteredHost);
             Assert.Equal(new[] { "Loading", "Retos" }, Host.ScenesLoaded);   // LoadingLevel's "Menu" is the Retos scene
@@ -258,11 +258,11 @@ namespace Game.Tests
             Assert.True(pad.GetComponent<AppearButton>().hudEnabled);
             Host.Frame();
 
-            Assert.Equal(4, MatchScene.Sent("SpawnNetworkPlayer").Count);
+            Assert.Equal(4, Sent("SpawnNetworkPlayer").Count);
             MatchScene.Abandonar.GetComponent<AbandonarPartida>().Abandonar();
             Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
             Assert.Empty(GameManager.localPlayers);
-            Assert.Empty(MatchScene.Sent("SpawnNetworkPlayer"));   // its buffered players are withdrawn
+            Assert.Empty(Sent("SpawnNetworkPlayer"));   // its buffered players are withdrawn
             Host.Frame();
             Assert.Equal("Menu", Host.LoadedScene);
             Assert.Empty(Object.FindObjectsOfType(typeof(PlayerController)));

@@ -90,17 +90,7 @@ namespace Game.Tests
             back.sprite = new Sprite { name = "fondo" };
 
             s.buy = UI<ComprarArma>("Comprar", panel);
-            s.buy.Panel = UI<Transform>("PanelCompra", panel, false);
-            s.buy.PanelCodigo = UI<Transform>("PanelCodigo", panel, false);
-            s.buy.codigo = UI<InputField>("Codigo", s.buy.Panel);
-            s.buy.codigo2 = UI<InputField>("Codigo2", s.buy.PanelCodigo);
-            s.buy.ImageView = UI<Image>("VistaCompra", s.buy.Panel);
-            s.buy.msj = UI<Text>("Msj", panel);
-            s.buy.msj2 = UI<Text>("Msj2", panel);
-            s.buy.msj3 = UI<Text>("Msj3", s.buy.PanelCodigo);
-            s.buy.oro = UI<Text>("Oro", panel);
-            s.buy.diamantes = UI<Text>("Diamantes", panel);
-            s.buy.gameObject.AddComponent<ActivaCanvas>().Canvas = s.buy.Panel;
+            BuyPanels(s.buy, panel, "");
 
             s.slider = UI<ArmasSlider>("Galeria", panel);
             var galleryAnimator = s.slider.gameObject.AddComponent<Animator>();
@@ -224,17 +214,7 @@ namespace Game.Tests
             (s.load.ch, s.load.lm) = (c.characters, control);
 
             s.buy = UI<ComprarAccesorio>("ComprarAcc", panel);
-            s.buy.Panel = UI<Transform>("PanelCompraAcc", panel, false);
-            s.buy.PanelCodigo = UI<Transform>("PanelCodigoAcc", panel, false);
-            s.buy.codigo = UI<InputField>("Codigo", s.buy.Panel);
-            s.buy.codigo2 = UI<InputField>("Codigo2", s.buy.PanelCodigo);
-            s.buy.ImageView = UI<Image>("VistaCompra", s.buy.Panel);
-            s.buy.msj = UI<Text>("Msj", panel);
-            s.buy.msj2 = UI<Text>("Msj2", panel);
-            s.buy.msj3 = UI<Text>("Msj3", s.buy.PanelCodigo);
-            s.buy.oro = UI<Text>("Oro", panel);
-            s.buy.diamantes = UI<Text>("Diamantes", panel);
-            s.buy.gameObject.AddComponent<ActivaCanvas>().Canvas = s.buy.Panel;
+            BuyPanels(s.buy, panel, "Acc");
             s.buttons = AccessoryButtons(s.load.Buttons, c, s.buy);
             return s;
         }
@@ -254,6 +234,19 @@ namespace Game.Tests
         }
 
         /// <summary>A UI object (RectTransform) under parent with a component T (T may be Transform).</summary>
+        /// <summary>A shop's buy and code panels: ComprarArma and ComprarAccesorio hold the same fields under the same names.</summary>
+        static void BuyPanels(dynamic buy, Transform panel, string suffix)
+        {
+            Transform compra = buy.Panel = UI<Transform>("PanelCompra" + suffix, panel, false);
+            Transform codes = buy.PanelCodigo = UI<Transform>("PanelCodigo" + suffix, panel, false);
+            buy.codigo = UI<InputField>("Codigo", compra);
+            buy.codigo2 = UI<InputField>("Codigo2", codes);
+            buy.ImageView = UI<Image>("VistaCompra", compra);
+            (buy.msj, buy.msj2, buy.msj3) = (UI<Text>("Msj", panel), UI<Text>("Msj2", panel), UI<Text>("Msj3", codes));
+            (buy.oro, buy.diamantes) = (UI<Text>("Oro", panel), UI<Text>("Diamantes", panel));
+            ((Component)buy).gameObject.AddComponent<ActivaCanvas>().Canvas = compra;
+        }
+
         public static T UI<T>(string name, Transform parent, bool active = true) where T : Component
         {
             var go = new GameObject(name, typeof(RectTransform));

@@ -27,20 +27,12 @@ namespace Game.Tests
         {
             owned ??= new[] { "XTR-5", "U-Xplode", "Machete" };
             locked ??= new string[0];
-            ChosenInfo info = new GameObject("ChosenInfo").AddComponent<ChosenInfo>();
-            info.accesorieName = "";
-            info.armas = owned.Concat(locked).ToList();
-            info.armaBool = new[] { true }.Concat(owned.Select(_ => true)).Concat(locked.Select(_ => false)).ToList();
-            PlayerConfig.getIns().info = info;
-            PlayerConfig.getIns().selectedPlayer = PlayerAvatar.Foca;
             Props();
-
-            Network.InitializeServer(1, 25000, false);   // the peer joined in the menu, before the stage loaded
-            Host.PeerConnected();
-            Level = Level.Build();
-            Host.Frame();
-            for (int i = 0; i < 4; i++)                  // the peer answers SpawnOponentPlayerRPC with its players
-                Host.DeliverRPC(View, "SpawnNetworkPlayer", Host.AllocatePeerViewID(), Host.PeerPlayer, i, (int)PlayerAvatar.Tako);
+            Level = MatchScene.Hosted(PlayerAvatar.Tako, info =>
+            {
+                info.armas = owned.Concat(locked).ToList();
+                info.armaBool = new[] { true }.Concat(owned.Select(_ => true)).Concat(locked.Select(_ => false)).ToList();
+            });
             Host.Run(1f);
         }
 
@@ -80,9 +72,6 @@ namespace Game.Tests
             Host.DeliverRPC(GameManager.remotePlayers[id].GetComponent<NetworkView>(), "sendPlayerPos", at, id);
 
         public static float Feet(Component player) => player.transform.FindChild("lowLim").position.y;
-
-        /// <summary>The RPCs sent to the peer by that name.</summary>
-        public static List<Host.SentRPC> Sent(string method) => Host.Outbox.Where(r => r.method == method).ToList();
 
         /// <summary>The names of the clips played on the camera (SoundManager's and GameManager's sources).</summary>
         public List<string> Sounds => Level.Camera.GetComponents<AudioSource>().SelectMany(s => s.played).Select(c => c?.name).ToList();

@@ -49,7 +49,7 @@ namespace Game.Tests
             TurnScene.Tab();
             Assert.False(me.isControlled);
             Assert.Same(GameManager.remotePlayers[0], scene.Active);
-            Assert.Equal(new object[] { 2, 0 }, TurnScene.Sent("controlledPlayer").Last().args);
+            Assert.Equal(new object[] { 2, 0 }, Sent("controlledPlayer").Last().args);
             NoErrors();
         }
 
@@ -94,7 +94,7 @@ namespace Game.Tests
             Assert.True(Vector3.Distance(mouth + (Vector3)shot.GetComponent<Rigidbody2D>().velocity * Time.fixedDeltaTime, shot.transform.position) < 1e-3f);
             Assert.True(me.hasFired);
             Assert.False(reticle.gameObject.activeSelf);
-            Assert.Equal("U-Xplode", TurnScene.Sent("insBullet").Single().args[0]);
+            Assert.Equal("U-Xplode", Sent("insBullet").Single().args[0]);
             NoErrors();
         }
 
@@ -125,8 +125,8 @@ namespace Game.Tests
                 if (scene.Active.tag == "Player") TurnScene.Tab();
                 Host.Run(6f);
             }
-            int[] Ids(string weapon) => TurnScene.Sent("insBulletID").Where(r => (string)r.args[0] == weapon).Select(r => (int)r.args[1]).ToArray();
-            int Shots(string weapon) => TurnScene.Sent("insBullet").Count(r => (string)r.args[0] == weapon);
+            int[] Ids(string weapon) => Sent("insBulletID").Where(r => (string)r.args[0] == weapon).Select(r => (int)r.args[1]).ToArray();
+            int Shots(string weapon) => Sent("insBullet").Count(r => (string)r.args[0] == weapon);
 
             Fire("XTR-5", hud.touchFireScreen);                          // Automatic: autoShotCount shots 0.18 s apart
             Assert.Equal(new[] { 0, 1, 2, 3, 4 }, Ids("XTR-5"));
@@ -143,7 +143,7 @@ namespace Game.Tests
                 TurnScene.PeerAt(1, scene.Player.transform.position + Vector3.right * 3);
                 hud.touchFireScreen();
             });
-            Assert.Equal(new object[] { 0 }, TurnScene.Sent("setConfusedRPC").Single().args);
+            Assert.Equal(new object[] { 0 }, Sent("setConfusedRPC").Single().args);
             Settle();
             Vector3 target = Vector3.zero;
             PlayerController aimer = Fire("Hades", () =>                 // Aimed: the point under the pointer
@@ -154,18 +154,18 @@ namespace Game.Tests
             });
             Assert.Equal(1, Shots("Hades"));
             Assert.Equal(target.x, aimer.transform.FindChild("reticle").position.x, 3);
-            Assert.Single(TurnScene.Sent("stopTimerNow"));
+            Assert.Single(Sent("stopTimerNow"));
             Settle();
             PlayerController dropper = Fire("EggTimer", hud.touchFireScreen);   // Drop: the egg when the pull-out animation ends
             Assert.Equal(1, Shots("EggTimer"));
             Assert.Equal(dropper.transform.position.x + 0.5f, GameObject.Find("EggTimer(Clone)").transform.position.x, 3);
             Settle();
             Fire("Wash", hud.touchFireScreen);                           // Screen: the peer's screen drips
-            Assert.Single(TurnScene.Sent("screenDropsRPC"));
+            Assert.Single(Sent("screenDropsRPC"));
             Settle();
             Fire("Proton", hud.touchFireScreen);                         // Static: the beam at the muzzle, the way the player faces
             Assert.Equal(1, Shots("Proton"));
-            Assert.Equal(true, TurnScene.Sent("fireProtonRPC").Single().args[2]);
+            Assert.Equal(true, Sent("fireProtonRPC").Single().args[2]);
             Settle();
             Fire("Combo", () =>                                          // Combo: the wheel shows; a click fires when its animation ends
             {
@@ -189,8 +189,8 @@ namespace Game.Tests
             me.setWeapon("U-Xplode");                                    // aimed level, power 1.25: it lands ahead
             float x = me.transform.position.x;
             hud.touchFireScreen(); Host.Run(1f); hud.upTouchFireScreen();
-            Host.RunUntil(() => TurnScene.Sent("destroyLevel").Count > 0, 3);
-            object[] cut = TurnScene.Sent("destroyLevel").Single().args;   // the peer is told where, the uv and the radius
+            Host.RunUntil(() => Sent("destroyLevel").Count > 0, 3);
+            object[] cut = Sent("destroyLevel").Single().args;   // the peer is told where, the uv and the radius
             Vector2 at = new Vector2((float)cut[0], (float)cut[1]);
             Assert.Equal(Uv(at.x, at.y), new Vector2((float)cut[2], (float)cut[3]));
             Assert.Equal(60, cut[4]);
@@ -218,31 +218,31 @@ namespace Game.Tests
             Assert.Equal("90", mate.lifeText.text);                      // a point a frame
             Host.Run(1f);
             Assert.Equal("60", mate.lifeText.text);
-            Assert.Equal(new object[] { 60, 3 }, TurnScene.Sent("sendVida").Last().args);
+            Assert.Equal(new object[] { 60, 3 }, Sent("sendVida").Last().args);
 
             WeaponController.weapons["Mrpina"].damage = 70;
             Host.DeliverRPC(scene.View, "updateExplosion", at.x, at.y, 70, 10, "Mrpina(Clone)");
             Assert.True(Host.RunUntil(() => GameObject.Find("Profe(Clone)"), 2));
             Assert.Equal("0", mate.lifeText.text);                       // it comes as the count reaches zero
-            Assert.Equal(new object[] { 3 }, TurnScene.Sent("insProfeRPC").Single().args);
+            Assert.Equal(new object[] { 3 }, Sent("insProfeRPC").Single().args);
             SkeletonAnimation profe = GameObject.Find("Profe(Clone)").GetComponent<SkeletonAnimation>();
             Assert.True(Host.RunUntil(() => profe.AnimationName == "Jefe_despachando", 3));   // down by the player
             profe.state.FireEvent(0, "despachar");
             Assert.False(mate.gameObject.activeSelf);
-            Assert.Equal(new object[] { 3 }, TurnScene.Sent("removePLayerRPC").Single().args);
+            Assert.Equal(new object[] { 3 }, Sent("removePLayerRPC").Single().args);
             Host.DeliverRPC(scene.View, "restartTimerNow");             // the shot's own pass comes first (the peer's shell, 5 s after its blast)
             Assert.True(Host.RunUntil(() => !profe, 6));                // up and away, without passing the turn again
-            Assert.Equal(new object[] { 2, 0 }, TurnScene.Sent("controlledPlayer").Last().args);
+            Assert.Equal(new object[] { 2, 0 }, Sent("controlledPlayer").Last().args);
 
             WeaponController.weapons["Phyton"].blastForce = 16;          // the peer's blast flings player 0 off the right edge
             Host.DeliverRPC(scene.View, "updateExplosion", other.transform.position.x - 0.5f, other.transform.position.y, 60, 8, "Phyton(Clone)");
             Assert.True(Host.RunUntil(() => !other.gameObject.activeSelf, 3));
             Assert.True(other.transform.position.x >= 22);
-            Assert.Equal(new object[] { 0 }, TurnScene.Sent("removePLayerRPC").Last().args);
+            Assert.Equal(new object[] { 0 }, Sent("removePLayerRPC").Last().args);
 
             Host.ClearOutbox();
             for (int i = 0; i < 8; i++) Host.DeliverRPC(scene.View, "restartTimerNow");
-            Assert.Equal(new[] { 1, 2 }, TurnScene.Sent("controlledPlayer").Where(r => (int)r.args[0] == 1).Select(r => (int)r.args[1]).Distinct().OrderBy(i => i));
+            Assert.Equal(new[] { 1, 2 }, Sent("controlledPlayer").Where(r => (int)r.args[0] == 1).Select(r => (int)r.args[1]).Distinct().OrderBy(i => i));
             NoErrors();
         }
 
@@ -298,7 +298,7 @@ namespace Game.Tests
             hud.touchFireScreen(); Host.Run(1f); hud.upTouchFireScreen();
             Vector3 still = cam.position;
             Assert.True(Host.RunUntil(() => { if (!camera.Shaking) still = cam.position; return camera.Shaking; }, 3));   // the blast
-            Assert.True((float)TurnScene.Sent("destroyLevel").Single().args[0] < x - 1.2f);   // ahead: after the jump the fire area still loads
+            Assert.True((float)Sent("destroyLevel").Single().args[0] < x - 1.2f);   // ahead: after the jump the fire area still loads
             Assert.Equal(1, Played("exp"));
             var shaken = Enumerable.Range(0, 10).Select(_ => { Host.Frame(); return cam.position; }).ToList();
             Assert.True(shaken.All(p => Vector3.Distance(p, still) <= 0.35f) && shaken.Distinct().Count() > 5);

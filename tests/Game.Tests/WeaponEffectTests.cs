@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -12,7 +11,6 @@ namespace Game.Tests
     {
         static string Track(Component p, int track) => p.GetComponent<SkeletonAnimation>().state.GetCurrent(track)?.Animation.Name;
         static int Damage(string weapon) => WeaponController.weapons[weapon].damage;
-        static List<Host.SentRPC> Sent(string method) => WeaponScene.Sent(method);
 
         [Fact]
         public void ShellsBlastAndThrowThePlayersInReachThenTheTurnPasses()

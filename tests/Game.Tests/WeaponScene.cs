@@ -25,17 +25,9 @@ namespace Game.Tests
         /// </summary>
         public static WeaponScene Match()
         {
-            PlayerConfig.getIns().info = new GameObject("Info").AddComponent<ChosenInfo>();
-            PlayerConfig.getIns().info.accesorieName = "";
-            PlayerConfig.getIns().selectedPlayer = PlayerAvatar.Foca;
-            Network.InitializeServer(1, 25000, false);
-            Host.PeerConnected();
-            var s = new WeaponScene { Level = Level.Build() };
+            var s = new WeaponScene { Level = MatchScene.Hosted(PlayerAvatar.Perro) };
             Prefabs();
             s.View = s.Level.Camera.GetComponent<NetworkView>();
-            Host.Frame();
-            for (int i = 0; i < 4; i++)
-                Host.DeliverRPC(s.View, "SpawnNetworkPlayer", Host.AllocatePeerViewID(), Host.PeerPlayer, i, (int)PlayerAvatar.Perro);
             Host.Frame();
             s.Team = Level.Players;
             s.Foes = GameManager.remotePlayers.ToList();
@@ -122,9 +114,6 @@ namespace Game.Tests
             return until == null || until();
         }
 
-        /// <summary>The RPCs sent to the peer by that name.</summary>
-        public static List<Host.SentRPC> Sent(string method) => Host.Outbox.Where(r => r.method == method).ToList();
-
         public static int Count(string name) => Object.FindObjectsOfType<Transform>().Count(t => t.name == name);
 
         // ---- what the weapons' prefabs hold, and the Resources prefabs they load ----
@@ -134,12 +123,7 @@ namespace Game.Tests
             foreach (string n in new[] { "SplashPantalla", "Rayo Vertical", "ChicleBumbaRifle" })
                 Host.Register(n, Host.Prefab(n, g => g.AddComponent<SpriteRenderer>()));
             Host.Register("RayoHades", Host.Prefab("RayoHades", r => { r.AddComponent<AutoDestroyGaf>(); Child(r, "Rayo", typeof(GAFMovieClip)); }));
-            Host.Register("Polvo", Host.Prefab("Polvo", p =>
-            {
-                p.AddComponent<PolvoController>().boomMat = new Material { name = "Polvo" };
-                Child(p, "Puff", typeof(GAFMovieClip));
-            }));
-            Host.Register("Moscas", Host.Prefab("Moscas", m => m.AddComponent<MoscasController>()));
+            TurnScene.Props();
             Host.Register("U-Plant Piso", Host.Prefab("U-Plant Piso", p => { Spine(p, "comer"); p.AddComponent<UPlantPiso>(); }));
             Host.Register("Scratch", new AudioClip { name = "Scratch" });
 
