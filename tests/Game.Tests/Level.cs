@@ -253,7 +253,7 @@ namespace Game.Tests
         }
 
         /// <summary>A GameObject with the components, under parent (or a root) at a local position; inactive ones are woken by SetActive.</summary>
-        static GameObject Make(string name, Transform parent, Vector3 at, bool active, params Type[] components)
+        public static GameObject Make(string name, Transform parent, Vector3 at, bool active, params Type[] components)
         {
             var g = new GameObject(name);
             if (!active) g.SetActive(false);

@@ -121,12 +121,7 @@ namespace Game.Tests
         public static GameObject Map(string stage)
         {
             var map = new GameObject(stage);
-            GameObject Part(string name, params System.Type[] components)
-            {
-                var g = new GameObject(name, components);
-                g.transform.SetParent(map.transform, false);
-                return g;
-            }
+            GameObject Part(string name, params System.Type[] components) => Level.Make(name, map.transform, Vector3.zero, true, components);
             PascuaCloudController Cloud(string name) => Part(name, typeof(SpriteRenderer), typeof(PascuaCloudController)).GetComponent<PascuaCloudController>();
             switch (stage)
             {

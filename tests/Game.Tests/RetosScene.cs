@@ -143,14 +143,7 @@ namespace Game.Tests
         }
 
         /// <summary>An active GameObject with the components, under parent (or a root) at a local position.</summary>
-        public static GameObject Make(string name, Transform parent, Vector3 at, params Type[] components)
-        {
-            var g = new GameObject(name);
-            if (parent != null) g.transform.SetParent(parent, false);
-            g.transform.localPosition = at;
-            foreach (Type t in components) g.AddComponent(t);
-            return g;
-        }
+        public static GameObject Make(string name, Transform parent, Vector3 at, params Type[] components) => Level.Make(name, parent, at, true, components);
     }
 
     /// <summary>The challenge menu "Retos": its RetosController, the "MenuRetos" panel with "loading", a button per challenge with its title and three stars.</summary>

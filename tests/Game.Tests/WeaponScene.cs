@@ -169,11 +169,6 @@ namespace Game.Tests
             box.size = size; box.offset = offset;
         }
 
-        static GameObject Child(GameObject parent, string name, params Type[] components)
-        {
-            var g = new GameObject(name, components);
-            g.transform.SetParent(parent.transform, false);
-            return g;
-        }
+        static GameObject Child(GameObject parent, string name, params Type[] components) => Level.Make(name, parent.transform, Vector3.zero, true, components);
     }
 }
