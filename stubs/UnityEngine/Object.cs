@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+    public enum SendMessageOptions { DontRequireReceiver }
     public enum Space { World, Self }
 
     public class Object
@@ -125,11 +125,8 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
-            bool received = false;
             foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToList())
-                if (!b.destroyed && Engine.Call(b, methodName, value)) received = true;
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("no script takes the message " + methodName);
+                if (!b.destroyed) Engine.Call(b, methodName, value);
         }
 
         public static GameObject Find(string name)
