@@ -745,6 +745,21 @@ public class GameManager : MonoBehaviour
 		return activePlayer;
 	}
 
+	/// <summary>
+	/// Whether the Profe's exit or a player leaving the map passes the turn: not in the other side's
+	/// turn (that side passes it), nor while a burst shell (a bullet left without its body) is still
+	/// waiting to pass it.
+	/// </summary>
+	public static bool canPassTurn()
+	{
+		foreach (GameObject bullet in GameObject.FindGameObjectsWithTag("Bullet"))
+		{
+			if (!bullet.GetComponent<Rigidbody2D>())
+				return false;
+		}
+		return !remotePlayers.Contains(reference.activePlayer);
+	}
+
 	[RPC]
 	void hadesFallingRPC(int id)
 	{

@@ -829,7 +829,8 @@ public class PlayerController : MonoBehaviour {
 			if(!hadesFalling)
 			{
 				GameManager.removePlayer(this.gameObject);
-				GameManager.nextTurn();
+				if (GameManager.canPassTurn())
+					GameManager.nextTurn();
 			}
 		}
         // isControlled2 is static and shared by all instances. It ends up holding whichever

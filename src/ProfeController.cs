@@ -5,7 +5,7 @@ using Spine;
 
 /// <summary>
 /// Boss that flies down to a target player, plays a dispatch animation and carries it off upward,
-/// then ends the turn on the host, unless the shot's own pass ends it.
+/// then ends the turn on the side whose turn it is, unless the shot's own pass ends it.
 /// </summary>
 public class ProfeController : MonoBehaviour
 {
@@ -77,9 +77,9 @@ public class ProfeController : MonoBehaviour
             // the asymptote.
             if (transform.position.y >= 11.5f && animEnded)
             {
-                // The turn is not passed again if it has passed since the boss came, nor while a
-                // burst shell (a bullet left without its body) is still waiting to pass it.
-                if (!isRemote && turnPlayer == Camera.main.GetComponent<GameManager>().getActivePlayer() && !GameObject.FindGameObjectsWithTag("Bullet").Any(b => !b.GetComponent<Rigidbody2D>()))
+                // The turn is not passed again if it has passed since the boss came, nor where
+                // GameManager.canPassTurn leaves it to the other side or to the shot.
+                if (turnPlayer == Camera.main.GetComponent<GameManager>().getActivePlayer() && GameManager.canPassTurn())
                 {
                     GameManager.nextTurn();
                 }

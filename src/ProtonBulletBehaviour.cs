@@ -102,6 +102,8 @@ public class ProtonBulletBehaviour : BulletBehaviour
             }
         }
 
+        // The body goes, as a burst shell's does, so that WaitTime alone passes the turn.
+        Destroy(GetComponent<Rigidbody2D>());
         StartCoroutine(WaitTime());
     }
 

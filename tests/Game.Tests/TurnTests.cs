@@ -234,6 +234,18 @@ namespace Game.Tests
             Assert.True(Host.RunUntil(() => !profe, 6));                // up and away, without passing the turn again
             Assert.Equal(new object[] { 2, 0 }, Sent("controlledPlayer").Last().args);
 
+            // In the peer's turn its shell kills player 1 and the Profe leaves first: the pass is left to the peer.
+            Host.ClearOutbox();
+            PlayerController next = Level.Players[1];
+            WeaponController.weapons["Mrpina"].damage = 150;
+            Host.DeliverRPC(scene.View, "updateExplosion", next.transform.position.x, next.transform.position.y, 70, 10, "Mrpina(Clone)");
+            Assert.True(Host.RunUntil(() => GameObject.Find("Profe(Clone)")?.GetComponent<SkeletonAnimation>().AnimationName == "Jefe_despachando", 5));
+            GameObject.Find("Profe(Clone)").GetComponent<SkeletonAnimation>().state.FireEvent(0, "despachar");
+            Assert.True(Host.RunUntil(() => !GameObject.Find("Profe(Clone)"), 6));
+            Assert.Empty(Sent("controlledPlayer"));
+            Host.DeliverRPC(scene.View, "restartTimerNow");
+            Assert.Single(Sent("controlledPlayer"));
+
             WeaponController.weapons["Phyton"].blastForce = 16;          // the peer's blast flings player 0 off the right edge
             Host.DeliverRPC(scene.View, "updateExplosion", other.transform.position.x - 0.5f, other.transform.position.y, 60, 8, "Phyton(Clone)");
             Assert.True(Host.RunUntil(() => !other.gameObject.activeSelf, 3));
@@ -242,7 +254,7 @@ namespace Game.Tests
 
             Host.ClearOutbox();
             for (int i = 0; i < 8; i++) Host.DeliverRPC(scene.View, "restartTimerNow");
-            Assert.Equal(new[] { 1, 2 }, Sent("controlledPlayer").Where(r => (int)r.args[0] == 1).Select(r => (int)r.args[1]).Distinct().OrderBy(i => i));
+            Assert.Equal(new[] { 2 }, Sent("controlledPlayer").Where(r => (int)r.args[0] == 1).Select(r => (int)r.args[1]).Distinct().OrderBy(i => i));
             NoErrors();
         }
 

@@ -55,6 +55,22 @@ namespace Game.Tests
             Assert.Equal(100, hurt.targetVida);
             Assert.False(powerUp);
             Assert.Single(Sent("insPowerUpRPC"));
+
+            // A kill, or a throw off the map, passes the turn once: the U-Xplode's shell passes before the
+            // mate it kills drops back for the Profe; the Phyton's passes after the mate it throws is out.
+            WeaponController.weapons["U-Xplode"].damage = 150;
+            var (killer, dead) = s.Stage(-4, 2);
+            s.Fire(killer, "U-Xplode", 1f);
+            Assert.True(s.Run(12, () => !dead.gameObject.activeSelf && !Object.FindObjectOfType<ProfeController>()));
+            s.Run(1);
+            Assert.Single(Sent("controlledPlayer"));
+            WeaponController.weapons["Phyton"].blastForce = 12;
+            var (thrower, thrown) = s.Stage(-20.2f, 2);
+            s.Fire(thrower, "Phyton", 1.2f);
+            Assert.True(s.Run(3, () => !thrown.gameObject.activeSelf));
+            Assert.True(thrown.transform.position.x <= -22);
+            s.Run(3);
+            Assert.Single(Sent("controlledPlayer"));
             NoErrors();
         }
 
@@ -227,7 +243,9 @@ namespace Game.Tests
             Host.DeliverRPC(s.View, "restartTimerNow");   // the peer ends its turn: two turns on, the struck one is back on the map, on the ground
             Assert.True(s.Run(4, () => struck.speed == Vector2.zero && s.Level.SolidAt(struck.transform.FindChild("lowLim").position)));
 
-            // Proton: a laser along the ground, through the terrain's top and the players ahead.
+            // Proton: a laser along the ground, through the terrain's top and the players ahead; it kills the
+            // mate, and the turn passes once, by the laser after the Profe has left.
+            WeaponController.weapons["Tesla"].damage = 150;
             (shooter, mate) = s.Stage(-16, 2, 3);
             vida = mate.targetVida;
             s.Fire(shooter, "Proton", 0.1f);
@@ -236,6 +254,8 @@ namespace Game.Tests
             Assert.Equal(4, Sent("protonElectRPC").Count);   // the peer's players along the line
             Assert.Equal((false, true), (s.Level.SolidAt(new Vector2(-12, s.Level.Ground - 0.1f)), s.Level.SolidAt(new Vector2(-12, s.Level.Ground - 1))));
             Assert.True(s.Run(6, () => !shooter.isControlled));
+            s.Run(2);
+            Assert.Equal((false, 1), (mate.gameObject.activeSelf, Sent("controlledPlayer").Count));
             NoErrors();
         }
 

@@ -18,6 +18,7 @@ namespace Game.Tests
         public List<PlayerController> Team;   // this side's four players
         public List<GameObject> Foes;         // the peer's four players, mirrored here
         readonly HashSet<(GameObject, GameObject)> touched = new HashSet<(GameObject, GameObject)>();
+        readonly HashSet<ProfeController> dispatched = new HashSet<ProfeController>();
 
         /// <summary>
         /// Starts the match as the host: the level's start spawns this side, the peer's four players
@@ -89,8 +90,8 @@ namespace Game.Tests
 
         /// <summary>
         /// Runs frames (until the condition holds, or for the time), delivering OnCollisionEnter2D when
-        /// a bullet's path crosses a player's collider; the player on layer 11 (the one firing) is out
-        /// of the bullets' collision layers.
+        /// a bullet's path crosses a player's collider (the player on layer 11, the one firing, is out
+        /// of the bullets' collision layers), and the Profe's dispatch event once it is down by the player.
         /// </summary>
         public bool Run(float seconds, Func<bool> until = null)
         {
@@ -110,6 +111,9 @@ namespace Game.Tests
                             && touched.Add((bullet, hit.collider.gameObject)))
                             Host.Collide(bullet, hit.collider.gameObject);
                 }
+                foreach (ProfeController profe in Object.FindObjectsOfType<ProfeController>())
+                    if (profe.GetComponent<SkeletonAnimation>().AnimationName == "Jefe_despachando" && dispatched.Add(profe))
+                        profe.GetComponent<SkeletonAnimation>().state.FireEvent(0, "despachar");
             }
             return until == null || until();
         }
