@@ -7,6 +7,8 @@ using Spine;
 
 public class PlayerController : MonoBehaviour {
 	public static bool isControlled2 = false;
+	// The frame of the last Tab pass: a player handed the turn by it in that frame keeps it.
+	static int tabFrame = -1;
 
     private float startScale;
     public float scaleNoZoom;
@@ -16,6 +18,8 @@ public class PlayerController : MonoBehaviour {
 	public GameObject level;
 	public int targetVida = 100;
 	private int vida = 100;
+	// The player whose turn it was when this one's life reached 0: its Profe passes that turn only.
+	public GameObject deathTurn;
 	public string equippedWeapon = string.Empty;
 	public Vector2 speed = Vector2.zero;
 	Vector3 lastPos = Vector3.zero;
@@ -453,8 +457,9 @@ public class PlayerController : MonoBehaviour {
             }
         }
 
-        if (isControlled && Input.GetKeyDown(KeyCode.Tab))
+        if (isControlled && Input.GetKeyDown(KeyCode.Tab) && tabFrame != Time.frameCount)
         {
+            tabFrame = Time.frameCount;
             GameManager.nextTurn();
         }
 
@@ -2073,6 +2078,8 @@ public class PlayerController : MonoBehaviour {
 		isConfused = true;
 	}
 	public void doDamage(int cant){
+		if (targetVida > 0 && targetVida <= cant)
+			deathTurn = Camera.main.GetComponent<GameManager>().getActivePlayer();
 		targetVida -= cant;
 	}
 	public void setDancing(){
@@ -2184,12 +2191,14 @@ public class PlayerController : MonoBehaviour {
 		gravity = g;
 	}
     /// <summary>
-    /// Stops the timer and hands death handling to GameManager. The flag prevents a second spawn.
+    /// Stops the timer while the turn of the death is still on, and hands death handling to
+    /// GameManager. The flag prevents a second spawn.
     /// </summary>
     public void SpawnProfe()
     {
         profeSpawned = true;
-        GameManager.stopTimer();
+        if (deathTurn == Camera.main.GetComponent<GameManager>().getActivePlayer())
+            GameManager.stopTimer();
         GameManager.insProfe(this.gameObject);
     }
     public void RestoreHealth()

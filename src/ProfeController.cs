@@ -5,12 +5,12 @@ using Spine;
 
 /// <summary>
 /// Boss that flies down to a target player, plays a dispatch animation and carries it off upward,
-/// then ends the turn on the side whose turn it is, unless the shot's own pass ends it.
+/// then ends the turn in which the player died if it is still on, on the side whose turn it is,
+/// unless the shot's own pass ends it.
 /// </summary>
 public class ProfeController : MonoBehaviour
 {
     GameObject target;
-    GameObject turnPlayer;
     SkeletonAnimation spine;
     bool profeAnim;
     bool animEnded;
@@ -25,7 +25,6 @@ public class ProfeController : MonoBehaviour
         // Fallback: after 5 seconds the boss is pushed to y=12 and marked finished, so it leaves
         // even if the animation never ends.
         Invoke("AutoDestroy", 5f);
-        turnPlayer = Camera.main.GetComponent<GameManager>().getActivePlayer();
     }
 
     void state_End(Spine.AnimationState state, int trackIndex)
@@ -77,8 +76,9 @@ public class ProfeController : MonoBehaviour
             // the asymptote.
             if (transform.position.y >= 11.5f && animEnded)
             {
-                // The turn is not passed again if it has passed since the boss came, nor where
-                // GameManager.canPassTurn leaves it to the other side or to the shot.
+                // Only the turn in which the player died is passed, and only while it is still on,
+                // unless GameManager.canPassTurn leaves it to the other side or to the shot.
+                GameObject turnPlayer = isRemote ? target.GetComponent<RemotePlayerController>().deathTurn : target.GetComponent<PlayerController>().deathTurn;
                 if (turnPlayer == Camera.main.GetComponent<GameManager>().getActivePlayer() && GameManager.canPassTurn())
                 {
                     GameManager.nextTurn();

@@ -25,6 +25,8 @@ public class RemotePlayerController : MonoBehaviour {
 	private string lastAnimSate=string.Empty;
 	private bool tothewall;
 	private int vida=100;
+	// The player whose turn it was when this one's life reached 0 here: its Profe passes that turn only.
+	public GameObject deathTurn;
 	private string lastSkin=string.Empty;
 	private Vector3 lastPos=Vector3.zero;
 	private bool lastcomboState;
@@ -415,6 +417,8 @@ public class RemotePlayerController : MonoBehaviour {
 			{
 			// lastV starts at 0, so a first value of 0 is never applied.
 			if (v != lastV) {
+				if (v <= 0 && vida > 0)
+					deathTurn = Camera.main.GetComponent<GameManager>().getActivePlayer();
 				this.vida = v;
 				this.lifemesh.text = this.vida.ToString ();
 				lastV = vida;

@@ -164,6 +164,7 @@ namespace UnityEngine
         {
             if (Application.quitRequested) return;   // the player has exited
             Time.deltaTime = dt;
+            Time.frameCount++;
             Network.FinishConnect();
             RunStarts();
             Time.fixedAccumulator += dt;

@@ -37,7 +37,7 @@ namespace UnityEngine
         public static void Reset(int seed = 0)
         {
             Engine.Clear();
-            Time.time = 0; Time.deltaTime = 0; Time.fixedAccumulator = 0;
+            Time.time = 0; Time.deltaTime = 0; Time.fixedAccumulator = 0; Time.frameCount = 0;
             PlayerPrefs.values.Clear();
             Resources.assets.Clear();
             Input.Clear();

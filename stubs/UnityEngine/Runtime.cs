@@ -15,6 +15,7 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float smoothDeltaTime => deltaTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static int frameCount { get; internal set; }
         internal static float fixedAccumulator;
     }
 

@@ -258,6 +258,44 @@ namespace Game.Tests
             NoErrors();
         }
 
+        // Jobs 19 and 23: a death belongs to the turn in which the life reached 0. The Profe of a turn that is over
+        // neither stops the next player's countdown nor passes its turn; one Tab press passes one turn.
+        [Fact]
+        public void TheProfePassesOnlyTheTurnOfTheDeathAndOneTabPassesOne()
+        {
+            var scene = new TurnScene();
+            HUDController hud = MatchScene.Hud;
+            Assert.True(Host.RunUntil(() => hud.running, 12));          // the match's intro is over
+            TurnScene.Tab();                                             // our 0 passes to the peer's 0
+
+            // In the peer's turn its blast kills our 3, and its pass comes before our 3 is down: our 1 keeps the turn.
+            Host.ClearOutbox();
+            PlayerController dead = Level.Players[3];
+            WeaponController.weapons["Mrpina"].damage = 150;
+            Host.DeliverRPC(scene.View, "updateExplosion", dead.transform.position.x, dead.transform.position.y, 70, 10, "Mrpina(Clone)");
+            Host.DeliverRPC(scene.View, "restartTimerNow");
+            Assert.True(Host.RunUntil(() => GameObject.Find("Profe(Clone)")?.GetComponent<SkeletonAnimation>().AnimationName == "Jefe_despachando", 5));
+            GameObject.Find("Profe(Clone)").GetComponent<SkeletonAnimation>().state.FireEvent(0, "despachar");
+            Assert.True(Host.RunUntil(() => !GameObject.Find("Profe(Clone)"), 6));
+            Assert.Equal(new object[] { 1, 1 }, Sent("controlledPlayer").Single().args);
+            Assert.Empty(Sent("stopTimerNow"));
+            Assert.True(hud.running);
+
+            // The peer has lost its 1, so our 1 and 2 follow each other. The peer's 2 dies in our 1's turn, our 1
+            // passes with Tab, and the peer's Profe for its 2 comes after: our 2 keeps the turn.
+            foreach (string rpc in new[] { "removePLayerLogicRPC", "removePLayerRPC" }) Host.DeliverRPC(scene.View, rpc, 1);
+            Host.ClearOutbox();
+            foreach (int life in new[] { 50, 0 }) Host.DeliverRPC(GameManager.remotePlayers[2].GetComponent<NetworkView>(), "sendVida", life, 2);
+            TurnScene.Tab();
+            Assert.Equal(new object[] { 1, 2 }, Sent("controlledPlayer").Single().args);   // one press, one pass
+            Host.DeliverRPC(scene.View, "insProfeRPC", 2);
+            foreach (string rpc in new[] { "removePLayerLogicRPC", "removePLayerRPC" }) Host.DeliverRPC(scene.View, rpc, 2);
+            Assert.True(Host.RunUntil(() => !GameObject.Find("Profe(Clone)"), 8));
+            Assert.Single(Sent("controlledPlayer"));
+            Assert.Same(Level.Players[2].gameObject, scene.Active);
+            NoErrors();
+        }
+
         // Job 23 in a challenge: UIHealthUpdater, the challenge HUD's label, shows the player's health.
         [Fact]
         public void ChallengeHealthLabelFollowsThePlayersLife()
