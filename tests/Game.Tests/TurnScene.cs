@@ -59,6 +59,14 @@ namespace Game.Tests
             Host.ReleaseKey(KeyCode.Tab);
         }
 
+        /// <summary>The Profe comes down by the dead player, takes it (its dispatch event, which the stand-in's Spine doesn't fire) and leaves.</summary>
+        public static bool ProfeTakesThePlayer()
+        {
+            if (!Host.RunUntil(() => GameObject.Find("Profe(Clone)")?.GetComponent<SkeletonAnimation>().AnimationName == "Jefe_despachando", 5)) return false;
+            GameObject.Find("Profe(Clone)").GetComponent<SkeletonAnimation>().state.FireEvent(0, "despachar");
+            return Host.RunUntil(() => !GameObject.Find("Profe(Clone)"), 6);
+        }
+
         /// <summary>The peer passes its turns (restartTimerNow, as its GameManager.nextTurn sends) until this side has one.</summary>
         public PlayerController OwnTurn()
         {

@@ -239,9 +239,7 @@ namespace Game.Tests
             PlayerController next = Level.Players[1];
             WeaponController.weapons["Mrpina"].damage = 150;
             Host.DeliverRPC(scene.View, "updateExplosion", next.transform.position.x, next.transform.position.y, 70, 10, "Mrpina(Clone)");
-            Assert.True(Host.RunUntil(() => GameObject.Find("Profe(Clone)")?.GetComponent<SkeletonAnimation>().AnimationName == "Jefe_despachando", 5));
-            GameObject.Find("Profe(Clone)").GetComponent<SkeletonAnimation>().state.FireEvent(0, "despachar");
-            Assert.True(Host.RunUntil(() => !GameObject.Find("Profe(Clone)"), 6));
+            Assert.True(TurnScene.ProfeTakesThePlayer());
             Assert.Empty(Sent("controlledPlayer"));
             Host.DeliverRPC(scene.View, "restartTimerNow");
             Assert.Single(Sent("controlledPlayer"));
@@ -274,9 +272,7 @@ namespace Game.Tests
             WeaponController.weapons["Mrpina"].damage = 150;
             Host.DeliverRPC(scene.View, "updateExplosion", dead.transform.position.x, dead.transform.position.y, 70, 10, "Mrpina(Clone)");
             Host.DeliverRPC(scene.View, "restartTimerNow");
-            Assert.True(Host.RunUntil(() => GameObject.Find("Profe(Clone)")?.GetComponent<SkeletonAnimation>().AnimationName == "Jefe_despachando", 5));
-            GameObject.Find("Profe(Clone)").GetComponent<SkeletonAnimation>().state.FireEvent(0, "despachar");
-            Assert.True(Host.RunUntil(() => !GameObject.Find("Profe(Clone)"), 6));
+            Assert.True(TurnScene.ProfeTakesThePlayer());
             Assert.Equal(new object[] { 1, 1 }, Sent("controlledPlayer").Single().args);
             Assert.Empty(Sent("stopTimerNow"));
             Assert.True(hud.running);
