@@ -2191,13 +2191,14 @@ public class PlayerController : MonoBehaviour {
 		gravity = g;
 	}
     /// <summary>
-    /// Stops the timer while the turn of the death is still on, and hands death handling to
-    /// GameManager. The flag prevents a second spawn.
+    /// Stops the timer for a turn the Profe will pass (the turn of the death while it is still on, or
+    /// the dead player's own turn), and hands death handling to GameManager. The flag prevents a second spawn.
     /// </summary>
     public void SpawnProfe()
     {
         profeSpawned = true;
-        if (deathTurn == Camera.main.GetComponent<GameManager>().getActivePlayer())
+        GameObject activePlayer = Camera.main.GetComponent<GameManager>().getActivePlayer();
+        if (deathTurn == activePlayer || gameObject == activePlayer)
             GameManager.stopTimer();
         GameManager.insProfe(this.gameObject);
     }

@@ -5,8 +5,8 @@ using Spine;
 
 /// <summary>
 /// Boss that flies down to a target player, plays a dispatch animation and carries it off upward,
-/// then ends the turn in which the player died if it is still on, on the side whose turn it is,
-/// unless the shot's own pass ends it.
+/// then ends the turn in which the player died if it is still on, or the turn the dead player holds,
+/// on the side whose turn it is, unless the shot's own pass ends it.
 /// </summary>
 public class ProfeController : MonoBehaviour
 {
@@ -76,10 +76,11 @@ public class ProfeController : MonoBehaviour
             // the asymptote.
             if (transform.position.y >= 11.5f && animEnded)
             {
-                // Only the turn in which the player died is passed, and only while it is still on,
-                // unless GameManager.canPassTurn leaves it to the other side or to the shot.
+                // Only the turn in which the player died, while it is still on, or the turn the dead player
+                // holds is passed, unless GameManager.canPassTurn leaves it to the other side or to the shot.
                 GameObject turnPlayer = isRemote ? target.GetComponent<RemotePlayerController>().deathTurn : target.GetComponent<PlayerController>().deathTurn;
-                if (turnPlayer == Camera.main.GetComponent<GameManager>().getActivePlayer() && GameManager.canPassTurn())
+                GameObject activePlayer = Camera.main.GetComponent<GameManager>().getActivePlayer();
+                if ((turnPlayer == activePlayer || target == activePlayer) && GameManager.canPassTurn())
                 {
                     GameManager.nextTurn();
                 }

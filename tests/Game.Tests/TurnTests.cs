@@ -289,6 +289,19 @@ namespace Game.Tests
             Assert.True(Host.RunUntil(() => !GameObject.Find("Profe(Clone)"), 8));
             Assert.Single(Sent("controlledPlayer"));
             Assert.Same(Level.Players[2].gameObject, scene.Active);
+
+            // Our 2 passes to the peer's 3, whose blast kills our 0, next in the queue; its pass hands the turn to our
+            // dead 0, and the Profe stops the countdown and passes that turn to the peer's team as it leaves.
+            TurnScene.Tab();
+            Host.ClearOutbox();
+            dead = Level.Players[0];
+            Host.DeliverRPC(scene.View, "updateExplosion", dead.transform.position.x, dead.transform.position.y, 70, 10, "Mrpina(Clone)");
+            Host.DeliverRPC(scene.View, "restartTimerNow");
+            Assert.Same(dead.gameObject, scene.Active);
+            Assert.True(TurnScene.ProfeTakesThePlayer());
+            Assert.NotEmpty(Sent("stopTimerNow"));
+            Assert.Equal(2, Sent("controlledPlayer").Last().args[0]);
+            Assert.Equal(2, Sent("controlledPlayer").Count());
             NoErrors();
         }
 
