@@ -193,8 +193,8 @@ public class RaftController : MonoBehaviour
     }
 
     /// <summary>
-    /// Two paths: with toLeave set, reset and fade in at once; otherwise run a single-use full
-    /// reset, guarded by error.
+    /// Two paths: with toLeave set, reset and fade in at once; otherwise run a full reset,
+    /// guarded by error while it runs.
     /// </summary>
     IEnumerator fadeinRaft()
     {
@@ -229,7 +229,7 @@ public class RaftController : MonoBehaviour
         }
         else 
         {
-            // error is never cleared, so this branch runs only once per raft.
+            // error is cleared at the end, so Update's calls while this reset runs do nothing.
             if (!error)
             {
                 error = true;
@@ -262,6 +262,7 @@ public class RaftController : MonoBehaviour
 
                 }
                 this.transform.GetComponent<Rigidbody2D>().isKinematic = false;
+                error = false;
             }
         }
     

@@ -160,8 +160,8 @@ namespace Game.Tests
 
         // Job 26, the other two challenges' own pieces: at the plants' last level the plants fall around the dog
         // and the last seconds' weapon hits Charles Winston (won, nothing more to save); on the raft the takos
-        // are saved, a shark breaks it, the tide lifts it off to count them and it comes back for a second trip;
-        // quitting goes back to the menu.
+        // are saved, a shark breaks it, the tide lifts it off to count them and it comes back for a second trip
+        // and after drifting off;         // quitting goes back to the menu.
         [Fact]
         public void BossIsHitAndTakosAreRescuedOnTheRaft()
         {
@@ -246,6 +246,9 @@ namespace Game.Tests
             Assert.Equal(-7f, raft.position.x);                  // back at its start for the next trip
             takos = Object.FindObjectsOfType<PlayerController>().Where(p => p.name == "Takito(Clone)").ToArray();
             Trip(6);                                             // the three that fell meanwhile, counted with the first three
+            Assert.True(Host.RunUntil(() => !raft.GetComponent<Rigidbody2D>().isKinematic, 8));
+            raft.position = new Vector3(25, raft.position.y);   // drifted off to the right: it comes back again
+            Assert.True(Host.RunUntil(() => raft.position.x == -7f, 6));
 
             s.Hud.meDoy();
             Assert.Equal(("Menu", true), (PlayerConfig.getIns().action, PlayerConfig.retosEnable));
