@@ -161,7 +161,7 @@ namespace Game.Tests
         // Job 26, the other two challenges' own pieces: at the plants' last level the plants fall around the dog
         // and the last seconds' weapon hits Charles Winston (won, nothing more to save); on the raft the takos
         // are saved, a shark breaks it, the tide lifts it off to count them and it comes back for a second trip
-        // and after drifting off;         // quitting goes back to the menu.
+        // and after drifting off; quitting goes back to the menu.
         [Fact]
         public void BossIsHitAndTakosAreRescuedOnTheRaft()
         {
