@@ -50,9 +50,7 @@ public class GeiserEffect : MonoBehaviour {
 			if (transform.localScale.x >= scaleH + value) {
 				izquierda = true;
 			}
-			// Exact float equality with the start scale, so the switch back to growing may never
-			// trigger.
-			if (transform.localScale.x == scaleH) {
+			if (transform.localScale.x <= scaleH) {
 				izquierda = false;
 			}
 			if(vertical==false){

@@ -140,6 +140,7 @@ namespace Game.Tests
             for (int i = 0; i < 3; i++) Make("SpawnGeiser" + i, null, new Vector3(-10 + 10 * i, Level.Ground - 1));
             Geiser = Make("Geiser", null, new Vector3(0, -12), typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(GeiserEffect));
             Geiser.tag = "Geiser";
+            Make("GeiserBody", Geiser.transform, Vector3.zero, typeof(GeiserEffect)).transform.localScale = new Vector3(0.5f, 1, 1);
         }
 
         /// <summary>An active GameObject with the components, under parent (or a root) at a local position.</summary>

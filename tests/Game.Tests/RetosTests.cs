@@ -201,6 +201,7 @@ namespace Game.Tests
             Transform geiser = s.Geiser.transform, spawn = GameObject.Find("SpawnGeiser0").transform;
             Assert.True(Host.RunUntil(() => geiser.position.y > spawn.position.y + 0.9f, 12));
             Assert.Equal(spawn.position.x, geiser.position.x);
+            Assert.InRange(geiser.FindChild("GeiserBody").localScale.x, 0.49f, 1.01f);   // its body swells and shrinks back to its start
 
             Transform raft = s.Raft.transform, target = raft.FindChild("Target");
             Assert.True(Host.RunUntil(() => !raft.GetComponent<Rigidbody2D>().isKinematic, 5));   // it came in at its start
