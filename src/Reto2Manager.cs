@@ -52,6 +52,7 @@ public class Reto2Manager : MonoBehaviour {
 		Player.transform.rotation = Quaternion.identity;
         Camera.main.transform.position = new Vector3(-7.52f, -7.97f, -10);
         Camera.main.orthographicSize =2;
+        StartCoroutine(ChangePositionCamera());
         Invoke ("ActiveLevel", 2);
 	}
 

@@ -151,6 +151,9 @@ namespace Game.Tests
             Host.Run(3);
             Assert.False(s.Panel.FindChild("Winner").gameObject.activeSelf);
             Assert.Equal(0, PlayerPrefs.GetInt("nivelReto1"));
+            Object.FindObjectOfType<Reto2Manager>().ResetLEvel();   // played again in place: the close-up widens once more
+            Assert.Equal(2f, Camera.main.orthographicSize);
+            Assert.True(Host.RunUntil(() => Camera.main.orthographicSize > 10, 16));
             Host.OnSceneLoad = null;
             s.Hud.reintentar();
             Host.Frame();
