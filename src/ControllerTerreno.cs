@@ -23,7 +23,7 @@ public class ControllerTerreno : MonoBehaviour {
 			GameObject boom = Instantiate (Resources.Load<GameObject> ("Boom"), 
 				new Vector3 (col.transform.position.x, col.transform.position.y, 2), Quaternion.identity) as GameObject;
             boom.GetComponent<BoomController> ().setColor(color);
-            GameManager.insBoom (transform.position,color);
+            GameManager.insBoom (col.transform.position,color);
 
 			Invoke ("ResetHasFired", 2);
 			Destroy (col.gameObject);
