@@ -8,6 +8,7 @@ public class ButtonRetosController : MonoBehaviour {
 	
 	public bool ishover;
 	public bool update;
+	bool shinning;
 	public enum Niveles
 	{
 		nivel0 = 0,
@@ -146,7 +147,6 @@ public class ButtonRetosController : MonoBehaviour {
 		}
 
 
-		bool shinning = false;
 		
 		foreach(Transform child in transform.GetComponentsInChildren<Transform>())
 		{
@@ -163,8 +163,8 @@ public class ButtonRetosController : MonoBehaviour {
 				}
 			}
 			
-			// Once the counter reaches zero, the child being visited gets the shine, and only once
-			// per hover.
+			// Once the counter reaches zero, the child being visited gets the shine, unless its shine
+			// still runs from an earlier hover.
 			if (starsEmpty == 0 && !shinning) {
 				
 				StartCoroutine(shining(child.GetComponent<Image>()));
@@ -194,5 +194,10 @@ public class ButtonRetosController : MonoBehaviour {
 			}
 		}
 		icolor.color = new Color(icolor.color.r,icolor.color.g,icolor.color.b,1);
+		shinning = false;
+	}
+
+	void OnDisable(){
+		shinning = false;
 	}
 }

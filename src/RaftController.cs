@@ -146,6 +146,7 @@ public class RaftController : MonoBehaviour
                 GetComponent<AudioSource> ().clip = leave;
                 GetComponent<AudioSource> ().loop = true;
                 GetComponent<AudioSource> ().Play ();
+                reproducido = true;
 
             }
             // An impulse every 0.2 s builds speed across the loop instead of holding it steady.
@@ -223,6 +224,7 @@ public class RaftController : MonoBehaviour
                 GetComponent<SpriteRenderer>().color = new Color(this.GetComponent<SpriteRenderer>().color.r, this.GetComponent<SpriteRenderer>().color.g, this.GetComponent<SpriteRenderer>().color.b, i);
                 i += 0.1f;
             }
+            GetComponent<SpriteRenderer>().color = new Color(this.GetComponent<SpriteRenderer>().color.r, this.GetComponent<SpriteRenderer>().color.g, this.GetComponent<SpriteRenderer>().color.b, 1);
 
             this.transform.GetComponent<Rigidbody2D>().isKinematic = false;
             this.transform.GetComponent<Collider2D>().enabled = true;
@@ -261,6 +263,7 @@ public class RaftController : MonoBehaviour
                     i += 0.1f;
 
                 }
+                GetComponent<SpriteRenderer>().color = new Color(this.GetComponent<SpriteRenderer>().color.r, this.GetComponent<SpriteRenderer>().color.g, this.GetComponent<SpriteRenderer>().color.b, 1);
                 this.transform.GetComponent<Rigidbody2D>().isKinematic = false;
                 error = false;
             }

@@ -126,6 +126,7 @@ public class SceneController : MonoBehaviour {
 				
 			default:
 				print("Nivel desconocido "+FindObjectOfType<RetosController>().niveles[FindObjectOfType<RetosController>().numReto]);
+				FindObjectOfType<HudControllerRetos>().setTime(75.0F);
 				level = 3;
 				FindObjectOfType<ActivarDisparosCharlesWinston>().SpawnPlants(2,1f);
 				break;
@@ -441,9 +442,8 @@ public class SceneController : MonoBehaviour {
 		
 		localizaciones.Add(GameObject.Find("SpawnColumn1").transform);
 		int count = 0;
-		// Level 1 gets SpawnColumn1 only, level 2 gets columns 1 and 2, level 3 gets columns 1 and
-		// 3.
-		if (level == 2) {
+		// Level 1 gets SpawnColumn1 only, level 2 gets columns 1 and 2, level 3 gets all three.
+		if (level >= 2) {
 			localizaciones.Add (GameObject.Find ("SpawnColumn2").transform);
 		}
 
