@@ -146,6 +146,7 @@ public class RaftController : MonoBehaviour
                 GetComponent<AudioSource> ().clip = leave;
                 GetComponent<AudioSource> ().loop = true;
                 GetComponent<AudioSource> ().Play ();
+                reproducido = true;
 
             }
             // An impulse every 0.2 s builds speed across the loop instead of holding it steady.
@@ -193,8 +194,8 @@ public class RaftController : MonoBehaviour
     }
 
     /// <summary>
-    /// Two paths: with toLeave set, reset and fade in at once; otherwise run a single-use full
-    /// reset, guarded by error.
+    /// Two paths: with toLeave set, reset and fade in at once; otherwise run a full reset,
+    /// guarded by error while it runs.
     /// </summary>
     IEnumerator fadeinRaft()
     {
@@ -223,13 +224,14 @@ public class RaftController : MonoBehaviour
                 GetComponent<SpriteRenderer>().color = new Color(this.GetComponent<SpriteRenderer>().color.r, this.GetComponent<SpriteRenderer>().color.g, this.GetComponent<SpriteRenderer>().color.b, i);
                 i += 0.1f;
             }
+            GetComponent<SpriteRenderer>().color = new Color(this.GetComponent<SpriteRenderer>().color.r, this.GetComponent<SpriteRenderer>().color.g, this.GetComponent<SpriteRenderer>().color.b, 1);
 
             this.transform.GetComponent<Rigidbody2D>().isKinematic = false;
             this.transform.GetComponent<Collider2D>().enabled = true;
         }
         else 
         {
-            // error is never cleared, so this branch runs only once per raft.
+            // error is cleared at the end, so Update's calls while this reset runs do nothing.
             if (!error)
             {
                 error = true;
@@ -261,7 +263,9 @@ public class RaftController : MonoBehaviour
                     i += 0.1f;
 
                 }
+                GetComponent<SpriteRenderer>().color = new Color(this.GetComponent<SpriteRenderer>().color.r, this.GetComponent<SpriteRenderer>().color.g, this.GetComponent<SpriteRenderer>().color.b, 1);
                 this.transform.GetComponent<Rigidbody2D>().isKinematic = false;
+                error = false;
             }
         }
     

@@ -151,6 +151,9 @@ namespace Game.Tests
             Host.Run(3);
             Assert.False(s.Panel.FindChild("Winner").gameObject.activeSelf);
             Assert.Equal(0, PlayerPrefs.GetInt("nivelReto1"));
+            Object.FindObjectOfType<Reto2Manager>().ResetLEvel();   // played again in place: the close-up widens once more
+            Assert.Equal(2f, Camera.main.orthographicSize);
+            Assert.True(Host.RunUntil(() => Camera.main.orthographicSize > 10, 16));
             Host.OnSceneLoad = null;
             s.Hud.reintentar();
             Host.Frame();
@@ -160,8 +163,8 @@ namespace Game.Tests
 
         // Job 26, the other two challenges' own pieces: at the plants' last level the plants fall around the dog
         // and the last seconds' weapon hits Charles Winston (won, nothing more to save); on the raft the takos
-        // are saved, a shark breaks it, the tide lifts it off to count them and it comes back for a second trip;
-        // quitting goes back to the menu.
+        // are saved, a shark breaks it, the tide lifts it off to count them and it comes back for a second trip
+        // and after drifting off; quitting goes back to the menu.
         [Fact]
         public void BossIsHitAndTakosAreRescuedOnTheRaft()
         {
@@ -201,6 +204,7 @@ namespace Game.Tests
             Transform geiser = s.Geiser.transform, spawn = GameObject.Find("SpawnGeiser0").transform;
             Assert.True(Host.RunUntil(() => geiser.position.y > spawn.position.y + 0.9f, 12));
             Assert.Equal(spawn.position.x, geiser.position.x);
+            Assert.InRange(geiser.FindChild("GeiserBody").localScale.x, 0.49f, 1.01f);   // its body swells and shrinks back to its start
 
             Transform raft = s.Raft.transform, target = raft.FindChild("Target");
             Assert.True(Host.RunUntil(() => !raft.GetComponent<Rigidbody2D>().isKinematic, 5));   // it came in at its start
@@ -246,6 +250,9 @@ namespace Game.Tests
             Assert.Equal(-7f, raft.position.x);                  // back at its start for the next trip
             takos = Object.FindObjectsOfType<PlayerController>().Where(p => p.name == "Takito(Clone)").ToArray();
             Trip(6);                                             // the three that fell meanwhile, counted with the first three
+            Assert.True(Host.RunUntil(() => !raft.GetComponent<Rigidbody2D>().isKinematic, 8));
+            raft.position = new Vector3(25, raft.position.y);   // drifted off to the right: it comes back again
+            Assert.True(Host.RunUntil(() => raft.position.x == -7f, 6));
 
             s.Hud.meDoy();
             Assert.Equal(("Menu", true), (PlayerConfig.getIns().action, PlayerConfig.retosEnable));
