@@ -91,7 +91,7 @@ public class LoginGetDataUser : MonoBehaviour {
     }
 
     public IEnumerator loadSesion(String username, String password){
-		WWW w = new WWW("http://game-server.example:8080/LorritiaLogin/"+username+"/"+password + "?format=json");
+		WWW w = new WWW("http://game-server.example:8080/LorritiaLogin/"+Uri.EscapeDataString(username)+"/"+Uri.EscapeDataString(password) + "?format=json");
 		yield return w;
 		yield return new WaitForSeconds (0.01f);
 		if (w.isDone) {

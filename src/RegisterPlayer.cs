@@ -42,7 +42,7 @@ public class RegisterPlayer : MonoBehaviour {
 	}
 	
 	public IEnumerator register(string username, string email, string password){
-		WWW w = new WWW ("http://game-server.example:8080/newPlayer/"+username+"/"+email+"/"+password+"?format=json");
+		WWW w = new WWW ("http://game-server.example:8080/newPlayer/"+System.Uri.EscapeDataString(username)+"/"+System.Uri.EscapeDataString(email)+"/"+System.Uri.EscapeDataString(password)+"?format=json");
 		yield return w;
 		yield return new WaitForSeconds (0.3f);
 		if (w.isDone) {

@@ -29,6 +29,7 @@
 // bare id or -1; yes/no answers are bare true/false; purchases answer a plain Spanish message the shop shows as is.
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Http.Features;
 using Microsoft.Extensions.Logging;
 
 namespace GameServer
@@ -53,6 +54,22 @@ namespace GameServer
             builder.Logging.SetMinimumLevel(LogLevel.Warning);
             var app = builder.Build();
             var s = Store = new Store();
+
+            // Each path segment is decoded once, as sent: the route sees the raw path (a '/' inside a value
+            // stays %2F, even in a proxy-form request), then each route value is unescaped.
+            app.Use((ctx, next) =>
+            {
+                string raw = ctx.Features.Get<IHttpRequestFeature>().RawTarget.Split('?')[0];
+                ctx.Request.Path = new PathString(raw.StartsWith("/") ? raw : raw.Substring(raw.IndexOf('/', raw.IndexOf("://") + 3)));
+                return next(ctx);
+            });
+            app.UseRouting();
+            app.Use((ctx, next) =>
+            {
+                foreach (var key in ctx.Request.RouteValues.Keys.ToList())
+                    ctx.Request.RouteValues[key] = Uri.UnescapeDataString(ctx.Request.RouteValues[key].ToString());
+                return next(ctx);
+            });
 
             app.MapGet("/ListArmas", () => Json(Quoted("|" + string.Join("|", s.Weapons.Select(w => w.Name)) + "|")));
             app.MapGet("/ListAcc", () => Json(Quoted("|" + string.Join("|", s.Accessories.Select(a => a.Name)) + "|")));

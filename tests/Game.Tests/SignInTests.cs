@@ -73,12 +73,12 @@ namespace Game.Tests
         [Fact]
         public void RegisterThenSignsTheNewPlayerIn()
         {
-            Register("nuevo", "nuevo@correo.com", "clave", "clave");
+            Register("nuevo/2", "nuevo@correo.com", "c/la?ve#1", "c/la?ve#1");
             Assert.True(Host.RunUntil(() => scene.register.mensajeUser.text != "", 5f));
             Assert.Equal("Usuario Registrado con exito", scene.register.mensajeUser.text);
-            Assert.True(Host.RunUntil(() => scene.info.username == "nuevo", 10f));
+            Assert.True(Host.RunUntil(() => scene.info.username == "nuevo/2", 10f));
             Assert.True(scene.control.isloged);
-            Assert.Equal("clave", store.ByName("nuevo").Password);
+            Assert.Equal("c/la?ve#1", store.ByName("nuevo/2").Password);
             NoErrors();
         }
 
