@@ -83,7 +83,7 @@ public class LoginGetDataUser : MonoBehaviour {
         yield return new WaitForSeconds(0.5f);
         char[] sep = { '-' };
         string[] userDatatemp = w.text.Split(sep);
-        for (int i = 0; i < 11; i++)
+        for (int i = 0; i < 11 && i < userDatatemp.Length - 1; i++)
         {
             UsersRankingData.Add(userDatatemp[i]);
         }
@@ -94,8 +94,10 @@ public class LoginGetDataUser : MonoBehaviour {
 		WWW w = new WWW("http://game-server.example:8080/LorritiaLogin/"+Uri.EscapeDataString(username)+"/"+Uri.EscapeDataString(password) + "?format=json");
 		yield return w;
 		yield return new WaitForSeconds (0.01f);
-		if (w.isDone) {
+		if (w.isDone && string.IsNullOrEmpty(w.error)) {
 			LoadingSesion (w.text);
+		} else {
+			login.refused();
 		}
 	}
 	public IEnumerator getData(string playerId){

@@ -46,7 +46,7 @@ public class RegisterPlayer : MonoBehaviour {
 		yield return w;
 		yield return new WaitForSeconds (0.3f);
 		if (w.isDone) {
-			this.JsonRpta = w.text;
+			this.JsonRpta = string.IsNullOrEmpty(w.error) ? w.text : "Null";
 		}
 		stract ();
 	}
@@ -82,7 +82,7 @@ public class RegisterPlayer : MonoBehaviour {
 
 			this.Mensaje = "Usuario Registrado con exito";
             this.mensajeUser.text = this.Mensaje;
-        } else {
+        } else if (this.JsonRpta != "Null") {
 			this.Mensaje = "El Usuario ya Existe prueba con otro";
 			this.mensajeUser.text = this.Mensaje;
 		}

@@ -123,19 +123,21 @@ namespace UnityEngine
     public class WWW
     {
         readonly Task<string> request;
-        string body;
+        string body, failure;
 
         public WWW(string url)
         {
             request = Task.Run(async () =>
             {
                 try { using var client = new HttpClient(); return await client.GetStringAsync(url); }
-                catch (Exception) { return ""; }
+                catch (Exception e) { failure = e.Message; return ""; }
             });
         }
 
         public bool isDone => request.IsCompleted;
         public string text { get { WaitDone(); return body; } }
+        /// <summary>Null when the answer came; the failure's message when the request failed or the server refused it.</summary>
+        public string error { get { WaitDone(); return failure; } }
         public AssetBundle assetBundle => new AssetBundle();
         public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url);
 
@@ -145,6 +147,7 @@ namespace UnityEngine
             if (body != null) return;
             request.Wait(TimeSpan.FromSeconds(30));
             body = request.IsCompleted ? request.Result : "";
+            if (!request.IsCompleted) failure = "timed out";
         }
     }
 }

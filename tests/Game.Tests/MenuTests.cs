@@ -236,7 +236,7 @@ namespace Game.Tests
             NoErrors();
         }
 
-        // Job 7: the ranking panel shows the ten players the server ranks, in its order.
+        // Job 7: the ranking panel shows the players the server ranks (ten at most), in its order.
         [Fact]
         public void RankingShowsTheTopTen()
         {
@@ -246,13 +246,14 @@ namespace Game.Tests
             (ranking.UsernameTexts, ranking.ConquistasTexts, ranking.DerrotasTexts) = (Texts("Usuario"), Texts("Conquistas"), Texts("Derrotas"));
             ranking.PersonImage = Enumerable.Range(0, 10).Select(i => MenuScene.UI<Image>("Personaje" + i, ranking.RankingTransform)).ToArray();
             ranking.PersoPrefImages = MenuScene.Sprites("personaje", 3);
+            server.Players.RemoveAll(p => p.Conquests < 8);   // nine players: a reply of fewer than ten rows
             Assert.True(Host.RunUntil(() => menu.data.UserRanking, 2));
 
             ranking.RankingsIn();
             Assert.True(ranking.RankingTransform.gameObject.activeSelf);
-            Assert.Equal(new[] { "tako", "perro", "ana", "luis", "marta", "pedro", "foca", "sofia", "diego", "lucia" }, ranking.UsernameTexts.Select(t => t.text));
-            Assert.Equal(new[] { 40, 35, 30, 25, 20, 15, 12, 10, 8, 6 }.Select(n => "Conquistas: " + n), ranking.ConquistasTexts.Select(t => t.text));
-            Assert.Equal(new[] { 10, 12, 9, 15, 11, 20, 7, 5, 22, 3 }.Select(n => "Derrotas: " + n), ranking.DerrotasTexts.Select(t => t.text));
+            Assert.Equal(new[] { "tako", "perro", "ana", "luis", "marta", "pedro", "foca", "sofia", "diego", "" }, ranking.UsernameTexts.Select(t => t.text));
+            Assert.Equal(new[] { 40, 35, 30, 25, 20, 15, 12, 10, 8 }.Select(n => "Conquistas: " + n), ranking.ConquistasTexts.Take(9).Select(t => t.text));
+            Assert.Equal(new[] { 10, 12, 9, 15, 11, 20, 7, 5, 22 }.Select(n => "Derrotas: " + n), ranking.DerrotasTexts.Take(9).Select(t => t.text));
             ranking.Rankingsout();
             Assert.False(ranking.RankingTransform.gameObject.activeSelf);
             NoErrors();

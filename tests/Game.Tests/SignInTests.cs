@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Net;
+using System.Net.Http;
 using UnityEngine;
 using Xunit;
 
@@ -60,6 +62,12 @@ namespace Game.Tests
             Assert.Equal("Ingresa tus datos o regístrate para acceder!", Shown(scene.login.Msj));
             Assert.False(store.ByName("foca").SignedIn);
             Assert.Equal("-1", scene.data.playerid);
+
+            Host.Run(11f);
+            HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:1");   // the server unreachable
+            SignIn("foca", "1234");
+            Assert.StartsWith("¡Ups!, algo salió mal", Shown(scene.login.Msj));
+            Assert.False(scene.control.isloged);
             NoErrors();
         }
 
@@ -100,6 +108,11 @@ namespace Game.Tests
                 Host.RunUntil(() => scene.register.mensajeUser.text != "", 5f);
                 Assert.Equal(c.message, scene.register.mensajeUser.text);
             }
+            HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:1");   // the server unreachable
+            scene.register.mensajeUser.text = "";
+            Register("otro", "otro@correo.com", "x", "x");
+            Host.RunUntil(() => scene.register.mensajeUser.text != "", 5f);
+            Assert.Equal("Error", scene.register.mensajeUser.text);
             Assert.Equal(players, store.Players.Count);
             Assert.False(scene.control.isloged);
             NoErrors();
