@@ -16,7 +16,7 @@ public class ActivaButtonAccesorios : MonoBehaviour {
 	void Start () {
         foreach (Button acc in accesorios)
         {
-            acc.image.color = new Color32(50, 50, 50, 1);
+            acc.image.color = new Color32(50, 50, 50, 255);
             acc.enabled = false;
         }
     }
@@ -33,7 +33,7 @@ public class ActivaButtonAccesorios : MonoBehaviour {
                 if (accActives[i])
                 {
                     accesorios[i].enabled = true;
-                    accesorios[i].image.color = new Color32(255, 255, 255, 1);
+                    accesorios[i].image.color = new Color32(255, 255, 255, 255);
                 }
                 else { accesorios[i].enabled = false; }
             }

@@ -46,7 +46,7 @@ public class ArmasSlider : MonoBehaviour
 		hideButtons();
 		if(moved)
 		{
-			// Example: speed 1, journeyLength 20 and 5 s since Start give fraction 0.25;
+			// Example: speed 1, journeyLength 20 and 5 s since the press give fraction 0.25;
 			// Vector3.Lerp clamps anything above 1 to the target.
 			float distCovered = (Time.time - startTime) * speed;
 			
@@ -62,6 +62,7 @@ public class ArmasSlider : MonoBehaviour
 			// Each press moves the target by displacement, so presses add up before the motion
 			// finishes.
 			towhere+= new Vector3(-displacement,0,0);
+			startTime = Time.time;
 			journeyLength = Vector3.Distance(fromwhere.localPosition, towhere);	
 			moved = true;
 		}
@@ -72,6 +73,7 @@ public class ArmasSlider : MonoBehaviour
 		if(!isOnLeft)
 		{
 			towhere+= new Vector3(displacement,0,0);
+			startTime = Time.time;
 			journeyLength = Vector3.Distance(fromwhere.localPosition, towhere);	
 			moved = true;
 		}

@@ -38,8 +38,8 @@ public class ChosenInfo : MonoBehaviour {
 		armas = FindObjectOfType<LoginGetDataUser>().armas;
 		// playerid must convert to an Int32, or Convert.ToInt32 throws.
 		id_player = System.Convert.ToInt32(FindObjectOfType<LoginGetDataUser>().playerid);
-		// Settings come from the first ChosenInfo found, which may be this one.
-		settings = FindObjectOfType<ChosenInfo>().settings;
+		// The options chosen with the settings checkboxes.
+		settings = FindObjectOfType<LoginGetDataUser>().Settings;
 		if(FindObjectOfType<ChosenCharacter>()!=null)
 		{
 			if(FindObjectOfType<ChosenCharacter>().accesorie!=null)

@@ -72,7 +72,7 @@ public class PlayVideo : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        GetComponent<AudioSource>().Stop();
+        if (reproducido) GetComponent<AudioSource>().Stop();
         if(gameObject.name == "Intro2" && !reproducido)
         {
             canvasGeneralAudio.Play();

@@ -70,7 +70,9 @@ namespace Game.Tests
             Assert.False(shop.buy.Panel.gameObject.activeSelf);
 
             shop.arrows.toRight();
-            Host.Run(2);
+            Host.Run(0.5f);
+            Assert.InRange(shop.slider.transform.localPosition.x, -12f, -1f);   // on its way to the next page, 12.5 on
+            Host.Run(1.5f);
             Assert.Equal(Page(5), Enumerable.Range(0, 25).Where(Shown));
             Assert.True(Owned(8));   // Machete, free
             Refused(8, "Para que veas que somos buena gente, esta arma te la damos gratis");
@@ -99,6 +101,7 @@ namespace Game.Tests
             menu.SignIn("foca", "1234");
             Host.Frame();
             Assert.Equal(new[] { "Cap" }, looks.buttons.Where(b => b.GetComponent<Button>().enabled).Select(b => b.name));
+            Assert.All(looks.buttons, b => Assert.Equal(b.name == "Cap" ? new Color32(255, 255, 255, 255) : new Color32(50, 50, 50, 255), (Color32)b.GetComponent<Button>().image.color));
 
             shop.load.InAccesorios();
             Host.Run(2.1f);
@@ -233,6 +236,7 @@ namespace Game.Tests
             chosen.IniciarJuego();
             Assert.Equal((3, "Towdy", new Vector3(120, 1, 1)), (chosen.id_personaje, chosen.accesorieName, chosen.colorPickerInfo));
             Assert.True(chosen.armaBool[2] && !chosen.armaBool[3]);   // the owned weapons go along
+            Assert.Same(menu.data.Settings, chosen.settings);          // and the settings boxes' options
             NoErrors();
         }
 
@@ -401,6 +405,7 @@ namespace Game.Tests
             Host.Frame();
             Assert.True(intro.GetComponent<RawImage>().enabled && intro.nubes.gameObject.activeSelf && !intro.other.gameObject.activeSelf);
             Assert.Equal(new[] { "intro" }, intro.GetComponent<AudioSource>().played.Select(c => c.name).Distinct());
+            Assert.True(intro.GetComponent<AudioSource>().isPlaying);
             Host.Run(1);
             Assert.True(!intro.GetComponent<RawImage>().enabled && intro.other.gameObject.activeSelf);
             Assert.False(scene.control.isloged);
