@@ -200,6 +200,7 @@ public class MainMenu : MonoBehaviour
     }
     
     private IEnumerator Create(){
+        while (!(FindObjectOfType<LoginGetDataUser>().ArmasCargadas && FindObjectOfType<LoginGetDataUser>().AccesoriosCargados)) yield return null;
         if(FindObjectOfType<LoginGetDataUser>().ArmasCargadas && FindObjectOfType<LoginGetDataUser>().AccesoriosCargados){
             info.IniciarJuego();
             PlayerConfig.getIns().info = info;
@@ -213,7 +214,7 @@ public class MainMenu : MonoBehaviour
             // address.
             var error = Network.InitializeServer(1, 25002, !Network.HavePublicAddress());
             
-            if (error != NetworkConnectionError.ConnectionFailed)
+            if (error == NetworkConnectionError.NoError)
             {
                 string pers = string.Empty;
                 switch (info.id_personaje)

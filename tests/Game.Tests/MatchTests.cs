@@ -18,9 +18,12 @@ namespace Game.Tests
             GameServer.Store server = StartServer();
             var (menu, lobby, looks) = MatchScene.Lobby("foca", "1234");
             looks.characters.loadCharacter(1);   // Taco
+            menu.data.AccesoriosCargados = false;   // the accessories still on their way
             lobby.create();
             Assert.False(looks.Character("Taco").gameObject.activeSelf);
             Assert.True(menu.control.transform.FindChild("loading").gameObject.activeSelf);
+            Host.Run(6);
+            menu.data.AccesoriosCargados = true;
             Assert.True(Host.RunUntil(() => Network.isServer, 8));
             Assert.Equal(2, server.ByName("foca").Character);
             HostData game = Host.RegisteredHost;
