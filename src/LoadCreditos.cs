@@ -32,7 +32,7 @@ public class LoadCreditos : MonoBehaviour {
 	{
 		Color c = othermsj.color;
 		othermsj.color = new Color (c.r, c.g, c.b, 0.0f);
-		for (int i=1; i<10; i++) {
+		for (int i=1; i<=10; i++) {
 			yield return new WaitForSeconds (0.01f);
 			othermsj.color = new Color (c.r, c.g, c.b, (float)i / 10);
 		}		
@@ -48,14 +48,13 @@ public class LoadCreditos : MonoBehaviour {
 			othermsj.color = new Color (c.r, c.g, c.b, (float)i / 10);
 		}	
 		othermsj.color = new Color (c.r, c.g, c.b, 0.0f);
-		
+		CreditosTransform.gameObject.SetActive (false);
 	}
 	
 	public void CreditosOut ()
 	{
 		StartCoroutine (FadeOut (creditos));
 		StartCoroutine (FadeOut (background));
-		CreditosTransform.gameObject.SetActive (false);
 	}
 	
 }

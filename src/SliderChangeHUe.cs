@@ -27,7 +27,8 @@ public class SliderChangeHUe : MonoBehaviour
     public void setValue()
     {
         value = sliderValue.value;
-        if (FindObjectOfType<ChosenCharacter>()) { FindObjectOfType<ChosenCharacter>().accesorie.GetComponent<Renderer>().material.SetFloat("_HueShift", value); }
+        if (!FindObjectOfType<ChosenCharacter>()) { return; }
+        FindObjectOfType<ChosenCharacter>().accesorie.GetComponent<Renderer>().material.SetFloat("_HueShift", value);
 
         // For brightness items, the top 20 degrees fade to greyscale. At 340, val is 4; at 360, it
         // is 0.

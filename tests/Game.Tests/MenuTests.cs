@@ -383,6 +383,7 @@ namespace Game.Tests
             Host.Run(0.2f);
             Assert.True(creditos.creditos.color.a > 0.8f && creditos.background.color.a > 0.8f);
             creditos.CreditosOut();
+            Host.Run(0.2f);
             Assert.False(creditos.CreditosTransform.gameObject.activeSelf);
             NoErrors();
         }
