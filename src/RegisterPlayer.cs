@@ -42,11 +42,11 @@ public class RegisterPlayer : MonoBehaviour {
 	}
 	
 	public IEnumerator register(string username, string email, string password){
-		WWW w = new WWW ("http://game-server.example:8080/newPlayer/"+username+"/"+email+"/"+password+"?format=json");
+		WWW w = new WWW ("http://game-server.example:8080/newPlayer/"+System.Uri.EscapeDataString(username)+"/"+System.Uri.EscapeDataString(email)+"/"+System.Uri.EscapeDataString(password)+"?format=json");
 		yield return w;
 		yield return new WaitForSeconds (0.3f);
 		if (w.isDone) {
-			this.JsonRpta = w.text;
+			this.JsonRpta = string.IsNullOrEmpty(w.error) ? w.text : "Null";
 		}
 		stract ();
 	}
@@ -82,7 +82,7 @@ public class RegisterPlayer : MonoBehaviour {
 
 			this.Mensaje = "Usuario Registrado con exito";
             this.mensajeUser.text = this.Mensaje;
-        } else {
+        } else if (this.JsonRpta != "Null") {
 			this.Mensaje = "El Usuario ya Existe prueba con otro";
 			this.mensajeUser.text = this.Mensaje;
 		}

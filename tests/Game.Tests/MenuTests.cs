@@ -70,7 +70,9 @@ namespace Game.Tests
             Assert.False(shop.buy.Panel.gameObject.activeSelf);
 
             shop.arrows.toRight();
-            Host.Run(2);
+            Host.Run(0.5f);
+            Assert.InRange(shop.slider.transform.localPosition.x, -12f, -1f);   // on its way to the next page, 12.5 on
+            Host.Run(1.5f);
             Assert.Equal(Page(5), Enumerable.Range(0, 25).Where(Shown));
             Assert.True(Owned(8));   // Machete, free
             Refused(8, "Para que veas que somos buena gente, esta arma te la damos gratis");
@@ -99,6 +101,7 @@ namespace Game.Tests
             menu.SignIn("foca", "1234");
             Host.Frame();
             Assert.Equal(new[] { "Cap" }, looks.buttons.Where(b => b.GetComponent<Button>().enabled).Select(b => b.name));
+            Assert.All(looks.buttons, b => Assert.Equal(b.name == "Cap" ? new Color32(255, 255, 255, 255) : new Color32(50, 50, 50, 255), (Color32)b.GetComponent<Button>().image.color));
 
             shop.load.InAccesorios();
             Host.Run(2.1f);
@@ -233,10 +236,11 @@ namespace Game.Tests
             chosen.IniciarJuego();
             Assert.Equal((3, "Towdy", new Vector3(120, 1, 1)), (chosen.id_personaje, chosen.accesorieName, chosen.colorPickerInfo));
             Assert.True(chosen.armaBool[2] && !chosen.armaBool[3]);   // the owned weapons go along
+            Assert.Same(menu.data.Settings, chosen.settings);          // and the settings boxes' options
             NoErrors();
         }
 
-        // Job 7: the ranking panel shows the ten players the server ranks, in its order.
+        // Job 7: the ranking panel shows the players the server ranks (ten at most), in its order.
         [Fact]
         public void RankingShowsTheTopTen()
         {
@@ -246,13 +250,14 @@ namespace Game.Tests
             (ranking.UsernameTexts, ranking.ConquistasTexts, ranking.DerrotasTexts) = (Texts("Usuario"), Texts("Conquistas"), Texts("Derrotas"));
             ranking.PersonImage = Enumerable.Range(0, 10).Select(i => MenuScene.UI<Image>("Personaje" + i, ranking.RankingTransform)).ToArray();
             ranking.PersoPrefImages = MenuScene.Sprites("personaje", 3);
+            server.Players.RemoveAll(p => p.Conquests < 8);   // nine players: a reply of fewer than ten rows
             Assert.True(Host.RunUntil(() => menu.data.UserRanking, 2));
 
             ranking.RankingsIn();
             Assert.True(ranking.RankingTransform.gameObject.activeSelf);
-            Assert.Equal(new[] { "tako", "perro", "ana", "luis", "marta", "pedro", "foca", "sofia", "diego", "lucia" }, ranking.UsernameTexts.Select(t => t.text));
-            Assert.Equal(new[] { 40, 35, 30, 25, 20, 15, 12, 10, 8, 6 }.Select(n => "Conquistas: " + n), ranking.ConquistasTexts.Select(t => t.text));
-            Assert.Equal(new[] { 10, 12, 9, 15, 11, 20, 7, 5, 22, 3 }.Select(n => "Derrotas: " + n), ranking.DerrotasTexts.Select(t => t.text));
+            Assert.Equal(new[] { "tako", "perro", "ana", "luis", "marta", "pedro", "foca", "sofia", "diego", "" }, ranking.UsernameTexts.Select(t => t.text));
+            Assert.Equal(new[] { 40, 35, 30, 25, 20, 15, 12, 10, 8 }.Select(n => "Conquistas: " + n), ranking.ConquistasTexts.Take(9).Select(t => t.text));
+            Assert.Equal(new[] { 10, 12, 9, 15, 11, 20, 7, 5, 22 }.Select(n => "Derrotas: " + n), ranking.DerrotasTexts.Take(9).Select(t => t.text));
             ranking.Rankingsout();
             Assert.False(ranking.RankingTransform.gameObject.activeSelf);
             NoErrors();
@@ -378,6 +383,7 @@ namespace Game.Tests
             Host.Run(0.2f);
             Assert.True(creditos.creditos.color.a > 0.8f && creditos.background.color.a > 0.8f);
             creditos.CreditosOut();
+            Host.Run(0.2f);
             Assert.False(creditos.CreditosTransform.gameObject.activeSelf);
             NoErrors();
         }
@@ -400,6 +406,7 @@ namespace Game.Tests
             Host.Frame();
             Assert.True(intro.GetComponent<RawImage>().enabled && intro.nubes.gameObject.activeSelf && !intro.other.gameObject.activeSelf);
             Assert.Equal(new[] { "intro" }, intro.GetComponent<AudioSource>().played.Select(c => c.name).Distinct());
+            Assert.True(intro.GetComponent<AudioSource>().isPlaying);
             Host.Run(1);
             Assert.True(!intro.GetComponent<RawImage>().enabled && intro.other.gameObject.activeSelf);
             Assert.False(scene.control.isloged);
