@@ -74,7 +74,7 @@ public class ComprarAccesorio : MonoBehaviour
 
 	}
 	public IEnumerator insertCode(string idplayer, string codigo){
-		WWW w = new WWW ("http://game-server.example:8080/insertarCodigo/" + idplayer + "/" + codigo + "?format=json");
+		WWW w = new WWW ("http://game-server.example:8080/insertarCodigo/" + idplayer + "/" + System.Uri.EscapeDataString(codigo) + "?format=json");
 		yield return w;
 		yield return new WaitForSeconds (0.01f);
 		if (w.isDone) {

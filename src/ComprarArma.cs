@@ -84,7 +84,7 @@ public class ComprarArma : MonoBehaviour
 
 	}
 	public IEnumerator insertCode(string idplayer, string codigo){
-		WWW w = new WWW ("http://game-server.example:8080/insertarCodigo/" + idplayer + "/" + codigo + "?format=json");
+		WWW w = new WWW ("http://game-server.example:8080/insertarCodigo/" + idplayer + "/" + System.Uri.EscapeDataString(codigo) + "?format=json");
 		yield return w;
 		yield return new WaitForSeconds (0.1f);
 		if (w.isDone) {

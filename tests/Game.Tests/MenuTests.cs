@@ -178,6 +178,8 @@ namespace Game.Tests
             Assert.Equal("No has Ingresado el codigo", shop.msj3.text);
             Host.Run(1);
             Assert.Equal("No has Ingresado el codigo", shop.msj3.text);
+            Enter("DIAMANTE2?");   // sent as typed: a '?' does not cut the code short
+            Assert.True(Host.RunUntil(() => shop.msj3.text.StartsWith("¡Ups!"), 2));
             Assert.Equal(3, Foca.Diamonds);
             Enter("DIAMANTE2");
             Assert.True(Host.RunUntil(() => shop.msj3.text == "¡Felicidades!, ya tienes un diamante más.", 2));
