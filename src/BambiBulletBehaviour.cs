@@ -2,7 +2,13 @@ using UnityEngine;
 
 public class BambiBulletBehaviour : BulletBehaviour {
 	
+	// Its shots pass no turn when they leave the field, as the other volleys' do.
+	override public void Start () {
+		autoFire = true;
+	}
+
 	override public void FixedUpdate () {
+		base.FixedUpdate ();
 		RaycastHit hit;
 		if (Physics.Raycast (gameObject.transform.position, Vector3.forward, out hit)) {
 			if (TerrainDestruction.CheckPixel(hit.textureCoord)) {

@@ -27,8 +27,10 @@ public class BulletBehaviour : MonoBehaviour
             }
                 
             Destroy(gameObject);
+            // The shot stays until the frame's end: no later physics step of it passes the turn again.
+            enabled = false;
         }
-        if (transform.position.y < -12 || transform.position.y > 12)
+        else if (transform.position.y < -12 || transform.position.y > 12)
         {
             if (!autoFire)
             {
@@ -37,6 +39,7 @@ public class BulletBehaviour : MonoBehaviour
             }
 
             Destroy(gameObject);
+            enabled = false;
         }
 
     }

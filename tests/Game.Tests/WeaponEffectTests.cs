@@ -288,12 +288,17 @@ namespace Game.Tests
             Assert.True(s.Run(4, () => !splasher.isControlled));
             Assert.Equal(2, WeaponScene.Count("SplashPantalla(Clone)"));
 
-            // FuzzRifle shots that leave the field (fired facing left, by the edge) cost no pass.
-            var (rifler, _) = s.Stage(-19);
-            s.Hud.ToLeft(); Host.Frame(Time.fixedDeltaTime); s.Hud.stopLeft();
-            s.Fire(rifler, "FuzzRifle", 0.1f);
-            s.Run(1);
-            Assert.Equal((true, 0), (rifler.isControlled, Sent("controlledPlayer").Count));
+            // Shots that leave the field (fired facing left, by the edge) go: FuzzRifle's and Bambi's cost no pass, a
+            // shell's passes once, though slow frames run two physics steps before it goes.
+            foreach (string weapon in new[] { "FuzzRifle", "Bambi", "U-Xplode" })
+            {
+                var (rifler, _) = s.Stage(-19);
+                s.Hud.ToLeft(); Host.Frame(Time.fixedDeltaTime); s.Hud.stopLeft();
+                s.Fire(rifler, weapon, weapon == "U-Xplode" ? 1 : 0.1f);
+                for (int i = 0; i < 25; i++) Host.Frame(0.04f);
+                int passes = weapon == "U-Xplode" ? 1 : 0;
+                Assert.Equal((passes == 0, passes, 0), (rifler.isControlled, Sent("controlledPlayer").Count, WeaponScene.Count(weapon + "(Clone)")));
+            }
             NoErrors();
         }
     }
