@@ -67,7 +67,7 @@ public class UPlantBulletBehaviour : BulletBehaviour {
 
     public override void OnCollisionEnter2D(Collision2D col)
     {
-        if (col.gameObject.tag == "RemotePlayer" || col.gameObject.tag == "Player")
+        if (!eat && (col.gameObject.tag == "RemotePlayer" || col.gameObject.tag == "Player"))
         {
 
             RaycastHit hit;
@@ -87,7 +87,7 @@ public class UPlantBulletBehaviour : BulletBehaviour {
         // destroys the object.
         StartCoroutine(WaitTo());
 
-        // Setting eat stops later physics steps from eating again.
+        // Setting eat stops later physics steps and contacts from eating again.
         eat = true;
         Destroy(GetComponent<Rigidbody2D>());
 

@@ -81,7 +81,8 @@ namespace Game.Tests
             float x = -16;
             foreach (string weapon in new[] { "U-Surprise", "U-Plant", "BumbaGun", "EggTimer" })
             {
-                var (shooter, mate) = s.Stage(x += 6, weapon == "BumbaGun" ? -1 : 1, 1.3f);
+                // U-Plant's shot lands at the mate's feet: it eats the ground and touches the mate in one step.
+                var (shooter, mate) = weapon == "U-Plant" ? s.Stage(x += 6, 2.3f) : s.Stage(x += 6, weapon == "BumbaGun" ? -1 : 1, 1.3f);
                 if (weapon == "BumbaGun") { s.Hud.ToLeft(); Host.Frame(Time.fixedDeltaTime); s.Hud.stopLeft(); }   // fired facing left, at the mate behind
                 s.Run(0.3f);   // standing, aiming: the one blinded last round has no reticle
                 Assert.Equal(weapon != "EggTimer", shooter.transform.FindChild("reticle").gameObject.activeSelf);
