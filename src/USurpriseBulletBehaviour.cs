@@ -25,7 +25,7 @@ public class USurpriseBulletBehaviour : BulletBehaviour {
 				}
 			}
 		}
-		float angle = Mathf.Atan2 (GetComponent<Rigidbody2D> ().velocity.x, GetComponent<Rigidbody2D> ().velocity.y) * Mathf.Rad2Deg;
+		float angle = Mathf.Atan2 (GetComponent<Rigidbody2D> ().velocity.y, GetComponent<Rigidbody2D> ().velocity.x) * Mathf.Rad2Deg;
 		this.transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
 	}
 

@@ -98,6 +98,8 @@ namespace Game.Tests
                     case "U-Surprise":   // dancing, and a crater
                         Assert.Equal((100 - Damage(weapon), "Hit_U-Surprise"), (mate.targetVida, Track(mate, 0)));
                         Assert.Equal((1, 1), (Sent("setDancingRPC").Count, Sent("destroyLevel").Count));
+                        var at = Sent("updateBulletPos").TakeLast(2).Select(r => new Vector3((float)r.args[0], (float)r.args[1], (float)r.args[4])).ToList();
+                        Assert.InRange((at[1].z - Mathf.Atan2(at[1].y - at[0].y, at[1].x - at[0].x) * Mathf.Rad2Deg + 540) % 360 - 180, -3, 3);   // it heads along its flight
                         break;
                     case "U-Plant":   // swallowed: hidden in the plant until it spits the player out
                         Assert.Equal((100 - Damage(weapon), false), (mate.targetVida, mate.GetComponent<Renderer>().enabled));
