@@ -152,10 +152,10 @@ public class CameraController : MonoBehaviour {
             }
         }
 
-        if (GameObject.Find("HUD(Clone)") && GameObject.Find("HUD(Clone)").GetComponent<ButtonInventory>().touchScreen)
+        if (GameObject.Find("HUD(Clone)") && GameObject.Find("HUD(Clone)").GetComponent<ButtonInventory>().touchScreen && Input.touchCount > 0)
         {
-            // touches[0] is read before touchCount is checked, so this block needs at least one
-            // active touch while touchScreen is set.
+            // touches[0] is read before the one- or two-finger checks; the block runs only while a
+            // finger is down.
             float deltaX = Input.touches[0].deltaPosition.x;
             float deltaY = Input.touches[0].deltaPosition.y;
 

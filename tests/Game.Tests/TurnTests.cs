@@ -377,6 +377,7 @@ namespace Game.Tests
             Host.DeliverRPC(scene.View, "destroyLevelLaserVertical", (under.x + Level.Width / 2) / Level.Width, 0.5f);
             Host.Run(2f);
             Assert.Equal(1, Played("fallFoca"));
+            hud.ToDisplaceScreen(); Host.Frame(); hud.stopDisplaceScreen();   // the drag area pressed with no finger down (a mouse)
             NoErrors();
         }
     }
