@@ -286,9 +286,9 @@ public class InventorySystemAndroid : MonoBehaviour
     /// </summary>
     public void OpenClose2()
     {
-        // This hides the inventory without changing isOpen or playing a sound, so getIsOpen keeps
-        // returning true, and the next OpenClose call takes the close branch.
+        // This hides the inventory without playing a sound; the next OpenClose call opens it again.
         Despawn();
+        isOpen = false;
     }
 
     /// <summary>

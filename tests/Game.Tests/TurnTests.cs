@@ -67,6 +67,9 @@ namespace Game.Tests
             hud.pulsar(); Host.Frame(Time.fixedDeltaTime); hud.noPulsar();
             Assert.True(inventory.GetComponent<Canvas>().enabled);
             Assert.False(hud.HUDTransforms[6].gameObject.activeSelf);
+            inventory.OpenClose2();                                      // the Android close; the button opens it again
+            hud.pulsar(); Host.Frame(Time.fixedDeltaTime); hud.noPulsar();
+            Assert.True(inventory.GetComponent<Canvas>().enabled);
             Assert.Equal(new[] { "Machete", "Mrpina_Black", "U-Xplode", "XTR-5" },
                 inventory.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name).OrderBy(n => n, StringComparer.Ordinal));
             inventory.setWeapon(inventory.transform.FindChild("U-Xplode").gameObject);
