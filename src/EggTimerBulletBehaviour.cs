@@ -33,7 +33,7 @@ public class EggTimerBulletBehaviour : BulletBehaviour {
         RaycastHit hit;
         if(Physics.Raycast(gameObject.transform.position, Vector3.forward, out hit))
         {
-            if((hit.collider.tag == "Player" && hit.collider.tag == "RemotePlayer") || !TerrainDestruction.CheckPixel(hit.textureCoord))
+            if((hit.collider.tag == "Player" || hit.collider.tag == "RemotePlayer") || !TerrainDestruction.CheckPixel(hit.textureCoord))
             {
                 // Nudges the egg by a hundredth of the gravity value each step.
                 transform.position += Vector3.up * PhysicsConfig.gravity / 100;
