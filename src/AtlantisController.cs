@@ -181,7 +181,9 @@ public class AtlantisController : MonoBehaviour
 			shakeDir *= -1;
 			yield return new WaitForSeconds(0.12f);
 		}
-		// Backgrounds are reset to the origin, but the camera is not moved back.
+		// Backgrounds are reset to the origin; the camera takes back the first step, the only one
+		// without a swing back.
+		Camera.main.transform.Translate(Vector3.right * 0.05f * 3);
 		background.transform.position = Vector3.zero;
 		backgroundUnderwater.transform.position = Vector3.zero;
 	}

@@ -131,7 +131,7 @@ public class GameManager : MonoBehaviour
 			perro.transform.FindChild("UI").gameObject.SetActive(false);
 			perro.transform.FindChild("Indicador").transform.FindChild("indicador turno-05").gameObject.SetActive(false);
 
-			if(!RetosController.modoRetos)
+			if(RetosController.modoRetos)
 			{
 				perro.transform.localScale *= 1.5f;
 				PhysicsConfig.jumpForce = 3.7f;

@@ -53,10 +53,9 @@ public class HUDController : MonoBehaviour {
             transform.FindChild("Black").transform.FindChild("time").GetComponent<Text>().text = i.ToString();
             yield return new WaitForSeconds(1.0f);
         }
-        // The extra second after 1 holds the last number; "go!" is set and hidden in the same
-        // frame, so it is never seen.
-        yield return new WaitForSeconds(1.0f);
+        // "go!" shows for the second after 1, then the countdown panel is hidden.
         transform.FindChild("Black").transform.FindChild("time").GetComponent<Text>().text = "go!";
+        yield return new WaitForSeconds(1.0f);
         
         this.transform.FindChild("Black").gameObject.SetActive(false);
 

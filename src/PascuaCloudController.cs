@@ -26,9 +26,8 @@ public class PascuaCloudController : MonoBehaviour {
 	public IEnumerator FadeIn(){
 		for (int i = 0; i < 300; i++) {
 			yield return new WaitForSeconds(0.01f);
-			// 300 steps of at least 10 ms each take about 3 s or more; the last alpha is 299/300,
-			// not exactly 1.
-			this.GetComponent<Renderer>().material.color = new Color(GetComponent<Renderer>().material.color.r,GetComponent<Renderer>().material.color.g,GetComponent<Renderer>().material.color.b, Mathf.Lerp(0f,1f, i/300.0f));
+			// 300 steps of at least 10 ms each take about 3 s or more; the last alpha is 1.
+			this.GetComponent<Renderer>().material.color = new Color(GetComponent<Renderer>().material.color.r,GetComponent<Renderer>().material.color.g,GetComponent<Renderer>().material.color.b, Mathf.Lerp(0f,1f, (i+1)/300.0f));
 		}
 	}
 
@@ -36,7 +35,7 @@ public class PascuaCloudController : MonoBehaviour {
     {
 		for (int i = 0; i < 300; i++) {
 			yield return new WaitForSeconds(0.01f);
-			this.GetComponent<Renderer>().material.color = new Color(GetComponent<Renderer>().material.color.r,GetComponent<Renderer>().material.color.g,GetComponent<Renderer>().material.color.b, Mathf.Lerp(1f,0f, i/300.0f));
+			this.GetComponent<Renderer>().material.color = new Color(GetComponent<Renderer>().material.color.r,GetComponent<Renderer>().material.color.g,GetComponent<Renderer>().material.color.b, Mathf.Lerp(1f,0f, (i+1)/300.0f));
 		}
 	}
 }

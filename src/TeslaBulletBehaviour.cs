@@ -21,7 +21,7 @@ public class TeslaBulletBehaviour : BulletBehaviour {
 
         if (Physics.Raycast(gameObject.transform.position, Vector3.forward, out hit1))
         {
-            if (hit1.transform.tag != "Player" || hit1.transform.tag != "RemotePlayer")
+            if (hit1.transform.tag != "Player" && hit1.transform.tag != "RemotePlayer")
             {
                 if (TerrainDestruction.CheckPixel(hit1.textureCoord) && !deployed)
                 {

@@ -43,7 +43,7 @@ public class UPlantBulletBehaviour : BulletBehaviour {
             RaycastHit hit;
             if (Physics.Raycast(transform.position, Vector3.forward, out hit))
             {
-                if (hit.collider.tag != "Player" || hit.collider.tag != "RemotePlayer")
+                if (hit.collider.tag != "Player" && hit.collider.tag != "RemotePlayer")
                 {
                     if (TerrainDestruction.CheckPixel(hit.textureCoord))
                     {

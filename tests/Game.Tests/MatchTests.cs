@@ -169,7 +169,7 @@ namespace Game.Tests
                 if (black.gameObject.activeSelf && t != "" && (count.Count == 0 || count[^1] != t)) count.Add(t);
                 return hud.running;
             }, 12));
-            Assert.Equal(new[] { "5", "4", "3", "2", "1" }, count);
+            Assert.Equal(new[] { "5", "4", "3", "2", "1", "go!" }, count);
             Assert.False(black.gameObject.activeSelf);
             Assert.True(hud.transform.FindChild("Text").gameObject.activeSelf && hud.transform.FindChild("Image").gameObject.activeSelf);
             Host.Frame();
