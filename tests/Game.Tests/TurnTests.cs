@@ -67,6 +67,9 @@ namespace Game.Tests
             hud.pulsar(); Host.Frame(Time.fixedDeltaTime); hud.noPulsar();
             Assert.True(inventory.GetComponent<Canvas>().enabled);
             Assert.False(hud.HUDTransforms[6].gameObject.activeSelf);
+            inventory.OpenClose2();                                      // the Android close; the button opens it again
+            hud.pulsar(); Host.Frame(Time.fixedDeltaTime); hud.noPulsar();
+            Assert.True(inventory.GetComponent<Canvas>().enabled);
             Assert.Equal(new[] { "Machete", "Mrpina_Black", "U-Xplode", "XTR-5" },
                 inventory.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name).OrderBy(n => n, StringComparer.Ordinal));
             inventory.setWeapon(inventory.transform.FindChild("U-Xplode").gameObject);
@@ -377,6 +380,7 @@ namespace Game.Tests
             Host.DeliverRPC(scene.View, "destroyLevelLaserVertical", (under.x + Level.Width / 2) / Level.Width, 0.5f);
             Host.Run(2f);
             Assert.Equal(1, Played("fallFoca"));
+            hud.ToDisplaceScreen(); Host.Frame(); hud.stopDisplaceScreen();   // the drag area pressed with no finger down (a mouse)
             NoErrors();
         }
     }

@@ -81,7 +81,8 @@ namespace Game.Tests
             float x = -16;
             foreach (string weapon in new[] { "U-Surprise", "U-Plant", "BumbaGun", "EggTimer" })
             {
-                var (shooter, mate) = s.Stage(x += 6, weapon == "BumbaGun" ? -1 : 1, 1.3f);
+                // U-Plant's shot lands at the mate's feet: it eats the ground and touches the mate in one step.
+                var (shooter, mate) = weapon == "U-Plant" ? s.Stage(x += 6, 2.3f) : s.Stage(x += 6, weapon == "BumbaGun" ? -1 : 1, 1.3f);
                 if (weapon == "BumbaGun") { s.Hud.ToLeft(); Host.Frame(Time.fixedDeltaTime); s.Hud.stopLeft(); }   // fired facing left, at the mate behind
                 s.Run(0.3f);   // standing, aiming: the one blinded last round has no reticle
                 Assert.Equal(weapon != "EggTimer", shooter.transform.FindChild("reticle").gameObject.activeSelf);
@@ -97,6 +98,8 @@ namespace Game.Tests
                     case "U-Surprise":   // dancing, and a crater
                         Assert.Equal((100 - Damage(weapon), "Hit_U-Surprise"), (mate.targetVida, Track(mate, 0)));
                         Assert.Equal((1, 1), (Sent("setDancingRPC").Count, Sent("destroyLevel").Count));
+                        var at = Sent("updateBulletPos").TakeLast(2).Select(r => new Vector3((float)r.args[0], (float)r.args[1], (float)r.args[4])).ToList();
+                        Assert.InRange((at[1].z - Mathf.Atan2(at[1].y - at[0].y, at[1].x - at[0].x) * Mathf.Rad2Deg + 540) % 360 - 180, -3, 3);   // it heads along its flight
                         break;
                     case "U-Plant":   // swallowed: hidden in the plant until it spits the player out
                         Assert.Equal((100 - Damage(weapon), false), (mate.targetVida, mate.GetComponent<Renderer>().enabled));
@@ -288,12 +291,17 @@ namespace Game.Tests
             Assert.True(s.Run(4, () => !splasher.isControlled));
             Assert.Equal(2, WeaponScene.Count("SplashPantalla(Clone)"));
 
-            // FuzzRifle shots that leave the field (fired facing left, by the edge) cost no pass.
-            var (rifler, _) = s.Stage(-19);
-            s.Hud.ToLeft(); Host.Frame(Time.fixedDeltaTime); s.Hud.stopLeft();
-            s.Fire(rifler, "FuzzRifle", 0.1f);
-            s.Run(1);
-            Assert.Equal((true, 0), (rifler.isControlled, Sent("controlledPlayer").Count));
+            // Shots that leave the field (fired facing left, by the edge) go: FuzzRifle's and Bambi's cost no pass, a
+            // shell's passes once, though slow frames run two physics steps before it goes.
+            foreach (string weapon in new[] { "FuzzRifle", "Bambi", "U-Xplode" })
+            {
+                var (rifler, _) = s.Stage(-19);
+                s.Hud.ToLeft(); Host.Frame(Time.fixedDeltaTime); s.Hud.stopLeft();
+                s.Fire(rifler, weapon, weapon == "U-Xplode" ? 1 : 0.1f);
+                for (int i = 0; i < 25; i++) Host.Frame(0.04f);
+                int passes = weapon == "U-Xplode" ? 1 : 0;
+                Assert.Equal((passes == 0, passes, 0), (rifler.isControlled, Sent("controlledPlayer").Count, WeaponScene.Count(weapon + "(Clone)")));
+            }
             NoErrors();
         }
     }
