@@ -188,13 +188,13 @@ public class MainMenu : MonoBehaviour
     {
         GameObject.Find("Socket").GetComponent<ChosenCharacter>().character.gameObject.SetActive(false);
         GameObject.Find("Multiplayer").transform.FindChild("loading").gameObject.SetActive(true);
-        StartCoroutine(Wait3s());
+        StartCoroutine(Wait5s());
     }
     
     /// <summary>
-    /// Despite the name, the wait is 5 seconds.
+    /// Waits 5 seconds, then starts Create.
     /// </summary>
-    private IEnumerator Wait3s(){
+    private IEnumerator Wait5s(){
         yield return new WaitForSeconds(5f);
         StartCoroutine(Create());
     }
