@@ -44,30 +44,30 @@ public class EncryptionTools : MonoBehaviour {
 	
 	public static string EncryptMD5(string input)
 	{			
-		MD5CryptoServiceProvider x = new System.Security.Cryptography.MD5CryptoServiceProvider();
-		x.ComputeHash(System.Text.Encoding.ASCII.GetBytes(input));
-		byte[] s = x.Hash;
+		MD5CryptoServiceProvider md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
+		md5.ComputeHash(System.Text.Encoding.ASCII.GetBytes(input));
+		byte[] hash = md5.Hash;
 		System.Text.StringBuilder sb = new System.Text.StringBuilder();
-		for (int i = 0; i < s.Length; i++)
+		for (int i = 0; i < hash.Length; i++)
 		{
-			sb.Append(s[i].ToString("x2"));
+			sb.Append(hash[i].ToString("x2"));
 		}
 		return sb.ToString();
 	}
 
-	private static string GetSHA512(string String)
+	private static string GetSHA512(string text)
 	{
 		UnicodeEncoding UE = new UnicodeEncoding();
 		byte[] hashValue;
-		byte[] message = UE.GetBytes(String);
+		byte[] message = UE.GetBytes(text);
 
 		SHA512Managed hashString = new SHA512Managed();
-		string debug = "";
+		string hex = "";
 		hashValue = hashString.ComputeHash(message);
 		foreach (byte x in hashValue)
 		{
-			debug += String.Format("{0:x2}", x);
+			hex += String.Format("{0:x2}", x);
 		}
-		return debug;
+		return hex;
 	}
 }
