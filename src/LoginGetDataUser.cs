@@ -210,18 +210,18 @@ public class LoginGetDataUser : MonoBehaviour {
 		}
 	}
 	void getDataUser(string Json){
-		char[] a = { '|' };
-		String[] b = Json.Split (a);
-		username = b [1];
-		conquistas = b[2];
-		invasiones = b[3];
-		derrotas = b[4];
-		diamantes = b[5];
-		oro = b[6];
-		armaPreferida = b[7];
-		id_armaPref = b[8];
-		personajePreferido = b[9];
-		id_personajePref = (b[10]).Remove((b[10]).Length-1);		                    
+		char[] sep = { '|' };
+		String[] userData = Json.Split (sep);
+		username = userData [1];
+		conquistas = userData[2];
+		invasiones = userData[3];
+		derrotas = userData[4];
+		diamantes = userData[5];
+		oro = userData[6];
+		armaPreferida = userData[7];
+		id_armaPref = userData[8];
+		personajePreferido = userData[9];
+		id_personajePref = (userData[10]).Remove((userData[10]).Length-1);		                    
         if (!this.AccesoriosCargados)
         {
             StartCoroutine(comprobarAccesorio());
