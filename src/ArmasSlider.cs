@@ -81,17 +81,17 @@ public class ArmasSlider : MonoBehaviour
 
 	public void hideButtons()
 	{
-		foreach(Transform a in armList)
+		foreach(Transform arm in armList)
 		{
 			// Buttons outside world x -5.5 to 5.58 are hidden so only visible ones can be clicked;
 			// every armList slot must be assigned.
-			if(a.position.x < -5.5 || a.position.x > 5.58)
+			if(arm.position.x < -5.5 || arm.position.x > 5.58)
 			{
-				a.gameObject.SetActive(false);
+				arm.gameObject.SetActive(false);
 			}
 			else
 			{
-				a.gameObject.SetActive(true);
+				arm.gameObject.SetActive(true);
 			}
 		}
 	}

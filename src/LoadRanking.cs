@@ -46,9 +46,9 @@ public class LoadRanking : MonoBehaviour {
 			Derrotas.Clear();
 			}
 		if(FindObjectOfType<LoginGetDataUser> ().UserRanking){
-			foreach (string a in FindObjectOfType<LoginGetDataUser> ().UsersRankingData) {
+			foreach (string userData in FindObjectOfType<LoginGetDataUser> ().UsersRankingData) {
 				if (i!=0) {
-					string[] substrings=a.Split(delimiterChars);
+					string[] substrings=userData.Split(delimiterChars);
 					Usernames.Add (substrings [0]);
 					PersoPref.Add (substrings [1]);
 					Conquistas.Add (substrings [2]);
