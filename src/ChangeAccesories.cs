@@ -87,10 +87,10 @@ public class ChangeAccesories : MonoBehaviour
 		{
 			disablesAccesories();
 			// A value outside the list throws ArgumentOutOfRangeException.
-			Transform temp = accesories[value];
-			temp.gameObject.SetActive(true);
+			Transform accesorio = accesories[value];
+			accesorio.gameObject.SetActive(true);
 			StartCoroutine(ActivaAnima());
-			FindObjectOfType<ChosenCharacter>().accesorie = temp.gameObject;
+			FindObjectOfType<ChosenCharacter>().accesorie = accesorio.gameObject;
 			// Colour edit buttons and the hue slider reset on every accessory change.
 			disableAllButtonColors();
 		}

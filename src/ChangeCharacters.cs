@@ -27,9 +27,9 @@ public class ChangeCharacters : MonoBehaviour
 		}
 
 		// characters must hold at least one entry.
-		var temp = characters[0];
-		temp.gameObject.SetActive(true);
-		Socket.GetComponent<ChosenCharacter>().character = temp;
+		var character = characters[0];
+		character.gameObject.SetActive(true);
+		Socket.GetComponent<ChosenCharacter>().character = character;
 	}
 	
 	// Update is called once per frame
@@ -42,10 +42,10 @@ public class ChangeCharacters : MonoBehaviour
 	{
 		// Hides all the characters first so only the chosen one stays active.
 		disablesCharacters();
-		var temp = characters[value];
-		temp.gameObject.SetActive(true);
+		var character = characters[value];
+		character.gameObject.SetActive(true);
 		
-		Socket.GetComponent<ChosenCharacter>().character = temp;
+		Socket.GetComponent<ChosenCharacter>().character = character;
 	}
 
 	public void activeCharacter()
