@@ -28,26 +28,26 @@ public class LoadCreditos : MonoBehaviour {
 		StartCoroutine (Fadein (background));
 	}
 	
-	IEnumerator Fadein (Image othermsj)
+	IEnumerator Fadein (Image image)
 	{
-		Color c = othermsj.color;
-		othermsj.color = new Color (c.r, c.g, c.b, 0.0f);
+		Color c = image.color;
+		image.color = new Color (c.r, c.g, c.b, 0.0f);
 		for (int i=1; i<=10; i++) {
 			yield return new WaitForSeconds (0.01f);
-			othermsj.color = new Color (c.r, c.g, c.b, (float)i / 10);
+			image.color = new Color (c.r, c.g, c.b, (float)i / 10);
 		}		
 		
 	}
 
-	IEnumerator FadeOut (Image othermsj)
+	IEnumerator FadeOut (Image image)
 	{
-		Color c = othermsj.color;
-		othermsj.color = new Color (c.r, c.g, c.b, 1.0f);
+		Color c = image.color;
+		image.color = new Color (c.r, c.g, c.b, 1.0f);
 		for (int i=10; i>=1; i--) {
 			yield return new WaitForSeconds (0.01f);
-			othermsj.color = new Color (c.r, c.g, c.b, (float)i / 10);
+			image.color = new Color (c.r, c.g, c.b, (float)i / 10);
 		}	
-		othermsj.color = new Color (c.r, c.g, c.b, 0.0f);
+		image.color = new Color (c.r, c.g, c.b, 0.0f);
 		CreditosTransform.gameObject.SetActive (false);
 	}
 	
