@@ -36,8 +36,7 @@ public class LoadAccesorios : MonoBehaviour
 		AccesoriosAnim.SetBool ("AccesoriosIn", true);
 		yield return new WaitForSeconds (1.5f);
 		AccesoriosAnim.SetBool ("AccesoriosIn", false);
-		Transform tchar = ch.characters [0];
-		tchar.gameObject.SetActive (true);
+		ch.characters [0].gameObject.SetActive (true);
 	}
 
 	public void InAccesorios ()
@@ -48,8 +47,7 @@ public class LoadAccesorios : MonoBehaviour
 	IEnumerator OutAnim ()
 	{
 		ch.disablesCharacters ();
-		ReplaceTitle rt = GameObject.FindObjectOfType<ReplaceTitle> ();
-		rt.desactiveImage ();
+		GameObject.FindObjectOfType<ReplaceTitle> ().desactiveImage ();
 		imageD.enabled = false;
 		AccesoriosAnim.SetBool ("AccesoriosOut", true);
 		yield return new WaitForSeconds (1.5f);

@@ -42,8 +42,7 @@ public class MainMenu : MonoBehaviour
                 // Runs on every OnGUI call while neither server nor client, so the list is
                 // refreshed while the menu is idle.
                 MasterServer.RequestHostList("MelroRex");
-                var useddata = MasterServer.PollHostList();
-                foreach (HostData hd in useddata)
+                foreach (HostData hd in MasterServer.PollHostList())
                 {
                     // Only games with free slots get a join button; full ones are shown as already
                     // playing.
