@@ -6,15 +6,15 @@ using UnityEngine.UI;
 /// </summary>
 public class SliderChangeHUe : MonoBehaviour
 {
-    Slider sliderValue;
+    Slider slider;
     public float value;
     public bool changeBrigthness;
     public string accesorioName;
     // Use this for initialization
     void Start()
     {
-        sliderValue = GetComponent<Slider>();
-        sliderValue.maxValue = 360;
+        slider = GetComponent<Slider>();
+        slider.maxValue = 360;
         disable();
     }
 
@@ -26,7 +26,7 @@ public class SliderChangeHUe : MonoBehaviour
 
     public void setValue()
     {
-        value = sliderValue.value;
+        value = slider.value;
         if (!FindObjectOfType<ChosenCharacter>()) { return; }
         FindObjectOfType<ChosenCharacter>().accesorie.GetComponent<Renderer>().material.SetFloat("_HueShift", value);
 
@@ -70,8 +70,8 @@ public class SliderChangeHUe : MonoBehaviour
     /// </summary>
     public void disable()
     {
-        sliderValue = GetComponent<Slider>();
-        Transform[] trans = sliderValue.gameObject.GetComponentsInChildren<Transform>();
+        slider = GetComponent<Slider>();
+        Transform[] trans = slider.gameObject.GetComponentsInChildren<Transform>();
 
         foreach (Transform tran in trans)
         {
@@ -88,8 +88,8 @@ public class SliderChangeHUe : MonoBehaviour
     /// </summary>
     public void activar()
     {
-        sliderValue = GetComponent<Slider>();
-        sliderValue.value = 0;
+        slider = GetComponent<Slider>();
+        slider.value = 0;
         if (changeBrigthness) { FindObjectOfType<ChosenCharacter>().accesorie.GetComponent<Renderer>().material.SetFloat("_Sat", 0); }
 
         if (accesorioName == "Cap")
@@ -98,12 +98,12 @@ public class SliderChangeHUe : MonoBehaviour
             FindObjectOfType<ChosenCharacter>().accesorie.GetComponent<Renderer>().material.SetFloat("_Val", 1.5f);
         }
 
-        sliderValue.transform.GetChild(0).gameObject.SetActive(true);
-        sliderValue.transform.GetChild(1).gameObject.SetActive(true);
-        sliderValue.transform.GetChild(2).gameObject.SetActive(true);
+        slider.transform.GetChild(0).gameObject.SetActive(true);
+        slider.transform.GetChild(1).gameObject.SetActive(true);
+        slider.transform.GetChild(2).gameObject.SetActive(true);
 
-        sliderValue.transform.GetChild(1).GetChild(0).gameObject.SetActive(true);
-        sliderValue.transform.GetChild(2).GetChild(0).gameObject.SetActive(true);
+        slider.transform.GetChild(1).GetChild(0).gameObject.SetActive(true);
+        slider.transform.GetChild(2).GetChild(0).gameObject.SetActive(true);
 
     }
 }
