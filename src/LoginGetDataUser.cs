@@ -320,6 +320,5 @@ public class LoginGetDataUser : MonoBehaviour {
         return value;
     }
 
-    private static Dictionary<string, int>  fg;
   
 }
