@@ -9,7 +9,7 @@ public class ComboBulletBehaviour : BulletBehaviour {
 		if (Physics.Raycast (gameObject.transform.position, Vector3.forward, out hit) && TerrainDestruction.CheckPixel(hit.textureCoord)) {
 			Hit (hit.point);
 		}
-		float angle = Mathf.Atan2(GetComponent<Rigidbody2D>().velocity.y, GetComponent<Rigidbody2D>().velocity.x) * 57.29578F; 
+		float angle = Mathf.Atan2(GetComponent<Rigidbody2D>().velocity.y, GetComponent<Rigidbody2D>().velocity.x) * Mathf.Rad2Deg; 
 		transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
 		GameManager.sendBulletPos (transform.position.Get2DVec (), transform.rotation);
 	}
