@@ -23,7 +23,7 @@ public class ComboBulletBehaviour : BulletBehaviour {
 	}
 	
 	public void Hit(Vector3 pos){
-		GameObject go = Instantiate (Resources.Load<GameObject>("Boom"), new Vector3(transform.position.x, transform.position.y, 2), Quaternion.identity) as GameObject;
+		GameObject go = Instantiate (Resources.Load<GameObject>("Boom"), new Vector3(transform.position.x, transform.position.y, 2), Quaternion.identity);
 		go.GetComponent<BoomController> ().setColor (color);
 		GameManager.insBoom (transform.position, color);
 		Camera.main.GetComponent<CameraController> ().DoShake ();

@@ -32,7 +32,7 @@ public class ComboController : MonoBehaviour {
                 GameManager.instantiateBullet("Combo");
                 Bone aim = spine.skeleton.FindBone("bone8");
 				Vector3 finalVect = transform.TransformPoint(new Vector3(aim.WorldX, aim.WorldY, 0));
-                GameObject bullet = (GameObject) Instantiate(WeaponController.weapons["Combo"].Bullet, finalVect, Quaternion.identity);
+                GameObject bullet = Instantiate(WeaponController.weapons["Combo"].Bullet, finalVect, Quaternion.identity);
                 // dir is the value last stored by getAim, so getAim must run before firing or the
                 // impulse is zero.
                 bullet.GetComponent<Rigidbody2D>().AddForce(dir * 10f * 5f, ForceMode2D.Impulse);
@@ -70,7 +70,7 @@ public class ComboController : MonoBehaviour {
 	public void appear (PlayerAvatar type){
         // Each appearance restores the wheel to the bone's setup rotation.
         wheel.rotation = wheel.Data.rotation;
-        ((GameObject)Instantiate(Resources.Load<GameObject>("Polvo"), transform.position + Vector3.up * 0.5f, Quaternion.identity)).GetComponent<PolvoController>().setColor(new Color(0.3019608f, 0.4f, 0.5686275f));
+        Instantiate(Resources.Load<GameObject>("Polvo"), transform.position + Vector3.up * 0.5f, Quaternion.identity).GetComponent<PolvoController>().setColor(new Color(0.3019608f, 0.4f, 0.5686275f));
         // Any other avatar value leaves the previous animation playing.
         switch (type)
         {
@@ -88,7 +88,7 @@ public class ComboController : MonoBehaviour {
 	}
 	
 	public void dissappear(){
-        ((GameObject)Instantiate(Resources.Load<GameObject>("Polvo"), transform.position, Quaternion.identity)).GetComponent<PolvoController>().setColor(new Color(0.3019608f, 0.4f, 0.5686275f));
+        Instantiate(Resources.Load<GameObject>("Polvo"), transform.position, Quaternion.identity).GetComponent<PolvoController>().setColor(new Color(0.3019608f, 0.4f, 0.5686275f));
         this.GetComponent<Renderer>().enabled = false;
         this.transform.parent.GetComponent<Renderer>().enabled = true;
         this.transform.parent.GetComponent<SkeletonAnimation>().loop = true;

@@ -67,7 +67,7 @@ public class TerrainDestruction : MonoBehaviour {
 		uvs.y*=text.height;
 		// Clears a 100-pixel-wide column over a fixed height of 2048 rows.
 		for(int x = (int)(uvs.x-50); x< uvs.x+50; x++) {
-			for(int y = (int)0; y< 2048; y++) {
+			for(int y = 0; y< 2048; y++) {
 				if(text.GetPixel(x,y).a!=0)
 					text.SetPixel(x,y,new Color(0,0,0,0));
 			}
@@ -131,7 +131,7 @@ public class TerrainDestruction : MonoBehaviour {
 	/// Uses the radius stored by the most recent DestroyRadius call.
 	/// </summary>
 	public void InstantiateGraphic(Vector2 pos) {
-		GameObject BlastObject = Instantiate(blastGraphic, pos.ToVec3(), Quaternion.identity) as GameObject;
+		GameObject BlastObject = Instantiate(blastGraphic, pos.ToVec3(), Quaternion.identity);
 
 		BlastObject.transform.localScale = new Vector3(TerrainDestruction.radioExplosion,TerrainDestruction.radioExplosion,TerrainDestruction.radioExplosion);
 	}

@@ -43,7 +43,7 @@ public class TeslaBulletBehaviour : BulletBehaviour {
         GameManager.spawnTesla(pos);
 
         // Raised 0.3 units so the tower sits on top of the ground.
-        GameObject tesla = Instantiate(Tesla, pos + Vector3.up * .3f, Quaternion.identity) as GameObject;
+        GameObject tesla = Instantiate(Tesla, pos + Vector3.up * .3f, Quaternion.identity);
         tesla.GetComponent<TeslaBehaviour>().addListener();
     }
 

@@ -44,7 +44,7 @@ public class ThaitanBulletBehaviour : BulletBehaviour {
         // listeners attached.
         GameManager.spawnThaitan(pos, true);
         
-        GameObject teletuvi = Instantiate(Thaitan, pos, Quaternion.identity) as GameObject;
+        GameObject teletuvi = Instantiate(Thaitan, pos, Quaternion.identity);
         teletuvi.GetComponent<ThaitanBehaviour>().addListener();
     }
 

@@ -47,7 +47,7 @@ public class USurpriseBulletBehaviour : BulletBehaviour {
 	/// </summary>
 	void Blast(Vector2 pos, Vector2 uvs, Vector3 position) {
 		GameManager.stopTimer ();
-		GameObject boom = Instantiate (Resources.Load<GameObject> ("Boom"), transform.position, Quaternion.identity) as GameObject;
+		GameObject boom = Instantiate (Resources.Load<GameObject> ("Boom"), transform.position, Quaternion.identity);
 		boom.GetComponent<BoomController> ().setColor (color);
 		Camera.main.GetComponent<CameraController> ().DoShake ();
 		// Carving locally and sending the same position, UV and radius keeps both players' terrain

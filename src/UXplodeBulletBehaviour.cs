@@ -50,7 +50,7 @@ public class UXplodeBulletBehaviour : BulletBehaviour {
 		// coroutine can advance the turn. Destroying the object earlier would stop the coroutine.
 		StartCoroutine (WaitTo ());
 		blasted = true;
-		GameObject boom = Instantiate (Resources.Load<GameObject> ("Boom"), new Vector3(transform.position.x, transform.position.y, 2) , Quaternion.identity) as GameObject;
+		GameObject boom = Instantiate (Resources.Load<GameObject> ("Boom"), new Vector3(transform.position.x, transform.position.y, 2) , Quaternion.identity);
 		boom.GetComponent<BoomController> ().setColor (color);
 		GameManager.insBoom (transform.position, color);
 		Camera.main.GetComponent<CameraController> ().DoShake ();
