@@ -43,9 +43,8 @@ public class TerrainDestruction : MonoBehaviour {
 		uvs.x*=text.width;
 		uvs.y*=text.height;
 
-		float z = 100;
 		// Graphic scale is the radius over 100, e.g. blastRad 50 gives a 0.5 scale.
-		radioExplosion = blastRad/z;
+		radioExplosion = blastRad/100f;
 		for(int x = (int)(uvs.x-blastRad); x< uvs.x+blastRad; x++) {
 			for(int y = (int)(uvs.y-blastRad); y< uvs.y+blastRad; y++) {
 				// Circle test against the exact hit point; only pixels strictly inside the radius
