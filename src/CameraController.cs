@@ -282,12 +282,12 @@ public class CameraController : MonoBehaviour {
 	
 	//movimientos de camara
 	private IEnumerator GoToPlayer(GameObject target){
-		Vector3 tmp = GoToPlayerExactly(target);
+		Vector3 targetPos = GoToPlayerExactly(target);
 		// 100 steps with a rising lerp factor, each taking at least one frame because the 1 ms
 		// wait is shorter than a frame; the last step has t=0.99, so it finishes just short of the
 		// target and size maxZoom+1.
 		for (int i=0;i<100;i++){
-			this.transform.position = Vector3.Lerp(this.transform.position, new Vector3(tmp.x,tmp.y,this.transform.position.z), i/100f);
+			this.transform.position = Vector3.Lerp(this.transform.position, new Vector3(targetPos.x,targetPos.y,this.transform.position.z), i/100f);
 			Camera.main.orthographicSize = Mathf.Lerp(Camera.main.orthographicSize, maxZoom+1, i/100f);
 			yield return new WaitForSeconds(0.001f);
 		}
@@ -296,10 +296,10 @@ public class CameraController : MonoBehaviour {
 	}
 
 	private void GoToPlayer2 (GameObject target){
-		Vector3 tmp = GoToPlayerExactly(target);
+		Vector3 targetPos = GoToPlayerExactly(target);
 		// A Time.deltaTime factor closes a share of the remaining gap each frame, so follow eases
 		// in and never overshoots.
-		this.transform.position = Vector3.Lerp(this.transform.position, new Vector3(tmp.x,tmp.y,this.transform.position.z), Time.deltaTime);
+		this.transform.position = Vector3.Lerp(this.transform.position, new Vector3(targetPos.x,targetPos.y,this.transform.position.z), Time.deltaTime);
 		Camera.main.orthographicSize = Mathf.Lerp(Camera.main.orthographicSize, maxZoom+1, Time.deltaTime);
 	}
 
