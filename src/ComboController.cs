@@ -41,14 +41,13 @@ public class ComboController : MonoBehaviour {
                 GameManager.sendSound("Combo", 1);
 
             }
-            StartCoroutine(Wait2s());
+            StartCoroutine(Wait1s());
         }
         
     }
 
-    IEnumerator Wait2s()
+    IEnumerator Wait1s()
     {
-        // The wait is 1 second, whatever the method name says.
         yield return new WaitForSeconds(1f);
         dissappear();
     }
