@@ -106,12 +106,12 @@ public class ComboController : MonoBehaviour {
 		Bone push = spine.skeleton.FindBone("bone7");
 		Bone aim = spine.skeleton.FindBone("bone13");
 
-		Vector3 finalV = transform.TransformPoint(new Vector3(push.WorldX, push.WorldY, 0));
-        Vector3 finalV2 = transform.TransformPoint(new Vector3(aim.WorldX, aim.WorldY, 0));
+		Vector3 pushPos = transform.TransformPoint(new Vector3(push.WorldX, push.WorldY, 0));
+        Vector3 aimPos = transform.TransformPoint(new Vector3(aim.WorldX, aim.WorldY, 0));
 
-		dir = (finalV2-finalV).normalized;
+		dir = (aimPos-pushPos).normalized;
 		// Aim point is 3.5 units past bone7 along the bone7 to bone13 direction.
-		return finalV + dir * 3.5f;
+		return pushPos + dir * 3.5f;
 	}
 	
 	public bool fire(PlayerAvatar type){
