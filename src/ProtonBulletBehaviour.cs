@@ -14,7 +14,7 @@ public class ProtonBulletBehaviour : BulletBehaviour
     TrailRenderer laser;
     Transform laserTrans;
     RaycastHit theHit;
-    float k;
+    float laserOffset;
     bool working = true;
 
     public override void Start()
@@ -62,14 +62,14 @@ public class ProtonBulletBehaviour : BulletBehaviour
             if (laser != null)
             {
                 // Scrolls the laser texture by 0.1 each physics step to animate it.
-                laser.material.SetTextureOffset("_MainTex", new Vector2(k, 0));
+                laser.material.SetTextureOffset("_MainTex", new Vector2(laserOffset, 0));
             }
             else if(!working)
             {
                 // A copy that is not working removes itself once its trail is gone.
                 Destroy(gameObject);
             }
-            k += 0.1f;
+            laserOffset += 0.1f;
 
         }
     }
