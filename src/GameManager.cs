@@ -585,7 +585,7 @@ public class GameManager : MonoBehaviour
 	void spawnThai(float x, float y, bool isLookingRight)
 	{
 		GameObject thai = Instantiate(Resources.Load<GameObject>("Thaitan"), new Vector3(x,y), Quaternion.identity) as GameObject;
-		thai.GetComponent<ThaitanBehaviour>().setWorking().addListener();
+		thai.GetComponent<ThaitanBehaviour>().setNotWorking().addListener();
 	}
 
 	public static void DestroyBullet()

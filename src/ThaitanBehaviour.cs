@@ -24,9 +24,9 @@ public class ThaitanBehaviour : MonoBehaviour {
     }
 
     /// <summary>
-    /// Despite the name, this turns working off, for copies that only play the animation.
+    /// Turns working off, for copies that only play the animation.
     /// </summary>
-    public ThaitanBehaviour setWorking()
+    public ThaitanBehaviour setNotWorking()
     {
         working = false;
         return this;
