@@ -67,8 +67,8 @@ public class MrPinaBulletBehaviour : BulletBehaviour {
         blasted = true;
 
         // Setting z to 2 places the boom effect on its own depth layer.
-        GameObject b = Instantiate(Resources.Load<GameObject>("Boom"), new Vector3(transform.position.x, transform.position.y, 2), Quaternion.identity);
-        b.GetComponent<BoomController>().setColor(color);
+        GameObject boom = Instantiate(Resources.Load<GameObject>("Boom"), new Vector3(transform.position.x, transform.position.y, 2), Quaternion.identity);
+        boom.GetComponent<BoomController>().setColor(color);
 
         GameManager.insBoom(transform.position, color);
 

@@ -91,8 +91,8 @@ public class UPlantBulletBehaviour : BulletBehaviour {
         eat = true;
         Destroy(GetComponent<Rigidbody2D>());
 
-        GameObject b = Instantiate(Resources.Load<GameObject>("Boom"), new Vector3(transform.position.x, transform.position.y, 2), Quaternion.identity);
-        b.GetComponent<BoomController>().setColor(color);
+        GameObject boom = Instantiate(Resources.Load<GameObject>("Boom"), new Vector3(transform.position.x, transform.position.y, 2), Quaternion.identity);
+        boom.GetComponent<BoomController>().setColor(color);
 
         GameManager.insBoom(transform.position, color);
 
