@@ -9,7 +9,7 @@ public class ComboBulletBehaviour : BulletBehaviour {
 		if (Physics.Raycast (gameObject.transform.position, Vector3.forward, out hit) && TerrainDestruction.CheckPixel(hit.textureCoord)) {
 			Hit (hit.point);
 		}
-		float angle = Mathf.Atan2(GetComponent<Rigidbody2D>().velocity.y, GetComponent<Rigidbody2D>().velocity.x) * 57.29578F; 
+		float angle = Mathf.Atan2(GetComponent<Rigidbody2D>().velocity.y, GetComponent<Rigidbody2D>().velocity.x) * Mathf.Rad2Deg; 
 		transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
 		GameManager.sendBulletPos (transform.position.Get2DVec (), transform.rotation);
 	}
@@ -23,7 +23,7 @@ public class ComboBulletBehaviour : BulletBehaviour {
 	}
 	
 	public void Hit(Vector3 pos){
-		GameObject go = Instantiate (Resources.Load<GameObject>("Boom"), new Vector3(transform.position.x, transform.position.y, 2), Quaternion.identity) as GameObject;
+		GameObject go = Instantiate (Resources.Load<GameObject>("Boom"), new Vector3(transform.position.x, transform.position.y, 2), Quaternion.identity);
 		go.GetComponent<BoomController> ().setColor (color);
 		GameManager.insBoom (transform.position, color);
 		Camera.main.GetComponent<CameraController> ().DoShake ();

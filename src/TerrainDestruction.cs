@@ -43,9 +43,8 @@ public class TerrainDestruction : MonoBehaviour {
 		uvs.x*=text.width;
 		uvs.y*=text.height;
 
-		float z = 100;
 		// Graphic scale is the radius over 100, e.g. blastRad 50 gives a 0.5 scale.
-		radioExplosion = blastRad/z;
+		radioExplosion = blastRad/100f;
 		for(int x = (int)(uvs.x-blastRad); x< uvs.x+blastRad; x++) {
 			for(int y = (int)(uvs.y-blastRad); y< uvs.y+blastRad; y++) {
 				// Circle test against the exact hit point; only pixels strictly inside the radius
@@ -67,7 +66,7 @@ public class TerrainDestruction : MonoBehaviour {
 		uvs.y*=text.height;
 		// Clears a 100-pixel-wide column over a fixed height of 2048 rows.
 		for(int x = (int)(uvs.x-50); x< uvs.x+50; x++) {
-			for(int y = (int)0; y< 2048; y++) {
+			for(int y = 0; y< 2048; y++) {
 				if(text.GetPixel(x,y).a!=0)
 					text.SetPixel(x,y,new Color(0,0,0,0));
 			}
@@ -131,7 +130,7 @@ public class TerrainDestruction : MonoBehaviour {
 	/// Uses the radius stored by the most recent DestroyRadius call.
 	/// </summary>
 	public void InstantiateGraphic(Vector2 pos) {
-		GameObject BlastObject = Instantiate(blastGraphic, pos.ToVec3(), Quaternion.identity) as GameObject;
+		GameObject BlastObject = Instantiate(blastGraphic, pos.ToVec3(), Quaternion.identity);
 
 		BlastObject.transform.localScale = new Vector3(TerrainDestruction.radioExplosion,TerrainDestruction.radioExplosion,TerrainDestruction.radioExplosion);
 	}
