@@ -70,7 +70,7 @@ public class GameManager : MonoBehaviour
 
         if (!localDevelop)
         {
-            hud = (Instantiate(Resources.Load<GameObject>("HUD")) as GameObject).GetComponent<HUDController>();
+            hud = Instantiate(Resources.Load<GameObject>("HUD")).GetComponent<HUDController>();
             
             // restore RPC msg queue and let different network gamemode shaggy stuff happen
             Network.isMessageQueueRunning = true;
@@ -80,7 +80,7 @@ public class GameManager : MonoBehaviour
                 GetComponent<ServerLogic>().enabled = true;
             else
             {
-				sellos = (Instantiate(Resources.Load<GameObject>("Sellos")) as GameObject);
+				sellos = Instantiate(Resources.Load<GameObject>("Sellos"));
             }
         }
         else
@@ -88,7 +88,7 @@ public class GameManager : MonoBehaviour
             SpawnLocalDevPlayer(true);
 
            
-            hud = (Instantiate(Resources.Load<GameObject>("HUD")) as GameObject).GetComponent<HUDController>();
+            hud = Instantiate(Resources.Load<GameObject>("HUD")).GetComponent<HUDController>();
         }
 	}
 
@@ -124,7 +124,7 @@ public class GameManager : MonoBehaviour
 			PlayerConfig.getIns().selectedPlayer = PlayerAvatar.Perro;
 
 			GameObject perro = Instantiate(PlayerPrefabs[(int)PlayerConfig.getIns().selectedPlayer],
-			                new Vector3(transform.position.x + 15, 0, 0), Quaternion.identity) as GameObject;
+			                new Vector3(transform.position.x + 15, 0, 0), Quaternion.identity);
 			
 			perro.GetComponent<PlayerController>().setLevel(level).setControlled(controlled, localPlayers.Count).enabled = true;
 
@@ -169,7 +169,7 @@ public class GameManager : MonoBehaviour
 		NetworkViewID newView = Network.AllocateViewID();
 
 		//instantiate prefab
-		GameObject localPlayer = Instantiate(PlayerPrefabs[(int)type], pos, Quaternion.identity) as GameObject;
+		GameObject localPlayer = Instantiate(PlayerPrefabs[(int)type], pos, Quaternion.identity);
 
 		//init netview
 		localPlayer.AddComponent<NetworkView>().viewID = newView;
@@ -195,7 +195,7 @@ public class GameManager : MonoBehaviour
 	[RPC]
 	void SpawnNetworkPlayer(NetworkViewID nID, NetworkPlayer player, int ID, int type)
 	{
-		GameObject remotePlayer = (GameObject)GameObject.Instantiate(RemotePrefabs[type]);
+		GameObject remotePlayer = GameObject.Instantiate(RemotePrefabs[type]);
 		
 		remotePlayer.AddComponent<NetworkView>().viewID = nID;
 		remotePlayer.GetComponent<RemotePlayerController>().setID(ID);
@@ -300,7 +300,7 @@ public class GameManager : MonoBehaviour
 	[RPC]
 	void insBullet(string name)
 	{
-		bulletPref = Instantiate(WeaponController.weapons[name].Bullet, new Vector3(25,15,0), Quaternion.identity) as GameObject;
+		bulletPref = Instantiate(WeaponController.weapons[name].Bullet, new Vector3(25,15,0), Quaternion.identity);
 		bulletPref.tag = "RemoteBullet";
 		Destroy(bulletPref.GetComponent<BulletBehaviour>());
 		Destroy(bulletPref.GetComponent<Rigidbody2D>());
@@ -336,7 +336,7 @@ public class GameManager : MonoBehaviour
 	[RPC]
 	void insBulletID(string name, int id)
 	{
-		GameObject bullet = (GameObject)Instantiate(WeaponController.weapons[name].Bullet, new Vector3(25,15,-0.1f), Quaternion.identity);
+		GameObject bullet = Instantiate(WeaponController.weapons[name].Bullet, new Vector3(25,15,-0.1f), Quaternion.identity);
 		Destroy(bullet.GetComponent<BulletBehaviour>());
 		Destroy(bullet.GetComponent<Rigidbody2D>());
 		bullet.tag = "RemoteBullet";
@@ -584,7 +584,7 @@ public class GameManager : MonoBehaviour
 	[RPC]
 	void spawnThai(float x, float y, bool isLookingRight)
 	{
-		GameObject thai = Instantiate(Resources.Load<GameObject>("Thaitan"), new Vector3(x,y), Quaternion.identity) as GameObject;
+		GameObject thai = Instantiate(Resources.Load<GameObject>("Thaitan"), new Vector3(x,y), Quaternion.identity);
 		thai.GetComponent<ThaitanBehaviour>().setWorking().addListener();
 	}
 
@@ -922,7 +922,7 @@ public class GameManager : MonoBehaviour
 	[RPC]
 	void setBlindRPC(int id)
 	{
-		(Instantiate(Resources.Load<GameObject>("Polvo"), localPlayers[id].transform.position, Quaternion.identity) as GameObject).GetComponent<PolvoController>().setColor();
+		Instantiate(Resources.Load<GameObject>("Polvo"), localPlayers[id].transform.position, Quaternion.identity).GetComponent<PolvoController>().setColor();
 		localPlayers[id].GetComponent<PlayerController>().setBlind();
 		localPlayers[id].GetComponent<PlayerController>().doDamage(WeaponController.weapons["MasterDuster"].damage);
 	}
@@ -945,12 +945,12 @@ public class GameManager : MonoBehaviour
 	[RPC]
 	void insPolvoRPC(Vector3 pos)
 	{
-		(Instantiate(Resources.Load<GameObject>("Polvo"), pos, Quaternion.identity) as GameObject).GetComponent<PolvoController>().setColor();
+		Instantiate(Resources.Load<GameObject>("Polvo"), pos, Quaternion.identity).GetComponent<PolvoController>().setColor();
 	}
 
 	public static void insPolvo(GameObject pos)
 	{
-		(Instantiate(Resources.Load<GameObject>("Polvo"), pos.transform.position, Quaternion.identity) as GameObject).GetComponent<PolvoController>().setColor();
+		Instantiate(Resources.Load<GameObject>("Polvo"), pos.transform.position, Quaternion.identity).GetComponent<PolvoController>().setColor();
 
 		if(Network.peerType != NetworkPeerType.Disconnected)
 			netView.RPC("insPolvoRPC", RPCMode.Others, pos.transform.position);
@@ -1154,7 +1154,7 @@ public class GameManager : MonoBehaviour
 	[RPC]
 	void insBoomRPC(float posX, float posY, float r, float g, float b, float a)
 	{
-		GameObject boom = Instantiate(Resources.Load<GameObject>("Boom"), new Vector3(posX, posY, 2), Quaternion.identity) as GameObject;
+		GameObject boom = Instantiate(Resources.Load<GameObject>("Boom"), new Vector3(posX, posY, 2), Quaternion.identity);
 		boom.GetComponent<BoomController>().setColor(new Color(r, g, b, a));
 	}
 	
@@ -1208,12 +1208,12 @@ public class GameManager : MonoBehaviour
 	{
 		GameObject target = remotePlayers[id];
 
-		(Instantiate(Resources.Load<GameObject>("Profe"), target.transform.position + Vector3.up * (11 - target.transform.position.y) + Vector3.right * -2.5f, Quaternion.identity) as GameObject).GetComponent<ProfeController>().setTarget(target).setRemote();
+		Instantiate(Resources.Load<GameObject>("Profe"), target.transform.position + Vector3.up * (11 - target.transform.position.y) + Vector3.right * -2.5f, Quaternion.identity).GetComponent<ProfeController>().setTarget(target).setRemote();
 	}
 
 	public static void insProfe(GameObject player)
 	{
-		(Instantiate(Resources.Load<GameObject>("Profe"), player.transform.position + Vector3.up * (11 - player.transform.position.y) + Vector3.right * -2.5f, Quaternion.identity) as GameObject).GetComponent<ProfeController>().setTarget(player);
+		Instantiate(Resources.Load<GameObject>("Profe"), player.transform.position + Vector3.up * (11 - player.transform.position.y) + Vector3.right * -2.5f, Quaternion.identity).GetComponent<ProfeController>().setTarget(player);
 
 		if(Network.peerType != NetworkPeerType.Disconnected)
 			netView.RPC("insProfeRPC", RPCMode.Others, player.GetComponent<PlayerController>().getID());
@@ -1273,7 +1273,7 @@ public class GameManager : MonoBehaviour
 	[RPC]
 	void fireProtonRPC(float posX, float posY, bool right)
 	{
-		GameObject proton = Instantiate(WeaponController.weapons["Proton"].Bullet, new Vector3(posX, posY), Quaternion.identity) as GameObject;
+		GameObject proton = Instantiate(WeaponController.weapons["Proton"].Bullet, new Vector3(posX, posY), Quaternion.identity);
 		proton.GetComponent<ProtonBulletBehaviour>().setDir(right).setWorking(false);
 	}
 

@@ -1170,7 +1170,7 @@ public class PlayerController : MonoBehaviour {
 
 			Bone punta = spine.skeleton.FindBone ("Punta_" + equippedWeapon);
 			Vector3 fireSocket = this.transform.TransformPoint (new Vector3 (punta.WorldX,punta.WorldY));
-			GameObject bullet = Instantiate (WeaponController.weapons[equippedWeapon].Bullet, fireSocket, aimRot.transform.rotation) as GameObject; 
+			GameObject bullet = Instantiate (WeaponController.weapons[equippedWeapon].Bullet, fireSocket, aimRot.transform.rotation); 
 			Vector2 dir = (reticle.transform.position - fireSocket).normalized;
 			                     
 			if (equippedWeapon != "BumbaGun") {
@@ -1217,7 +1217,7 @@ public class PlayerController : MonoBehaviour {
 			Bone punta = spine.skeleton.FindBone ("Punta_" + equippedWeapon);
 			Vector3 fireSocket = this.transform.TransformPoint (new Vector3 (punta.WorldX,punta.WorldY));
 			if (equippedWeapon == "Proton") {
-                (Instantiate(WeaponController.weapons[equippedWeapon].Bullet, fireSocket, Quaternion.identity) as GameObject).GetComponent<ProtonBulletBehaviour>().setDir(isLookingRight);
+                Instantiate(WeaponController.weapons[equippedWeapon].Bullet, fireSocket, Quaternion.identity).GetComponent<ProtonBulletBehaviour>().setDir(isLookingRight);
 			} else {
 				Instantiate (WeaponController.weapons [equippedWeapon].Bullet, fireSocket, Quaternion.identity);
 			}
@@ -1290,7 +1290,7 @@ public class PlayerController : MonoBehaviour {
 
 				GameManager.instantiateBullet (equippedWeapon);
 				//instanciacion con validacion de objetivo
-				GameObject bullet = Instantiate (WeaponController.weapons [equippedWeapon].Bullet, fireSocket, aimRot.transform.rotation) as GameObject; 
+				GameObject bullet = Instantiate (WeaponController.weapons [equippedWeapon].Bullet, fireSocket, aimRot.transform.rotation); 
 				bullet.GetComponent<HadesBulletBehaviour> ().setTarget (aimedTarget);
 				GameManager.stopTimer ();
 				hasFired = true;
@@ -1337,7 +1337,7 @@ public class PlayerController : MonoBehaviour {
 
 					Bone punta = spine.skeleton.FindBone ("Punta_" + equippedWeapon);
 					Vector3 fireSocket = this.transform.TransformPoint (new Vector3 (punta.WorldX,punta.WorldY));
-					GameObject bullet = Instantiate (WeaponController.weapons [equippedWeapon].Bullet, fireSocket, aimRot.transform.rotation) as GameObject; 
+					GameObject bullet = Instantiate (WeaponController.weapons [equippedWeapon].Bullet, fireSocket, aimRot.transform.rotation); 
 					bullet.GetComponent<BulletBehaviour> ().setID (i);
 					Vector2 dir = (reticle.transform.position - fireSocket).normalized;
 					bullet.GetComponent<Rigidbody2D> ().AddForce (dir * 10 * 5, ForceMode2D.Impulse);
@@ -1389,7 +1389,7 @@ public class PlayerController : MonoBehaviour {
 
 				Bone punta = spine.skeleton.FindBone ("Punta_" + equippedWeapon);
 				Vector3 fireSocket = this.transform.TransformPoint (new Vector3 (punta.WorldX,punta.WorldY));
-				GameObject bullet = Instantiate (WeaponController.weapons [equippedWeapon].Bullet, fireSocket, aimRot.transform.rotation) as GameObject; 
+				GameObject bullet = Instantiate (WeaponController.weapons [equippedWeapon].Bullet, fireSocket, aimRot.transform.rotation); 
 				bullet.GetComponent<BulletBehaviour> ().setID (shotsFired);
 				Vector2 dir = (reticle.transform.position - fireSocket).normalized;
 				bullet.GetComponent<Rigidbody2D> ().AddForce (dir * 10 * 5, ForceMode2D.Impulse);
@@ -1568,7 +1568,7 @@ public class PlayerController : MonoBehaviour {
 				GameManager.instantiateBullet (equippedWeapon);
 
 				Vector3 fireSocket = this.transform.TransformPoint (new Vector3 (punta.WorldX,punta.WorldY));
-				GameObject bullet = Instantiate (WeaponController.weapons [equippedWeapon].Bullet, fireSocket, aimRot.transform.rotation) as GameObject; 
+				GameObject bullet = Instantiate (WeaponController.weapons [equippedWeapon].Bullet, fireSocket, aimRot.transform.rotation); 
 
 				Vector2 dir = (reticle.transform.position - fireSocket).normalized;
 
@@ -2047,7 +2047,7 @@ public class PlayerController : MonoBehaviour {
 		isStinking = true;
 		stinkingTurns = 2;
 		if (moscas == null) {
-			moscas = Instantiate (Resources.Load<GameObject>("Moscas"), new Vector3 (0, 0, -0.2f), Quaternion.identity) as GameObject;
+			moscas = Instantiate (Resources.Load<GameObject>("Moscas"), new Vector3 (0, 0, -0.2f), Quaternion.identity);
 			moscas.GetComponent<MoscasController> ().setTarget (transform);
 		}
 		state = PlayerState.Hit;
@@ -2119,7 +2119,7 @@ public class PlayerController : MonoBehaviour {
 		isEaten = true;
 		GetComponent<Renderer>().enabled = false;
 		reticle.SetActive (false);
-		GameObject pisoPlanta = Instantiate (Resources.Load<GameObject> ("U-Plant Piso"), transform.position, Quaternion.identity) as GameObject;
+		GameObject pisoPlanta = Instantiate (Resources.Load<GameObject> ("U-Plant Piso"), transform.position, Quaternion.identity);
 		pisoPlanta.GetComponent<UPlantPiso> ().setPlayer (this.gameObject);
 
 	}
