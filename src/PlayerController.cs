@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using UnityEngine;
 using System.Collections;
 using Spine;
 
