@@ -1412,7 +1412,7 @@ public class PlayerController : MonoBehaviour {
     void MeleeAttack() {
 		// meleeRange is stored in hundredths of a unit. Example: 150 places the reticle 1.5 units
 		// out.
-		reticle.transform.position = transform.position+aimRot.transform.right*(float)WeaponController.weapons[equippedWeapon].meleeRange/100.0f;
+		reticle.transform.position = transform.position+aimRot.transform.right*WeaponController.weapons[equippedWeapon].meleeRange/100.0f;
 		if (GameObject.Find ("HUD(Clone)").GetComponent<ButtonInventory> ().keeptouch && !GameObject.Find ("HUD(Clone)").GetComponent<ButtonInventory> ().isUsingHUD) {
 			canFire = false;
 			spine.loop = false;
@@ -1468,7 +1468,7 @@ public class PlayerController : MonoBehaviour {
 							hasFired = true;
 							break;
 						case "SpartanKick":// dispara y usa fisica
-							GameManager.updateMeleePhysics (hit.collider.gameObject, (isLookingRight ? new Vector3 (0.5f, 1, 0) : new Vector3 (-0.5f, 1, 0)) * (float)WeaponController.weapons[equippedWeapon].meleeForce, Vector3.zero);
+							GameManager.updateMeleePhysics (hit.collider.gameObject, (isLookingRight ? new Vector3 (0.5f, 1, 0) : new Vector3 (-0.5f, 1, 0)) * WeaponController.weapons[equippedWeapon].meleeForce, Vector3.zero);
 							hasFired = true;
 							break;
 						case "MasterDuster":
@@ -1496,9 +1496,9 @@ public class PlayerController : MonoBehaviour {
 					// An absorbed object whose name contains "Takito" is thrown with twice the
 					// melee force.
 					if (absorvedPlayer.name.Contains("Takito")) {
-						GameManager.updateMeleePhysics (absorvedPlayer, (reticle.transform.position - fireSocket).normalized * (float)WeaponController.weapons[equippedWeapon].meleeForce*2, fireSocket);
+						GameManager.updateMeleePhysics (absorvedPlayer, (reticle.transform.position - fireSocket).normalized * WeaponController.weapons[equippedWeapon].meleeForce*2, fireSocket);
 					} else {
-						GameManager.updateMeleePhysics (absorvedPlayer, (reticle.transform.position - fireSocket).normalized * (float)WeaponController.weapons[equippedWeapon].meleeForce, fireSocket);
+						GameManager.updateMeleePhysics (absorvedPlayer, (reticle.transform.position - fireSocket).normalized * WeaponController.weapons[equippedWeapon].meleeForce, fireSocket);
 					}
 					GameManager.setSpit (absorvedPlayer);
 					source.clip = WeaponController.weapons [equippedWeapon].hit;
@@ -1533,7 +1533,7 @@ public class PlayerController : MonoBehaviour {
 	public void fireAbsorved(){
 		Bone punta = spine.skeleton.FindBone ("Punta_UltraMasterDuster");
 		Vector3 fireSocket = this.transform.TransformPoint (new Vector3 (punta.WorldX,punta.WorldY));
-		GameManager.updateMeleePhysics (absorvedPlayer, (reticle.transform.position - fireSocket).normalized * (float)WeaponController.weapons[equippedWeapon].meleeForce, fireSocket);
+		GameManager.updateMeleePhysics (absorvedPlayer, (reticle.transform.position - fireSocket).normalized * WeaponController.weapons[equippedWeapon].meleeForce, fireSocket);
 		GameManager.setSpit(absorvedPlayer);
 		absorvedPlayer = null;
 		hasAbsorved = false;
