@@ -22,7 +22,7 @@ public class PlayerController : MonoBehaviour {
 	public string equippedWeapon = string.Empty;
 	public Vector2 speed = Vector2.zero;
 	Vector3 lastPos = Vector3.zero;
-    Texture2D text;
+    Texture2D levelTexture;
     public GameObject UI;
 	private float h;
 	private float gravity = PhysicsConfig.gravity;
@@ -151,7 +151,7 @@ public class PlayerController : MonoBehaviour {
 		if (Network.peerType == NetworkPeerType.Disconnected) {
 			GameManager.localPlayers.Add (this.gameObject);
 		}
-        text = level.GetComponent<SpriteRenderer>().sprite.texture;
+        levelTexture = level.GetComponent<SpriteRenderer>().sprite.texture;
 		startScale = transform.localScale.x;
         source = GetComponent<AudioSource>();
         Combo = transform.FindChild("Combo").gameObject;
@@ -278,15 +278,15 @@ public class PlayerController : MonoBehaviour {
         Physics.Raycast(backTopLim.position, Vector3.forward, out backTop);
         Physics.Raycast(forwardHigh.position, Vector3.forward, out forwardHighh);
         Vector2 uv = rightDown.textureCoord;
-        uv.x *= text.width;
-        uv.y *= text.height;
+        uv.x *= levelTexture.width;
+        uv.y *= levelTexture.height;
         // nocol turns off all terrain contact and gravity integration for this player; nothing in
         // this class clears it.
         if (!nocol)
         {
             if (rightDown.collider != null)
             {
-                if(text.GetPixel((int)uv.x, (int)uv.y).a > 0)
+                if(levelTexture.GetPixel((int)uv.x, (int)uv.y).a > 0)
                 {
                     speed.y = 0;
                     isJumping = false;
@@ -298,14 +298,14 @@ public class PlayerController : MonoBehaviour {
             }
 
             uv = leftDown.textureCoord;
-            uv.x *= text.width;
-            uv.y *= text.height;
+            uv.x *= levelTexture.width;
+            uv.y *= levelTexture.height;
             if (leftDown.collider != null)
             {
                 // For 0.15 s after a jump starts (timeToDetect), the low probe cannot report
                 // ground. Without that delay the jump would be cancelled on the very tick it
                 // began.
-                if (text.GetPixel((int)uv.x, (int)uv.y).a > 0 && Time.time-startTime>=timeToDetect)
+                if (levelTexture.GetPixel((int)uv.x, (int)uv.y).a > 0 && Time.time-startTime>=timeToDetect)
                 {
                     isJumping = false;
                     isGrounded = true;
@@ -400,25 +400,25 @@ public class PlayerController : MonoBehaviour {
             bool s = false;
             bool t = false;
             uv = forwardHighh.textureCoord;
-            uv.x *= text.width;
-            uv.y *= text.height;
-            if (text.GetPixel((int)uv.x, (int)uv.y).a > 0)
+            uv.x *= levelTexture.width;
+            uv.y *= levelTexture.height;
+            if (levelTexture.GetPixel((int)uv.x, (int)uv.y).a > 0)
             {
                 s = true;
             }
             uv = backTop.textureCoord;
-            uv.x *= text.width;
-            uv.y *= text.height;
-            if (text.GetPixel((int)uv.x, (int)uv.y).a > 0)
+            uv.x *= levelTexture.width;
+            uv.y *= levelTexture.height;
+            if (levelTexture.GetPixel((int)uv.x, (int)uv.y).a > 0)
             {
                 t = true;
             }
             uv = hitRight.textureCoord;
-            uv.x *= text.width;
-            uv.y *= text.height;
+            uv.x *= levelTexture.width;
+            uv.y *= levelTexture.height;
             // Solid terrain at the forward-low probe means a step, so the player is lifted at
             // verticalSpeed.
-            if (text.GetPixel((int)uv.x, (int)uv.y).a > 0)
+            if (levelTexture.GetPixel((int)uv.x, (int)uv.y).a > 0)
             {
                 speed.y = PhysicsConfig.verticalSpeed;
             }
@@ -443,9 +443,9 @@ public class PlayerController : MonoBehaviour {
             //Just stop in wall
             bool tempIsHitting = false;
             uv = forwardHighh.textureCoord;
-            uv.x *= text.width;
-            uv.y *= text.height;
-            if (text.GetPixel((int)uv.x, (int)uv.y).a > 0)
+            uv.x *= levelTexture.width;
+            uv.y *= levelTexture.height;
+            if (levelTexture.GetPixel((int)uv.x, (int)uv.y).a > 0)
             {
                 tempIsHitting = true;
             }
@@ -468,9 +468,9 @@ public class PlayerController : MonoBehaviour {
             //Don´t jump if it is hitting a wall
             bool isHitting = false;
             uv = forwardHighh.textureCoord;
-            uv.x *= text.width;
-            uv.y *= text.height;
-            if (text.GetPixel((int)uv.x, (int)uv.y).a > 0)
+            uv.x *= levelTexture.width;
+            uv.y *= levelTexture.height;
+            if (levelTexture.GetPixel((int)uv.x, (int)uv.y).a > 0)
             {
                 isHitting = true;
             }
