@@ -2098,8 +2098,8 @@ public class PlayerController : MonoBehaviour {
 		GetComponent<Renderer>().sortingOrder = 20;
 		lastPos = transform.position;
 		transform.position = new Vector3 (Camera.main.transform.position.x, Camera.main.transform.position.y,transform.position.z);
-		float benzed = Mathf.Lerp (scaleZoom,scaleNoZoom,(Camera.main.orthographicSize-4)/6.2f);
-		transform.localScale = new Vector3 (benzed,benzed,benzed);
+		float zoomScale = Mathf.Lerp (scaleZoom,scaleNoZoom,(Camera.main.orthographicSize-4)/6.2f);
+		transform.localScale = new Vector3 (zoomScale,zoomScale,zoomScale);
 		state = PlayerState.Hit;
 		lastState = state;
 		spine.AnimationName = "Nada";
