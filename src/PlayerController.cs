@@ -397,21 +397,21 @@ public class PlayerController : MonoBehaviour {
 		if (isGrounded && !isJumping && h != 0 && !isGoingToFire) {
             //Just stop in wall
 
-            bool s = false;
-            bool t = false;
+            bool forwardHighSolid = false;
+            bool backTopSolid = false;
             uv = forwardHighh.textureCoord;
             uv.x *= levelTexture.width;
             uv.y *= levelTexture.height;
             if (levelTexture.GetPixel((int)uv.x, (int)uv.y).a > 0)
             {
-                s = true;
+                forwardHighSolid = true;
             }
             uv = backTop.textureCoord;
             uv.x *= levelTexture.width;
             uv.y *= levelTexture.height;
             if (levelTexture.GetPixel((int)uv.x, (int)uv.y).a > 0)
             {
-                t = true;
+                backTopSolid = true;
             }
             uv = hitRight.textureCoord;
             uv.x *= levelTexture.width;
@@ -423,15 +423,15 @@ public class PlayerController : MonoBehaviour {
                 speed.y = PhysicsConfig.verticalSpeed;
             }
 
-            if (t || s)
+            if (backTopSolid || forwardHighSolid)
             {
                 speed = Vector2.zero;
 
             }
 
             // Walking continues only when the back-top probe is clear or the way is free. A hit at
-            // the forward-high probe alone (s without t) leaves the player stopped.
-            if((t && h<0) || (t && h > 0) || (!s && !t))
+            // the forward-high probe alone (forwardHighSolid without backTopSolid) leaves the player stopped.
+            if((backTopSolid && h<0) || (backTopSolid && h > 0) || (!forwardHighSolid && !backTopSolid))
             {
                 speed.x = h * PhysicsConfig.horizontalSpeed;
             }            
