@@ -89,7 +89,7 @@ public class PlayerController : MonoBehaviour {
 	private int ID;
 	private SkeletonAnimation spine;
 	private Bone[] huesosApuntar;
-	private Bone b;
+	private Bone aimBone;
 	private string[] animNames = {"Reposo","Caminata","Salto_Up","Salto_Down","Asustado","Caminata_Asustado"};
 	private bool hadesFalling = false;
 	private int turnsToRespawn;
@@ -886,95 +886,95 @@ public class PlayerController : MonoBehaviour {
 				// Each avatar and weapon pair aims with its own bone and its own degree limits.
 				// Those bone indices follow the huesosApuntar order built in Start.
 				if (playerType == PlayerAvatar.Tako) {
-					b = huesosApuntar [0];
+					aimBone = huesosApuntar [0];
 					if (equippedWeapon == "SpartanKick") {
-						b = huesosApuntar [1];
-						if (b.Rotation + orientation > 40) {
-							b.Rotation = 40;
-						} else if (b.Rotation + orientation < -75) {
-							b.Rotation = -75;
+						aimBone = huesosApuntar [1];
+						if (aimBone.Rotation + orientation > 40) {
+							aimBone.Rotation = 40;
+						} else if (aimBone.Rotation + orientation < -75) {
+							aimBone.Rotation = -75;
 						} else {
-							b.Rotation += orientation;
+							aimBone.Rotation += orientation;
 						}
 					}else if(equippedWeapon != "Machete"){
-						if (b.Rotation + orientation > 40) {
-							b.Rotation = 40;
-						} else if (b.Rotation + orientation < -75) {
-							b.Rotation = -75;
+						if (aimBone.Rotation + orientation > 40) {
+							aimBone.Rotation = 40;
+						} else if (aimBone.Rotation + orientation < -75) {
+							aimBone.Rotation = -75;
 						} else {
-							b.Rotation += orientation;
+							aimBone.Rotation += orientation;
 						}
 					}
 				}
 				if (playerType == PlayerAvatar.Foca) {
                     if (equippedWeapon.Contains("U-") || equippedWeapon=="UltraMasterDuster")
                     {
-                        b = huesosApuntar[2];
-                        if (b.Rotation + orientation > 120)
+                        aimBone = huesosApuntar[2];
+                        if (aimBone.Rotation + orientation > 120)
                         {
-                            b.Rotation = 120;
+                            aimBone.Rotation = 120;
                         }
-                        else if (b.Rotation + orientation < 10)
+                        else if (aimBone.Rotation + orientation < 10)
                         {
-                            b.Rotation = 10;
+                            aimBone.Rotation = 10;
                         }
                         else
                         {
-                            b.Rotation += orientation;
+                            aimBone.Rotation += orientation;
                         }
                     }
                     else if (equippedWeapon =="FuzzRifle" || equippedWeapon=="BumbaRifle") {
-						b = huesosApuntar [3];
-						if (b.Rotation + orientation > 90) {
-							b.Rotation = 90;
-						} else if (b.Rotation + orientation < -40) {
-							b.Rotation = -40;
+						aimBone = huesosApuntar [3];
+						if (aimBone.Rotation + orientation > 90) {
+							aimBone.Rotation = 90;
+						} else if (aimBone.Rotation + orientation < -40) {
+							aimBone.Rotation = -40;
 						} else {
-							b.Rotation += orientation;
+							aimBone.Rotation += orientation;
 						}
 					} else if (equippedWeapon == "BumbaGun") {
-						b = huesosApuntar [0];
-						if (b.Rotation + orientation > -20) {
-							b.Rotation = -20;
-						} else if (b.Rotation + orientation < -110) {
-							b.Rotation = -110;
+						aimBone = huesosApuntar [0];
+						if (aimBone.Rotation + orientation > -20) {
+							aimBone.Rotation = -20;
+						} else if (aimBone.Rotation + orientation < -110) {
+							aimBone.Rotation = -110;
 						} else {
-							b.Rotation += orientation;
+							aimBone.Rotation += orientation;
 						}
 					} else if (equippedWeapon == "Mrpina") {
-						b = huesosApuntar [4];
-						if (b.Rotation + orientation > 50) {
-							b.Rotation = 50;
-						} else if (b.Rotation + orientation < -40) {
-							b.Rotation = -40;
+						aimBone = huesosApuntar [4];
+						if (aimBone.Rotation + orientation > 50) {
+							aimBone.Rotation = 50;
+						} else if (aimBone.Rotation + orientation < -40) {
+							aimBone.Rotation = -40;
 						} else {
-							b.Rotation += orientation;
+							aimBone.Rotation += orientation;
 						}
 					} else if (equippedWeapon == "SpartanKick") {
-						b = huesosApuntar [5];
-						if (b.Rotation + orientation > 40) {
-							b.Rotation = 40;
-						} else if (b.Rotation + orientation < -75) {
-							b.Rotation = -75;
+						aimBone = huesosApuntar [5];
+						if (aimBone.Rotation + orientation > 40) {
+							aimBone.Rotation = 40;
+						} else if (aimBone.Rotation + orientation < -75) {
+							aimBone.Rotation = -75;
 						} else {
-							b.Rotation += orientation;
+							aimBone.Rotation += orientation;
 						}
 					}else if(equippedWeapon!="Machete"){//default
-						b = huesosApuntar [0];
-						Bone b1 = huesosApuntar [1];
-						if (b.Rotation + orientation > -20) {
-							b.Rotation = b1.Rotation = -20;
-						} else if (b.Rotation + orientation < -120) {
-							b.Rotation = b1.Rotation = -120;
+						aimBone = huesosApuntar [0];
+						Bone secondAimBone = huesosApuntar [1];
+						if (aimBone.Rotation + orientation > -20) {
+							aimBone.Rotation = secondAimBone.Rotation = -20;
+						} else if (aimBone.Rotation + orientation < -120) {
+							aimBone.Rotation = secondAimBone.Rotation = -120;
 						} else {
-							b.Rotation += orientation;
-							b1.Rotation = b.Rotation;
+							aimBone.Rotation += orientation;
+							secondAimBone.Rotation = aimBone.Rotation;
 						}
 					}
 				} 
 				if (playerType == PlayerAvatar.Perro) {
                     if (equippedWeapon.Contains("U-") || equippedWeapon == "FuzzRifle" || equippedWeapon=="Mrpina" || equippedWeapon == "UltraMasterDuster" || equippedWeapon == "MasterDuster" || equippedWeapon == "BumbaRifle" || equippedWeapon == "Phyton") {
-						b = huesosApuntar [1];
+						aimBone = huesosApuntar [1];
 						switch(equippedWeapon){
 							case "U-Plant":
 							case "U-Xplode":
@@ -984,46 +984,46 @@ public class PlayerController : MonoBehaviour {
                             case "MasterDuster":
                             case "BumbaRifle":
                             case "Phyton":
-                                if (b.Rotation + orientation > 55)
+                                if (aimBone.Rotation + orientation > 55)
                                 {
-                                    b.Rotation = 55;
+                                    aimBone.Rotation = 55;
                                 }
-                                else if (b.Rotation + orientation < -50)
+                                else if (aimBone.Rotation + orientation < -50)
                                 {
-                                    b.Rotation = -50;
+                                    aimBone.Rotation = -50;
                                 }
                                 else
                                 {
-                                    b.Rotation += orientation;
+                                    aimBone.Rotation += orientation;
                                 }
                                 break;
 							case "Mrpina":
-								if (b.Rotation + orientation > 40) {
-									b.Rotation = 40;
-								} else if (b.Rotation + orientation < -70) {
-									b.Rotation = -70;
+								if (aimBone.Rotation + orientation > 40) {
+									aimBone.Rotation = 40;
+								} else if (aimBone.Rotation + orientation < -70) {
+									aimBone.Rotation = -70;
 								} else {
-									b.Rotation += orientation;
+									aimBone.Rotation += orientation;
 								}
 								break;
 						}
 					} else if (equippedWeapon == "SpartanKick") {
-						b = huesosApuntar [2];
-						if (b.Rotation + orientation > 40) {
-							b.Rotation = 40;
-						} else if (b.Rotation + orientation < -75) {
-							b.Rotation = -75;
+						aimBone = huesosApuntar [2];
+						if (aimBone.Rotation + orientation > 40) {
+							aimBone.Rotation = 40;
+						} else if (aimBone.Rotation + orientation < -75) {
+							aimBone.Rotation = -75;
 						} else {
-							b.Rotation += orientation;
+							aimBone.Rotation += orientation;
 						}
 					} else if(equippedWeapon != "Machete") {
-						b = huesosApuntar [0];
-						if (b.Rotation + orientation > -90) {
-							b.Rotation = -90;
-						} else if (b.Rotation + orientation < -170) {
-							b.Rotation = -170;
+						aimBone = huesosApuntar [0];
+						if (aimBone.Rotation + orientation > -90) {
+							aimBone.Rotation = -90;
+						} else if (aimBone.Rotation + orientation < -170) {
+							aimBone.Rotation = -170;
 						} else {
-							b.Rotation += orientation;
+							aimBone.Rotation += orientation;
 						}
 					}
 				}
@@ -1033,18 +1033,18 @@ public class PlayerController : MonoBehaviour {
 					reticle.SetActive (false);
 				}
 			}
-			// The b field keeps the last bone aimed with, so the aim transform follows it even on
+			// The aimBone field keeps the last bone aimed with, so the aim transform follows it even on
 			// ticks with no up or down input. It is null until the first aim input.
-			if (b != null) {
+			if (aimBone != null) {
 				switch (playerType) {
 				case PlayerAvatar.Tako:
-					aimRot.transform.localEulerAngles = new Vector3 (0, 0, b.rotation + WeaponController.weapons[equippedWeapon].aimOffsetTako);
+					aimRot.transform.localEulerAngles = new Vector3 (0, 0, aimBone.rotation + WeaponController.weapons[equippedWeapon].aimOffsetTako);
 					break;
 				case PlayerAvatar.Perro:
-					aimRot.transform.localEulerAngles = new Vector3 (0, 0, b.rotation + WeaponController.weapons[equippedWeapon].aimOffsetPerro);
+					aimRot.transform.localEulerAngles = new Vector3 (0, 0, aimBone.rotation + WeaponController.weapons[equippedWeapon].aimOffsetPerro);
 						break;
 				case PlayerAvatar.Foca:
-					aimRot.transform.localEulerAngles = new Vector3 (0, 0, b.rotation + WeaponController.weapons[equippedWeapon].aimOffsetFoca);
+					aimRot.transform.localEulerAngles = new Vector3 (0, 0, aimBone.rotation + WeaponController.weapons[equippedWeapon].aimOffsetFoca);
 						break;
 				}
 
