@@ -19,7 +19,7 @@ public class GameManager : MonoBehaviour
 	private static Dictionary<int, GameObject> autoBullets = new Dictionary<int, GameObject>();
 	private static AudioSource audioSource;
 	
-	private GameObject bulletPref;
+	private GameObject remoteBullet;
 	private GameObject activePlayer;
 	public bool localDevelop = true;
 	private bool waterDropsOn;
@@ -228,32 +228,32 @@ public class GameManager : MonoBehaviour
 	[RPC]
 	void destroyLevel(float posx, float posy, float uvx, float uvy, int blastRad)
 	{
-		GameObject.Destroy(bulletPref);
-		bulletPref = null;
+		GameObject.Destroy(remoteBullet);
+		remoteBullet = null;
 		TerrainDestruction.DestroyRadius(new Vector2(posx, posy), new Vector2(uvx, uvy), blastRad);
 	}
 
 	[RPC]
 	void destroyLevelLaserVertical(float uvx, float uvy)
 	{
-		GameObject.Destroy(bulletPref);
-		bulletPref = null;
+		GameObject.Destroy(remoteBullet);
+		remoteBullet = null;
 		TerrainDestruction.DestroyLaserVertical(new Vector2(uvx, uvy));
 	}
 
 	[RPC]
 	void destroyLevelSquare(float uvx,float uvy)
 	{
-		GameObject.Destroy(bulletPref);
-		bulletPref = null;
+		GameObject.Destroy(remoteBullet);
+		remoteBullet = null;
 		TerrainDestruction.DestroySquare(new Vector2(uvx, uvy));
 	}
 
 	[RPC]
 	void destroyLevelLaserHorizontal(float uvx, float uvy, bool right)
 	{
-		GameObject.Destroy(bulletPref);
-		bulletPref = null;
+		GameObject.Destroy(remoteBullet);
+		remoteBullet = null;
 		TerrainDestruction.DestroyLaserHorizontal(new Vector2(uvx, uvy), right);
 	}
 	
@@ -261,10 +261,10 @@ public class GameManager : MonoBehaviour
 	[RPC]
 	void updateExplosion(float posX, float posY, int blastRad, int blastForce, string name)
 	{
-		if (bulletPref != null)
+		if (remoteBullet != null)
 		{
-			GameObject.Destroy(bulletPref);
-			bulletPref = null;
+			GameObject.Destroy(remoteBullet);
+			remoteBullet = null;
 		}
 	
 		string weapon = name.Remove(name.Length - "(Clone)".Length);
@@ -300,19 +300,19 @@ public class GameManager : MonoBehaviour
 	[RPC]
 	void insBullet(string name)
 	{
-		bulletPref = Instantiate(WeaponController.weapons[name].Bullet, new Vector3(25,15,0), Quaternion.identity);
-		bulletPref.tag = "RemoteBullet";
-		Destroy(bulletPref.GetComponent<BulletBehaviour>());
-		Destroy(bulletPref.GetComponent<Rigidbody2D>());
+		remoteBullet = Instantiate(WeaponController.weapons[name].Bullet, new Vector3(25,15,0), Quaternion.identity);
+		remoteBullet.tag = "RemoteBullet";
+		Destroy(remoteBullet.GetComponent<BulletBehaviour>());
+		Destroy(remoteBullet.GetComponent<Rigidbody2D>());
 	}
 
 	[RPC]
 	void updateBulletPos(float x, float y, float rotX, float rotY, float rotZ)
 	{
-		if (bulletPref != null)
+		if (remoteBullet != null)
 		{
-			bulletPref.transform.position = new Vector3(x,y);
-			bulletPref.transform.rotation = Quaternion.Euler(rotX, rotY, rotZ);
+			remoteBullet.transform.position = new Vector3(x,y);
+			remoteBullet.transform.rotation = Quaternion.Euler(rotX, rotY, rotZ);
 		}
 	}
 
@@ -439,10 +439,10 @@ public class GameManager : MonoBehaviour
 	void setDancingRPC(float posX, float posY, int blastRad)
 	{
 		{
-			if (bulletPref != null)
+			if (remoteBullet != null)
 			{
-				GameObject.Destroy(bulletPref);
-				bulletPref = null;
+				GameObject.Destroy(remoteBullet);
+				remoteBullet = null;
 			}
 			
 			foreach (GameObject player in localPlayers)
@@ -597,8 +597,8 @@ public class GameManager : MonoBehaviour
 	[RPC]
 	void destroyBullet()
 	{
-		if (bulletPref)
-			GameObject.Destroy(bulletPref);
+		if (remoteBullet)
+			GameObject.Destroy(remoteBullet);
 	}
 
 	[RPC]
