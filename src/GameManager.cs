@@ -948,12 +948,12 @@ public class GameManager : MonoBehaviour
 		Instantiate(Resources.Load<GameObject>("Polvo"), pos, Quaternion.identity).GetComponent<PolvoController>().setColor();
 	}
 
-	public static void insPolvo(GameObject pos)
+	public static void insPolvo(GameObject player)
 	{
-		Instantiate(Resources.Load<GameObject>("Polvo"), pos.transform.position, Quaternion.identity).GetComponent<PolvoController>().setColor();
+		Instantiate(Resources.Load<GameObject>("Polvo"), player.transform.position, Quaternion.identity).GetComponent<PolvoController>().setColor();
 
 		if(Network.peerType != NetworkPeerType.Disconnected)
-			netView.RPC("insPolvoRPC", RPCMode.Others, pos.transform.position);
+			netView.RPC("insPolvoRPC", RPCMode.Others, player.transform.position);
 	}
 
 	[RPC]
@@ -1298,10 +1298,10 @@ public class GameManager : MonoBehaviour
 		audioSource.Play();
 	}
 
-	public static void sendSound(string arma, int id)
+	public static void sendSound(string arma, int index)
 	{
 		if(Network.peerType != NetworkPeerType.Disconnected)
-			netView.RPC("sendSoundRPC", RPCMode.Others, arma, id);
+			netView.RPC("sendSoundRPC", RPCMode.Others, arma, index);
 	}
 
 	[RPC]
