@@ -64,8 +64,8 @@ public class ServerLogic : MonoBehaviour {
 		{
 
 			this.espera.enabled=false;
-			int team = UnityEngine.Random.Range(0,100);
-			if(team<50)
+			int roll = UnityEngine.Random.Range(0,100);
+			if(roll<50)
 			{
 
 				for(int i=0;i<this.playerCount;i++)
@@ -168,9 +168,9 @@ public class ServerLogic : MonoBehaviour {
 		GameManager.nextTurn ();
 	}
 
-	public void setServerLost(bool turn)
+	public void setServerLost(bool lost)
 	{
-		this.serverLostTurn=turn;
+		this.serverLostTurn=lost;
 	}
 
 	public void removePlayer(int team, int index)
