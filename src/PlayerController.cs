@@ -1140,20 +1140,20 @@ public class PlayerController : MonoBehaviour {
 			RaycastHit hit;
 			Bone punta = spine.skeleton.FindBone ("Punta_" + equippedWeapon);
 			Vector3 fireSocket = this.transform.TransformPoint (new Vector3 (punta.WorldX,punta.WorldY));
-			Vector3 pos1 = fireSocket;
-			laser.SetPosition (0, new Vector3 (pos1.x, pos1.y,1.0f));
+			Vector3 laserPoint = fireSocket;
+			laser.SetPosition (0, new Vector3 (laserPoint.x, laserPoint.y,1.0f));
 
 			// The laser marches from the muzzle toward the reticle in steps of 1% of that vector.
 			// It stops at the first opaque terrain pixel or player. If nothing solid is ever met,
 			// the loop ends once a raycast misses.
-			while(Physics.Raycast(pos1,Vector3.forward,out hit))
+			while(Physics.Raycast(laserPoint,Vector3.forward,out hit))
 			{
 				if((hit.transform.tag == "CollisionGraphic" && TerrainDestruction.CheckPixel(hit.textureCoord)) || hit.transform.tag == "Player" || hit.transform.tag == "RemotePlayer")
 				{
 					laser.SetPosition (1, new Vector3 (hit.point.x, hit.point.y,1.0f));
 					break;
 				}else{
-					pos1 += (reticle.transform.position - fireSocket)*0.01f;
+					laserPoint += (reticle.transform.position - fireSocket)*0.01f;
 				}
 			}
 			// On a miss the end point is the muzzle-to-reticle offset scaled by 600. It is not
