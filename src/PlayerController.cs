@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using UnityEngine;
 using System.Collections;
 using Spine;
 
@@ -23,7 +22,7 @@ public class PlayerController : MonoBehaviour {
 	public string equippedWeapon = string.Empty;
 	public Vector2 speed = Vector2.zero;
 	Vector3 lastPos = Vector3.zero;
-    Texture2D text;
+    Texture2D levelTexture;
     public GameObject UI;
 	private float h;
 	private float gravity = PhysicsConfig.gravity;
@@ -90,7 +89,7 @@ public class PlayerController : MonoBehaviour {
 	private int ID;
 	private SkeletonAnimation spine;
 	private Bone[] huesosApuntar;
-	private Bone b;
+	private Bone aimBone;
 	private string[] animNames = {"Reposo","Caminata","Salto_Up","Salto_Down","Asustado","Caminata_Asustado"};
 	private bool hadesFalling = false;
 	private int turnsToRespawn;
@@ -152,7 +151,7 @@ public class PlayerController : MonoBehaviour {
 		if (Network.peerType == NetworkPeerType.Disconnected) {
 			GameManager.localPlayers.Add (this.gameObject);
 		}
-        text = level.GetComponent<SpriteRenderer>().sprite.texture;
+        levelTexture = level.GetComponent<SpriteRenderer>().sprite.texture;
 		startScale = transform.localScale.x;
         source = GetComponent<AudioSource>();
         Combo = transform.FindChild("Combo").gameObject;
@@ -279,15 +278,15 @@ public class PlayerController : MonoBehaviour {
         Physics.Raycast(backTopLim.position, Vector3.forward, out backTop);
         Physics.Raycast(forwardHigh.position, Vector3.forward, out forwardHighh);
         Vector2 uv = rightDown.textureCoord;
-        uv.x *= text.width;
-        uv.y *= text.height;
+        uv.x *= levelTexture.width;
+        uv.y *= levelTexture.height;
         // nocol turns off all terrain contact and gravity integration for this player; nothing in
         // this class clears it.
         if (!nocol)
         {
             if (rightDown.collider != null)
             {
-                if(text.GetPixel((int)uv.x, (int)uv.y).a > 0)
+                if(levelTexture.GetPixel((int)uv.x, (int)uv.y).a > 0)
                 {
                     speed.y = 0;
                     isJumping = false;
@@ -299,14 +298,14 @@ public class PlayerController : MonoBehaviour {
             }
 
             uv = leftDown.textureCoord;
-            uv.x *= text.width;
-            uv.y *= text.height;
+            uv.x *= levelTexture.width;
+            uv.y *= levelTexture.height;
             if (leftDown.collider != null)
             {
                 // For 0.15 s after a jump starts (timeToDetect), the low probe cannot report
                 // ground. Without that delay the jump would be cancelled on the very tick it
                 // began.
-                if (text.GetPixel((int)uv.x, (int)uv.y).a > 0 && Time.time-startTime>=timeToDetect)
+                if (levelTexture.GetPixel((int)uv.x, (int)uv.y).a > 0 && Time.time-startTime>=timeToDetect)
                 {
                     isJumping = false;
                     isGrounded = true;
@@ -398,41 +397,41 @@ public class PlayerController : MonoBehaviour {
 		if (isGrounded && !isJumping && h != 0 && !isGoingToFire) {
             //Just stop in wall
 
-            bool s = false;
-            bool t = false;
+            bool forwardHighSolid = false;
+            bool backTopSolid = false;
             uv = forwardHighh.textureCoord;
-            uv.x *= text.width;
-            uv.y *= text.height;
-            if (text.GetPixel((int)uv.x, (int)uv.y).a > 0)
+            uv.x *= levelTexture.width;
+            uv.y *= levelTexture.height;
+            if (levelTexture.GetPixel((int)uv.x, (int)uv.y).a > 0)
             {
-                s = true;
+                forwardHighSolid = true;
             }
             uv = backTop.textureCoord;
-            uv.x *= text.width;
-            uv.y *= text.height;
-            if (text.GetPixel((int)uv.x, (int)uv.y).a > 0)
+            uv.x *= levelTexture.width;
+            uv.y *= levelTexture.height;
+            if (levelTexture.GetPixel((int)uv.x, (int)uv.y).a > 0)
             {
-                t = true;
+                backTopSolid = true;
             }
             uv = hitRight.textureCoord;
-            uv.x *= text.width;
-            uv.y *= text.height;
+            uv.x *= levelTexture.width;
+            uv.y *= levelTexture.height;
             // Solid terrain at the forward-low probe means a step, so the player is lifted at
             // verticalSpeed.
-            if (text.GetPixel((int)uv.x, (int)uv.y).a > 0)
+            if (levelTexture.GetPixel((int)uv.x, (int)uv.y).a > 0)
             {
                 speed.y = PhysicsConfig.verticalSpeed;
             }
 
-            if (t || s)
+            if (backTopSolid || forwardHighSolid)
             {
                 speed = Vector2.zero;
 
             }
 
             // Walking continues only when the back-top probe is clear or the way is free. A hit at
-            // the forward-high probe alone (s without t) leaves the player stopped.
-            if((t && h<0) || (t && h > 0) || (!s && !t))
+            // the forward-high probe alone (forwardHighSolid without backTopSolid) leaves the player stopped.
+            if((backTopSolid && h<0) || (backTopSolid && h > 0) || (!forwardHighSolid && !backTopSolid))
             {
                 speed.x = h * PhysicsConfig.horizontalSpeed;
             }            
@@ -444,9 +443,9 @@ public class PlayerController : MonoBehaviour {
             //Just stop in wall
             bool tempIsHitting = false;
             uv = forwardHighh.textureCoord;
-            uv.x *= text.width;
-            uv.y *= text.height;
-            if (text.GetPixel((int)uv.x, (int)uv.y).a > 0)
+            uv.x *= levelTexture.width;
+            uv.y *= levelTexture.height;
+            if (levelTexture.GetPixel((int)uv.x, (int)uv.y).a > 0)
             {
                 tempIsHitting = true;
             }
@@ -469,9 +468,9 @@ public class PlayerController : MonoBehaviour {
             //Don´t jump if it is hitting a wall
             bool isHitting = false;
             uv = forwardHighh.textureCoord;
-            uv.x *= text.width;
-            uv.y *= text.height;
-            if (text.GetPixel((int)uv.x, (int)uv.y).a > 0)
+            uv.x *= levelTexture.width;
+            uv.y *= levelTexture.height;
+            if (levelTexture.GetPixel((int)uv.x, (int)uv.y).a > 0)
             {
                 isHitting = true;
             }
@@ -887,95 +886,95 @@ public class PlayerController : MonoBehaviour {
 				// Each avatar and weapon pair aims with its own bone and its own degree limits.
 				// Those bone indices follow the huesosApuntar order built in Start.
 				if (playerType == PlayerAvatar.Tako) {
-					b = huesosApuntar [0];
+					aimBone = huesosApuntar [0];
 					if (equippedWeapon == "SpartanKick") {
-						b = huesosApuntar [1];
-						if (b.Rotation + orientation > 40) {
-							b.Rotation = 40;
-						} else if (b.Rotation + orientation < -75) {
-							b.Rotation = -75;
+						aimBone = huesosApuntar [1];
+						if (aimBone.Rotation + orientation > 40) {
+							aimBone.Rotation = 40;
+						} else if (aimBone.Rotation + orientation < -75) {
+							aimBone.Rotation = -75;
 						} else {
-							b.Rotation += orientation;
+							aimBone.Rotation += orientation;
 						}
 					}else if(equippedWeapon != "Machete"){
-						if (b.Rotation + orientation > 40) {
-							b.Rotation = 40;
-						} else if (b.Rotation + orientation < -75) {
-							b.Rotation = -75;
+						if (aimBone.Rotation + orientation > 40) {
+							aimBone.Rotation = 40;
+						} else if (aimBone.Rotation + orientation < -75) {
+							aimBone.Rotation = -75;
 						} else {
-							b.Rotation += orientation;
+							aimBone.Rotation += orientation;
 						}
 					}
 				}
 				if (playerType == PlayerAvatar.Foca) {
                     if (equippedWeapon.Contains("U-") || equippedWeapon=="UltraMasterDuster")
                     {
-                        b = huesosApuntar[2];
-                        if (b.Rotation + orientation > 120)
+                        aimBone = huesosApuntar[2];
+                        if (aimBone.Rotation + orientation > 120)
                         {
-                            b.Rotation = 120;
+                            aimBone.Rotation = 120;
                         }
-                        else if (b.Rotation + orientation < 10)
+                        else if (aimBone.Rotation + orientation < 10)
                         {
-                            b.Rotation = 10;
+                            aimBone.Rotation = 10;
                         }
                         else
                         {
-                            b.Rotation += orientation;
+                            aimBone.Rotation += orientation;
                         }
                     }
                     else if (equippedWeapon =="FuzzRifle" || equippedWeapon=="BumbaRifle") {
-						b = huesosApuntar [3];
-						if (b.Rotation + orientation > 90) {
-							b.Rotation = 90;
-						} else if (b.Rotation + orientation < -40) {
-							b.Rotation = -40;
+						aimBone = huesosApuntar [3];
+						if (aimBone.Rotation + orientation > 90) {
+							aimBone.Rotation = 90;
+						} else if (aimBone.Rotation + orientation < -40) {
+							aimBone.Rotation = -40;
 						} else {
-							b.Rotation += orientation;
+							aimBone.Rotation += orientation;
 						}
 					} else if (equippedWeapon == "BumbaGun") {
-						b = huesosApuntar [0];
-						if (b.Rotation + orientation > -20) {
-							b.Rotation = -20;
-						} else if (b.Rotation + orientation < -110) {
-							b.Rotation = -110;
+						aimBone = huesosApuntar [0];
+						if (aimBone.Rotation + orientation > -20) {
+							aimBone.Rotation = -20;
+						} else if (aimBone.Rotation + orientation < -110) {
+							aimBone.Rotation = -110;
 						} else {
-							b.Rotation += orientation;
+							aimBone.Rotation += orientation;
 						}
 					} else if (equippedWeapon == "Mrpina") {
-						b = huesosApuntar [4];
-						if (b.Rotation + orientation > 50) {
-							b.Rotation = 50;
-						} else if (b.Rotation + orientation < -40) {
-							b.Rotation = -40;
+						aimBone = huesosApuntar [4];
+						if (aimBone.Rotation + orientation > 50) {
+							aimBone.Rotation = 50;
+						} else if (aimBone.Rotation + orientation < -40) {
+							aimBone.Rotation = -40;
 						} else {
-							b.Rotation += orientation;
+							aimBone.Rotation += orientation;
 						}
 					} else if (equippedWeapon == "SpartanKick") {
-						b = huesosApuntar [5];
-						if (b.Rotation + orientation > 40) {
-							b.Rotation = 40;
-						} else if (b.Rotation + orientation < -75) {
-							b.Rotation = -75;
+						aimBone = huesosApuntar [5];
+						if (aimBone.Rotation + orientation > 40) {
+							aimBone.Rotation = 40;
+						} else if (aimBone.Rotation + orientation < -75) {
+							aimBone.Rotation = -75;
 						} else {
-							b.Rotation += orientation;
+							aimBone.Rotation += orientation;
 						}
 					}else if(equippedWeapon!="Machete"){//default
-						b = huesosApuntar [0];
-						Bone b1 = huesosApuntar [1];
-						if (b.Rotation + orientation > -20) {
-							b.Rotation = b1.Rotation = -20;
-						} else if (b.Rotation + orientation < -120) {
-							b.Rotation = b1.Rotation = -120;
+						aimBone = huesosApuntar [0];
+						Bone secondAimBone = huesosApuntar [1];
+						if (aimBone.Rotation + orientation > -20) {
+							aimBone.Rotation = secondAimBone.Rotation = -20;
+						} else if (aimBone.Rotation + orientation < -120) {
+							aimBone.Rotation = secondAimBone.Rotation = -120;
 						} else {
-							b.Rotation += orientation;
-							b1.Rotation = b.Rotation;
+							aimBone.Rotation += orientation;
+							secondAimBone.Rotation = aimBone.Rotation;
 						}
 					}
 				} 
 				if (playerType == PlayerAvatar.Perro) {
                     if (equippedWeapon.Contains("U-") || equippedWeapon == "FuzzRifle" || equippedWeapon=="Mrpina" || equippedWeapon == "UltraMasterDuster" || equippedWeapon == "MasterDuster" || equippedWeapon == "BumbaRifle" || equippedWeapon == "Phyton") {
-						b = huesosApuntar [1];
+						aimBone = huesosApuntar [1];
 						switch(equippedWeapon){
 							case "U-Plant":
 							case "U-Xplode":
@@ -985,46 +984,46 @@ public class PlayerController : MonoBehaviour {
                             case "MasterDuster":
                             case "BumbaRifle":
                             case "Phyton":
-                                if (b.Rotation + orientation > 55)
+                                if (aimBone.Rotation + orientation > 55)
                                 {
-                                    b.Rotation = 55;
+                                    aimBone.Rotation = 55;
                                 }
-                                else if (b.Rotation + orientation < -50)
+                                else if (aimBone.Rotation + orientation < -50)
                                 {
-                                    b.Rotation = -50;
+                                    aimBone.Rotation = -50;
                                 }
                                 else
                                 {
-                                    b.Rotation += orientation;
+                                    aimBone.Rotation += orientation;
                                 }
                                 break;
 							case "Mrpina":
-								if (b.Rotation + orientation > 40) {
-									b.Rotation = 40;
-								} else if (b.Rotation + orientation < -70) {
-									b.Rotation = -70;
+								if (aimBone.Rotation + orientation > 40) {
+									aimBone.Rotation = 40;
+								} else if (aimBone.Rotation + orientation < -70) {
+									aimBone.Rotation = -70;
 								} else {
-									b.Rotation += orientation;
+									aimBone.Rotation += orientation;
 								}
 								break;
 						}
 					} else if (equippedWeapon == "SpartanKick") {
-						b = huesosApuntar [2];
-						if (b.Rotation + orientation > 40) {
-							b.Rotation = 40;
-						} else if (b.Rotation + orientation < -75) {
-							b.Rotation = -75;
+						aimBone = huesosApuntar [2];
+						if (aimBone.Rotation + orientation > 40) {
+							aimBone.Rotation = 40;
+						} else if (aimBone.Rotation + orientation < -75) {
+							aimBone.Rotation = -75;
 						} else {
-							b.Rotation += orientation;
+							aimBone.Rotation += orientation;
 						}
 					} else if(equippedWeapon != "Machete") {
-						b = huesosApuntar [0];
-						if (b.Rotation + orientation > -90) {
-							b.Rotation = -90;
-						} else if (b.Rotation + orientation < -170) {
-							b.Rotation = -170;
+						aimBone = huesosApuntar [0];
+						if (aimBone.Rotation + orientation > -90) {
+							aimBone.Rotation = -90;
+						} else if (aimBone.Rotation + orientation < -170) {
+							aimBone.Rotation = -170;
 						} else {
-							b.Rotation += orientation;
+							aimBone.Rotation += orientation;
 						}
 					}
 				}
@@ -1034,18 +1033,18 @@ public class PlayerController : MonoBehaviour {
 					reticle.SetActive (false);
 				}
 			}
-			// The b field keeps the last bone aimed with, so the aim transform follows it even on
+			// The aimBone field keeps the last bone aimed with, so the aim transform follows it even on
 			// ticks with no up or down input. It is null until the first aim input.
-			if (b != null) {
+			if (aimBone != null) {
 				switch (playerType) {
 				case PlayerAvatar.Tako:
-					aimRot.transform.localEulerAngles = new Vector3 (0, 0, b.rotation + WeaponController.weapons[equippedWeapon].aimOffsetTako);
+					aimRot.transform.localEulerAngles = new Vector3 (0, 0, aimBone.rotation + WeaponController.weapons[equippedWeapon].aimOffsetTako);
 					break;
 				case PlayerAvatar.Perro:
-					aimRot.transform.localEulerAngles = new Vector3 (0, 0, b.rotation + WeaponController.weapons[equippedWeapon].aimOffsetPerro);
+					aimRot.transform.localEulerAngles = new Vector3 (0, 0, aimBone.rotation + WeaponController.weapons[equippedWeapon].aimOffsetPerro);
 						break;
 				case PlayerAvatar.Foca:
-					aimRot.transform.localEulerAngles = new Vector3 (0, 0, b.rotation + WeaponController.weapons[equippedWeapon].aimOffsetFoca);
+					aimRot.transform.localEulerAngles = new Vector3 (0, 0, aimBone.rotation + WeaponController.weapons[equippedWeapon].aimOffsetFoca);
 						break;
 				}
 
@@ -1141,20 +1140,20 @@ public class PlayerController : MonoBehaviour {
 			RaycastHit hit;
 			Bone punta = spine.skeleton.FindBone ("Punta_" + equippedWeapon);
 			Vector3 fireSocket = this.transform.TransformPoint (new Vector3 (punta.WorldX,punta.WorldY));
-			Vector3 pos1 = fireSocket;
-			laser.SetPosition (0, new Vector3 (pos1.x, pos1.y,1.0f));
+			Vector3 laserPoint = fireSocket;
+			laser.SetPosition (0, new Vector3 (laserPoint.x, laserPoint.y,1.0f));
 
 			// The laser marches from the muzzle toward the reticle in steps of 1% of that vector.
 			// It stops at the first opaque terrain pixel or player. If nothing solid is ever met,
 			// the loop ends once a raycast misses.
-			while(Physics.Raycast(pos1,Vector3.forward,out hit))
+			while(Physics.Raycast(laserPoint,Vector3.forward,out hit))
 			{
 				if((hit.transform.tag == "CollisionGraphic" && TerrainDestruction.CheckPixel(hit.textureCoord)) || hit.transform.tag == "Player" || hit.transform.tag == "RemotePlayer")
 				{
 					laser.SetPosition (1, new Vector3 (hit.point.x, hit.point.y,1.0f));
 					break;
 				}else{
-					pos1 += (reticle.transform.position - fireSocket)*0.01f;
+					laserPoint += (reticle.transform.position - fireSocket)*0.01f;
 				}
 			}
 			// On a miss the end point is the muzzle-to-reticle offset scaled by 600. It is not
@@ -1170,7 +1169,7 @@ public class PlayerController : MonoBehaviour {
 
 			Bone punta = spine.skeleton.FindBone ("Punta_" + equippedWeapon);
 			Vector3 fireSocket = this.transform.TransformPoint (new Vector3 (punta.WorldX,punta.WorldY));
-			GameObject bullet = Instantiate (WeaponController.weapons[equippedWeapon].Bullet, fireSocket, aimRot.transform.rotation) as GameObject; 
+			GameObject bullet = Instantiate (WeaponController.weapons[equippedWeapon].Bullet, fireSocket, aimRot.transform.rotation); 
 			Vector2 dir = (reticle.transform.position - fireSocket).normalized;
 			                     
 			if (equippedWeapon != "BumbaGun") {
@@ -1217,7 +1216,7 @@ public class PlayerController : MonoBehaviour {
 			Bone punta = spine.skeleton.FindBone ("Punta_" + equippedWeapon);
 			Vector3 fireSocket = this.transform.TransformPoint (new Vector3 (punta.WorldX,punta.WorldY));
 			if (equippedWeapon == "Proton") {
-                (Instantiate(WeaponController.weapons[equippedWeapon].Bullet, fireSocket, Quaternion.identity) as GameObject).GetComponent<ProtonBulletBehaviour>().setDir(isLookingRight);
+                Instantiate(WeaponController.weapons[equippedWeapon].Bullet, fireSocket, Quaternion.identity).GetComponent<ProtonBulletBehaviour>().setDir(isLookingRight);
 			} else {
 				Instantiate (WeaponController.weapons [equippedWeapon].Bullet, fireSocket, Quaternion.identity);
 			}
@@ -1290,7 +1289,7 @@ public class PlayerController : MonoBehaviour {
 
 				GameManager.instantiateBullet (equippedWeapon);
 				//instanciacion con validacion de objetivo
-				GameObject bullet = Instantiate (WeaponController.weapons [equippedWeapon].Bullet, fireSocket, aimRot.transform.rotation) as GameObject; 
+				GameObject bullet = Instantiate (WeaponController.weapons [equippedWeapon].Bullet, fireSocket, aimRot.transform.rotation); 
 				bullet.GetComponent<HadesBulletBehaviour> ().setTarget (aimedTarget);
 				GameManager.stopTimer ();
 				hasFired = true;
@@ -1337,7 +1336,7 @@ public class PlayerController : MonoBehaviour {
 
 					Bone punta = spine.skeleton.FindBone ("Punta_" + equippedWeapon);
 					Vector3 fireSocket = this.transform.TransformPoint (new Vector3 (punta.WorldX,punta.WorldY));
-					GameObject bullet = Instantiate (WeaponController.weapons [equippedWeapon].Bullet, fireSocket, aimRot.transform.rotation) as GameObject; 
+					GameObject bullet = Instantiate (WeaponController.weapons [equippedWeapon].Bullet, fireSocket, aimRot.transform.rotation); 
 					bullet.GetComponent<BulletBehaviour> ().setID (i);
 					Vector2 dir = (reticle.transform.position - fireSocket).normalized;
 					bullet.GetComponent<Rigidbody2D> ().AddForce (dir * 10 * 5, ForceMode2D.Impulse);
@@ -1389,7 +1388,7 @@ public class PlayerController : MonoBehaviour {
 
 				Bone punta = spine.skeleton.FindBone ("Punta_" + equippedWeapon);
 				Vector3 fireSocket = this.transform.TransformPoint (new Vector3 (punta.WorldX,punta.WorldY));
-				GameObject bullet = Instantiate (WeaponController.weapons [equippedWeapon].Bullet, fireSocket, aimRot.transform.rotation) as GameObject; 
+				GameObject bullet = Instantiate (WeaponController.weapons [equippedWeapon].Bullet, fireSocket, aimRot.transform.rotation); 
 				bullet.GetComponent<BulletBehaviour> ().setID (shotsFired);
 				Vector2 dir = (reticle.transform.position - fireSocket).normalized;
 				bullet.GetComponent<Rigidbody2D> ().AddForce (dir * 10 * 5, ForceMode2D.Impulse);
@@ -1413,7 +1412,7 @@ public class PlayerController : MonoBehaviour {
     void MeleeAttack() {
 		// meleeRange is stored in hundredths of a unit. Example: 150 places the reticle 1.5 units
 		// out.
-		reticle.transform.position = transform.position+aimRot.transform.right*(float)WeaponController.weapons[equippedWeapon].meleeRange/100.0f;
+		reticle.transform.position = transform.position+aimRot.transform.right*WeaponController.weapons[equippedWeapon].meleeRange/100.0f;
 		if (GameObject.Find ("HUD(Clone)").GetComponent<ButtonInventory> ().keeptouch && !GameObject.Find ("HUD(Clone)").GetComponent<ButtonInventory> ().isUsingHUD) {
 			canFire = false;
 			spine.loop = false;
@@ -1469,7 +1468,7 @@ public class PlayerController : MonoBehaviour {
 							hasFired = true;
 							break;
 						case "SpartanKick":// dispara y usa fisica
-							GameManager.updateMeleePhysics (hit.collider.gameObject, (isLookingRight ? new Vector3 (0.5f, 1, 0) : new Vector3 (-0.5f, 1, 0)) * (float)WeaponController.weapons[equippedWeapon].meleeForce, Vector3.zero);
+							GameManager.updateMeleePhysics (hit.collider.gameObject, (isLookingRight ? new Vector3 (0.5f, 1, 0) : new Vector3 (-0.5f, 1, 0)) * WeaponController.weapons[equippedWeapon].meleeForce, Vector3.zero);
 							hasFired = true;
 							break;
 						case "MasterDuster":
@@ -1497,9 +1496,9 @@ public class PlayerController : MonoBehaviour {
 					// An absorbed object whose name contains "Takito" is thrown with twice the
 					// melee force.
 					if (absorvedPlayer.name.Contains("Takito")) {
-						GameManager.updateMeleePhysics (absorvedPlayer, (reticle.transform.position - fireSocket).normalized * (float)WeaponController.weapons[equippedWeapon].meleeForce*2, fireSocket);
+						GameManager.updateMeleePhysics (absorvedPlayer, (reticle.transform.position - fireSocket).normalized * WeaponController.weapons[equippedWeapon].meleeForce*2, fireSocket);
 					} else {
-						GameManager.updateMeleePhysics (absorvedPlayer, (reticle.transform.position - fireSocket).normalized * (float)WeaponController.weapons[equippedWeapon].meleeForce, fireSocket);
+						GameManager.updateMeleePhysics (absorvedPlayer, (reticle.transform.position - fireSocket).normalized * WeaponController.weapons[equippedWeapon].meleeForce, fireSocket);
 					}
 					GameManager.setSpit (absorvedPlayer);
 					source.clip = WeaponController.weapons [equippedWeapon].hit;
@@ -1534,7 +1533,7 @@ public class PlayerController : MonoBehaviour {
 	public void fireAbsorved(){
 		Bone punta = spine.skeleton.FindBone ("Punta_UltraMasterDuster");
 		Vector3 fireSocket = this.transform.TransformPoint (new Vector3 (punta.WorldX,punta.WorldY));
-		GameManager.updateMeleePhysics (absorvedPlayer, (reticle.transform.position - fireSocket).normalized * (float)WeaponController.weapons[equippedWeapon].meleeForce, fireSocket);
+		GameManager.updateMeleePhysics (absorvedPlayer, (reticle.transform.position - fireSocket).normalized * WeaponController.weapons[equippedWeapon].meleeForce, fireSocket);
 		GameManager.setSpit(absorvedPlayer);
 		absorvedPlayer = null;
 		hasAbsorved = false;
@@ -1568,7 +1567,7 @@ public class PlayerController : MonoBehaviour {
 				GameManager.instantiateBullet (equippedWeapon);
 
 				Vector3 fireSocket = this.transform.TransformPoint (new Vector3 (punta.WorldX,punta.WorldY));
-				GameObject bullet = Instantiate (WeaponController.weapons [equippedWeapon].Bullet, fireSocket, aimRot.transform.rotation) as GameObject; 
+				GameObject bullet = Instantiate (WeaponController.weapons [equippedWeapon].Bullet, fireSocket, aimRot.transform.rotation); 
 
 				Vector2 dir = (reticle.transform.position - fireSocket).normalized;
 
@@ -2047,7 +2046,7 @@ public class PlayerController : MonoBehaviour {
 		isStinking = true;
 		stinkingTurns = 2;
 		if (moscas == null) {
-			moscas = Instantiate (Resources.Load<GameObject>("Moscas"), new Vector3 (0, 0, -0.2f), Quaternion.identity) as GameObject;
+			moscas = Instantiate (Resources.Load<GameObject>("Moscas"), new Vector3 (0, 0, -0.2f), Quaternion.identity);
 			moscas.GetComponent<MoscasController> ().setTarget (transform);
 		}
 		state = PlayerState.Hit;
@@ -2099,8 +2098,8 @@ public class PlayerController : MonoBehaviour {
 		GetComponent<Renderer>().sortingOrder = 20;
 		lastPos = transform.position;
 		transform.position = new Vector3 (Camera.main.transform.position.x, Camera.main.transform.position.y,transform.position.z);
-		float benzed = Mathf.Lerp (scaleZoom,scaleNoZoom,(Camera.main.orthographicSize-4)/6.2f);
-		transform.localScale = new Vector3 (benzed,benzed,benzed);
+		float zoomScale = Mathf.Lerp (scaleZoom,scaleNoZoom,(Camera.main.orthographicSize-4)/6.2f);
+		transform.localScale = new Vector3 (zoomScale,zoomScale,zoomScale);
 		state = PlayerState.Hit;
 		lastState = state;
 		spine.AnimationName = "Nada";
@@ -2119,7 +2118,7 @@ public class PlayerController : MonoBehaviour {
 		isEaten = true;
 		GetComponent<Renderer>().enabled = false;
 		reticle.SetActive (false);
-		GameObject pisoPlanta = Instantiate (Resources.Load<GameObject> ("U-Plant Piso"), transform.position, Quaternion.identity) as GameObject;
+		GameObject pisoPlanta = Instantiate (Resources.Load<GameObject> ("U-Plant Piso"), transform.position, Quaternion.identity);
 		pisoPlanta.GetComponent<UPlantPiso> ().setPlayer (this.gameObject);
 
 	}
