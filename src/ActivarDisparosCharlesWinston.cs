@@ -185,7 +185,7 @@ public class ActivarDisparosCharlesWinston : MonoBehaviour {
            
           
                 GameObject boom = Instantiate (Resources.Load<GameObject> ("Boom"), 
-                              new Vector3 (transform.position.x, transform.position.y, 2), Quaternion.identity) as GameObject;
+                              new Vector3 (transform.position.x, transform.position.y, 2), Quaternion.identity);
                 boom.GetComponent<BoomController> ().setColor(color);
                 GameManager.insBoom (transform.position,color);
                 Destroy (col.gameObject);
@@ -208,7 +208,7 @@ public class ActivarDisparosCharlesWinston : MonoBehaviour {
 
 
 		GameObject  boom = Instantiate (Resources.Load<GameObject> ("Boom"), 
-			new Vector3 (transform.position.x-2, transform.position.y, 2), Quaternion.identity) as GameObject;
+			new Vector3 (transform.position.x-2, transform.position.y, 2), Quaternion.identity);
         boom.GetComponent<BoomController> ().setColor(color);
         GameManager.insBoom (transform.position,color);
 
@@ -217,7 +217,7 @@ public class ActivarDisparosCharlesWinston : MonoBehaviour {
 
 
 		GameObject boom = Instantiate (Resources.Load<GameObject> ("Boom"), 
-			new Vector3 (transform.position.x -1, transform.position.y-0.5f, 2), Quaternion.identity) as GameObject;
+			new Vector3 (transform.position.x -1, transform.position.y-0.5f, 2), Quaternion.identity);
         boom.GetComponent<BoomController> ().setColor(color);
         GameManager.insBoom (transform.position,color);
 	}
@@ -225,7 +225,7 @@ public class ActivarDisparosCharlesWinston : MonoBehaviour {
 
 
 		GameObject boom = Instantiate (Resources.Load<GameObject> ("Boom"), 
-			new Vector3 (transform.position.x-1, transform.position.y + 0.5f, 2), Quaternion.identity) as GameObject;
+			new Vector3 (transform.position.x-1, transform.position.y + 0.5f, 2), Quaternion.identity);
         boom.GetComponent<BoomController> ().setColor(color);
         GameManager.insBoom (transform.position,color);
 	}
@@ -233,7 +233,7 @@ public class ActivarDisparosCharlesWinston : MonoBehaviour {
 
 
 		GameObject boom = Instantiate (Resources.Load<GameObject> ("Boom"), 
-             new Vector3 (transform.position.x, transform.position.y, 2), Quaternion.identity) as GameObject;
+             new Vector3 (transform.position.x, transform.position.y, 2), Quaternion.identity);
         boom.GetComponent<BoomController> ().setColor(color);
         GameManager.insBoom (transform.position,color);
 	}

@@ -21,7 +21,7 @@ public class ControllerTerreno : MonoBehaviour {
 		if (col.gameObject.tag == "Weapon") {
 			
 			GameObject boom = Instantiate (Resources.Load<GameObject> ("Boom"), 
-				new Vector3 (col.transform.position.x, col.transform.position.y, 2), Quaternion.identity) as GameObject;
+				new Vector3 (col.transform.position.x, col.transform.position.y, 2), Quaternion.identity);
             boom.GetComponent<BoomController> ().setColor(color);
             GameManager.insBoom (col.transform.position,color);
 

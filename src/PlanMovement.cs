@@ -27,7 +27,7 @@ public class PlanMovement : MonoBehaviour {
    
                
             GameObject boom = Instantiate (Resources.Load<GameObject> ("Boom"), 
-                new Vector3 (transform.position.x, transform.position.y, 2), Quaternion.identity) as GameObject;
+                new Vector3 (transform.position.x, transform.position.y, 2), Quaternion.identity);
             boom.GetComponent<BoomController> ().setColor(color);
             GameManager.insBoom (transform.position,color);
             Destroy (this.gameObject);

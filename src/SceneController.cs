@@ -387,7 +387,7 @@ public class SceneController : MonoBehaviour {
 		PlayerConfig.getIns().selectedPlayer = PlayerAvatar.Tako;
 		// playersPrefab is set per scene: index 0 holds teddies, index 1 holds takos in challenge
 		// 2 and columns in challenge 0.
-		GameObject player = (GameObject)Instantiate(playersPrefab[1]);
+		GameObject player = Instantiate(playersPrefab[1]);
 		
 		// Levels 1 to 3 share one horizontal range at height 9.21.
 		switch (level) {
@@ -454,7 +454,7 @@ public class SceneController : MonoBehaviour {
 
 		foreach(Transform t in localizaciones){
 
-			GameObject o = Instantiate(playersPrefab[1],t.position,t.rotation) as GameObject;
+			GameObject o = Instantiate(playersPrefab[1],t.position,t.rotation);
 			count ++;
 			// The second column spawned, whichever marker it uses, moves at velocity 15 with range
 			// 6.
@@ -494,7 +494,7 @@ public class SceneController : MonoBehaviour {
 	}
 
 	IEnumerator CreaSharks(){
-		Transform sh = Instantiate (Shark, GameObject.Find ("SharkPos1").transform.position, GameObject.Find ("SharkPos1").transform.rotation) as Transform;
+		Transform sh = Instantiate (Shark, GameObject.Find ("SharkPos1").transform.position, GameObject.Find ("SharkPos1").transform.rotation);
 		// Only level 3 sharks get speed 1.0; the wait after it delays nothing in the caller.
 		if (level == 3) {
 			sh.GetComponent<SharkController> ().speed = 1.0f;
