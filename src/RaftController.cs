@@ -23,7 +23,7 @@ public class RaftController : MonoBehaviour
     Vector3 RaftPositionInicial;
     public int takitosSalvados;
     int aRescatar;
-    bool error;
+    bool resetting;
     public AudioClip golpeteo;
     public AudioClip leave;
     bool reproducido;
@@ -195,7 +195,7 @@ public class RaftController : MonoBehaviour
 
     /// <summary>
     /// Two paths: with toLeave set, reset and fade in at once; otherwise run a full reset,
-    /// guarded by error while it runs.
+    /// guarded by resetting while it runs.
     /// </summary>
     IEnumerator fadeinRaft()
     {
@@ -231,10 +231,10 @@ public class RaftController : MonoBehaviour
         }
         else 
         {
-            // error is cleared at the end, so Update's calls while this reset runs do nothing.
-            if (!error)
+            // resetting is cleared at the end, so Update's calls while this reset runs do nothing.
+            if (!resetting)
             {
-                error = true;
+                resetting = true;
 
                 foreach (Transform t in takitosRescued)
                 {
@@ -265,7 +265,7 @@ public class RaftController : MonoBehaviour
                 }
                 GetComponent<SpriteRenderer>().color = new Color(this.GetComponent<SpriteRenderer>().color.r, this.GetComponent<SpriteRenderer>().color.g, this.GetComponent<SpriteRenderer>().color.b, 1);
                 this.transform.GetComponent<Rigidbody2D>().isKinematic = false;
-                error = false;
+                resetting = false;
             }
         }
     
