@@ -89,14 +89,14 @@ public class GeiserEffect : MonoBehaviour {
 	}
 
 	IEnumerator animSprites(){
-		int cot = 0;
+		int headIndex = 0;
 		if (heads [0] != null) {
 			for(float i = 0; i<10; i-=0.1f){
-				if(cot == heads.Count){
-					cot=0;
+				if(headIndex == heads.Count){
+					headIndex=0;
 				}
-				GetComponent<SpriteRenderer>().sprite=heads[cot];
-				cot++;
+				GetComponent<SpriteRenderer>().sprite=heads[headIndex];
+				headIndex++;
 				yield return new WaitForSeconds(0.03f);
 			}
 		}

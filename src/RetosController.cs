@@ -18,10 +18,10 @@ public class RetosController : MonoBehaviour {
 	void Awake(){
 
 		//obtener reto
-			int x  = PlayerPrefs.GetInt ("levelReto");
+			int reto  = PlayerPrefs.GetInt ("levelReto");
 			// Awake runs before any Start, so numReto and modoRetos are already set when
 			// SceneController.Start reads numReto.
-			toLoadRetos (x);
+			toLoadRetos (reto);
 
 	}
 

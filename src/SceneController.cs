@@ -454,17 +454,17 @@ public class SceneController : MonoBehaviour {
 
 		foreach(Transform t in localizaciones){
 
-			GameObject o = Instantiate(playersPrefab[1],t.position,t.rotation);
+			GameObject columna = Instantiate(playersPrefab[1],t.position,t.rotation);
 			count ++;
 			// The second column spawned, whichever marker it uses, moves at velocity 15 with range
 			// 6.
 			if(count == 2){
-				o.GetComponent<ColumnController>().velocity = 15F;
-				o.GetComponent<ColumnController>().rango = 6F;
+				columna.GetComponent<ColumnController>().velocity = 15F;
+				columna.GetComponent<ColumnController>().rango = 6F;
 			}
 			
 			if(count == 3){
-				o.GetComponent<ColumnController>().velocity = 20F;
+				columna.GetComponent<ColumnController>().velocity = 20F;
 			}
 			
 		}
@@ -475,8 +475,8 @@ public class SceneController : MonoBehaviour {
 	
 	public void Reiniciar(){
 		// Challenges count from 0 and scenes from 1, so numReto 2 reloads "Reto3".
-		int num = FindObjectOfType<RetosController>().numReto + 1 ;
-		Application.LoadLevelAsync("Reto" + num); 	
+		int numEscena = FindObjectOfType<RetosController>().numReto + 1 ;
+		Application.LoadLevelAsync("Reto" + numEscena); 	
 	}
 	
 	public void Salir(){

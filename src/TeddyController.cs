@@ -27,8 +27,8 @@ public class TeddyController : MonoBehaviour {
 	
 	IEnumerator animPop() { 
 		GetComponent<AudioSource>().PlayOneShot(pop);
-		foreach(Sprite bb in BalloonPop){
-			transform.FindChild("PopAnimation").GetComponent<SpriteRenderer>().sprite=bb;
+		foreach(Sprite frame in BalloonPop){
+			transform.FindChild("PopAnimation").GetComponent<SpriteRenderer>().sprite=frame;
 			yield return new WaitForSeconds(0.001f);
 		}
 		transform.FindChild("PopAnimation").GetComponent<SpriteRenderer>().sprite=BalloonPop[0];
